@@ -1,0 +1,9 @@
+namespace TalsaTix.Fleet.Common.Models
+{
+    /// <summary>
+    /// A speed value with its unit, stored as strings.
+    /// </summary>
+    public class ModelSpeedEntity : ModelUnitOfMeasureEntity
+    {
+    }
+}

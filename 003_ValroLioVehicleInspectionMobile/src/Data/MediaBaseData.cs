@@ -1,0 +1,24 @@
+using LiteDB;
+using ValroLio.VehicleInspection.Mobile.Enums;
+
+namespace ValroLio.VehicleInspection.Mobile.Data;
+
+/// <summary>
+/// Media entry keyed by OrganisationId, so only one record per organisation can exist in this
+/// collection.
+/// </summary>
+public class MediaBaseData
+{
+    [BsonId(false)]
+    public long OrganisationId { get; set; }
+    
+    public MediaEntityType Entity { get; set; }
+    
+    public long EntityId { get; set; }
+    
+    public string FileName { get; set; } = null!;
+
+    public bool IsThumbnail { get; set; }
+    
+    public byte[]? MediaFile { get; set; }
+}

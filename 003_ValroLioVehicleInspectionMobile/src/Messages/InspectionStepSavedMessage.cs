@@ -1,0 +1,14 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+
+namespace ValroLio.VehicleInspection.Mobile.Messages
+{
+    /// <summary>
+    /// The payload is an untyped object, so receivers must cast Value.
+    /// </summary>
+    public class InspectionStepSavedMessage : ValueChangedMessage<object>
+    {
+        public InspectionStepSavedMessage(object o) : base(o)
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+
+namespace ValroLio.VehicleInspection.Mobile.Messages
+{
+    /// <summary>
+    /// Value carries the bool given to the constructor; receivers read Value.
+    /// </summary>
+    public class RefreshOpenIssueStatusMessage : ValueChangedMessage<bool>
+    {
+        public RefreshOpenIssueStatusMessage(bool refresh) : base(refresh)
+        {
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using ValroLio.Mobile.Core.Pages;
+using ValroLio.VehicleInspection.Mobile.ViewModels.Assets;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace ValroLio.VehicleInspection.Mobile.Pages.Assets;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class TrailerSelectPage : ContentPageBase
+{
+    public TrailerSelectPage(TrailerSelectViewModel viewModel)
+    {
+        InitializeComponent();
+
+        BindingContext = viewModel;
+    }
+
+    protected override void OnAppearing()
+    {
+        // Disconnects the list's platform handler before the binding is reapplied.
+        TrailerList.Handler?.DisconnectHandler();
+
+        if (BindingContext is TrailerSelectViewModel viewModel)
+        {
+            // SelectionMode starts as None in the XAML. The view model's CollectionSelectionMode
+            // takes over only once the page appears, and the binding is set again on every
+            // appearance.
+            TrailerList.SetBinding(CollectionView.SelectionModeProperty, nameof(TrailerSelectViewModel.CollectionSelectionMode));
+        }
+
+        base.OnAppearing();
+    }
+
+    protected override void OnDisappearing()
+    {
+        // Disconnects the list's platform handler whenever the page leaves the screen.
+        TrailerList.Handler?.DisconnectHandler();
+
+        base.OnDisappearing();
+    }
+}

@@ -1,0 +1,20 @@
+using ValroLio.Mobile.Core;
+using ValroLio.Mobile.Core.Pages;
+using ValroLio.VehicleInspection.Mobile.ViewModels;
+using ValroLio.VehicleInspection.Mobile.Views.ContentViews;
+
+namespace ValroLio.VehicleInspection.Mobile.Pages.Inspection
+{
+    public partial class InspectionStepSelectPage : ContentPageBase
+    {
+        /// <summary>
+        /// Builds a new ImageCollection on every call, so no two callers ever receive the same
+        /// instance.
+        /// </summary>
+        private object LoadDataTemplate()
+        {
+            Controls.Images.ImageCollection imageCollection = new ValroLio.VehicleInspection.Mobile.Controls.Images.ImageCollection();
+            return imageCollection;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ValroLio.VehicleInspection.Mobile {
+	
+	public class Resource : global::_Microsoft.Android.Resource.Designer.ResourceConstant {
+		
+		public Resource() {
+		}
+	}
+}

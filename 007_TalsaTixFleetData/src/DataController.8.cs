@@ -1,0 +1,8 @@
+using TalsaTix.Fleet.Data.Interfaces;
+
+namespace TalsaTix.Fleet.Data
+{
+    public partial class DataController : IDataController
+    {
+	}
+}

@@ -1,0 +1,43 @@
+namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
+{
+    using System.Threading.Tasks;
+    using TalsaTix.Mobile.Core.WebApi.Shared.Clients;
+    using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Tracking;
+    using TalsaTix.Mobile.Core.WebApi.Shared.Http;
+    using TalsaTix.Mobile.Core.WebApi.Shared.Models;
+    using TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters;
+    using TalsaTix.Mobile.Core.WebApi.Shared.Models.Positions;
+    using TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos.Trip;
+    using TalsaTix.Mobile.Core.WebApi.Shared.Routes;
+
+    /// <summary>
+    /// Fetches trip positions for a single asset through the shared web API base client.
+    /// </summary>
+    internal class TalsaTixFleetApiAvlClient : TalsaTixMobileWebApiClientBase, ITalsaTixFleetApiAvlClient
+    {
+        public TalsaTixFleetApiAvlClient(string instanceUrl, ITalsaTixMobileWebApiParameters parameters)
+            : base(instanceUrl, parameters)
+        {
+            }
+
+        public async Task<ITalsaTixHttpResponseModel<ModelTrack>> GetAvlCollectionByAssetIdAsync(long assetId, long lastTripId, long lastPositionId, bool lastIsAssetInTrip)
+        {
+            // Position, trip id, position id and in-trip flag are passed back from the previous
+            // call, so the server can return only what came after that point.
+            var dtoRequestModel = new DtoReqEntityAvlPositions { Id = assetId, TripId = lastTripId, PositionId = lastPositionId, IsAssetInTrip = lastIsAssetInTrip };
+            ITalsaTixHttpMobileResponse<DtoTrack> response = await this.SubmitWebRequestAsync<DtoTrack>(FleetWebApiRoutes.AvlRoutes.GetAvlCollectionByAssetIdRoute, dtoRequestModel, this.Parameters, true, new DtoTrack());
+            // ResponseData is read before conversion, so the request's last argument must leave it
+            // non-null when the call fails.
+            return HttpResponseConverters.ToResponseModel<DtoTrack, ModelTrack>(response, response.ResponseData.ToModel());
+        }
+
+        /// <summary>
+        /// This reuses the asset route with the same id unchanged, so a driver id is sent as an
+        /// asset id.
+        /// </summary>
+        public async Task<ITalsaTixHttpResponseModel<ModelTrack>> GetAvlCollectionByDriverIdAsync(long assetId, long lastTripId, long lastPositionId, bool lastIsAssetInTrip)
+        {
+            return await this.GetAvlCollectionByAssetIdAsync(assetId, lastTripId, lastPositionId, lastIsAssetInTrip);
+        }
+    }
+}

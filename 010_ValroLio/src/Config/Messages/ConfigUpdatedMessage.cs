@@ -1,0 +1,14 @@
+namespace ValroLio.Config.Messages;
+
+public class ConfigUpdatedMessage
+{
+    public ConfigUpdatedMessage(bool configured)
+    {
+        Configured = configured;
+    }
+
+    /// <summary>
+    /// Public field, not a property.
+    /// </summary>
+    public bool Configured;
+}

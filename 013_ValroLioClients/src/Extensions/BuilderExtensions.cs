@@ -1,0 +1,56 @@
+using ValroLio.Clients.Handlers;
+using ValroLio.Clients.Modules;
+using ValroLio.Core.Interfaces;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using System;
+using System.Net;
+using System.Net.Http;
+using Serilog.HttpClient.Extensions;
+namespace ValroLio.Clients.Extensions
+{
+    public static class BuilderExtensions
+    {
+        /// <summary>
+        /// Registers the named "SollazoClient" client; its handlers run in the order added,
+        /// authentication first and then data centre.
+        /// </summary>
+        public static IServiceCollection RegisterHttpClient(this IServiceCollection services)
+        {
+            services.AddSingleton<IModuleMarker, HttpClientModule>();
+            services.AddTransient<AuthenticationHeaderHandler>();
+            services.AddTransient<TargetDataCentreHandler>();
+            services.AddHttpClient("SollazoClient", x =>
+            {
+                // A whole call, retries included, is cut off after 20 seconds.
+                x.Timeout = TimeSpan.FromSeconds(20);
+                x.DefaultRequestHeaders.ExpectContinue = false;
+            })
+            .RemoveAllLoggers()
+            .AddHttpMessageHandler<AuthenticationHeaderHandler>()
+            .AddHttpMessageHandler<TargetDataCentreHandler>()
+                .LogRequestResponse(options =>
+        {
+            options.LogMode = Serilog.HttpClient.LogMode.LogAll;
+            options.RequestHeaderLogMode = Serilog.HttpClient.LogMode.LogAll;
+            options.ResponseHeaderLogMode = Serilog.HttpClient.LogMode.LogAll;
+            // Bodies are logged only for failed calls; headers are logged for every call.
+            options.RequestBodyLogMode = Serilog.HttpClient.LogMode.LogFailures;
+            options.ResponseBodyLogMode = Serilog.HttpClient.LogMode.LogFailures;
+            // Masked names are reset to these three, replacing any defaults.
+            options.MaskedProperties.Clear();
+            options.MaskedProperties.Add("password");
+            options.MaskedProperties.Add("token");
+            options.MaskedProperties.Add("authorization");
+        })
+            .ConfigurePrimaryHttpMessageHandler(_ =>
+            {
+                return new HttpClientHandler
+                {
+                    AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate,
+                };
+            });
+            return services;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ValroLio.Mobile.Authentication
+{
+    public class Resource : global::_Microsoft.Android.Resource.Designer.Resource
+    {
+    }
+}

@@ -1,0 +1,77 @@
+using System.Windows.Input;
+
+namespace ValroLio.Mobile.Controls;
+
+public class WideRoundedButton : Button
+{
+    public static readonly BindableProperty IsOutlineProperty =
+        BindableProperty.Create(nameof(IsOutline), typeof(bool), typeof(WideRoundedButton), true, BindingMode.TwoWay);
+
+    public bool IsOutline
+    {
+        get => (bool)GetValue(IsOutlineProperty);
+        // Colours are recomputed only when the value is set through this property; a value applied
+        // by a binding or style goes straight to the bindable property and does not call
+        // UpdateColors.
+        set
+        {
+            SetValue(IsOutlineProperty, value);
+            UpdateColors();
+        }
+    }
+
+    public static readonly BindableProperty OutlineColorProperty =
+        BindableProperty.Create(nameof(OutlineColor), typeof(Color), typeof(WideRoundedButton), null,
+            BindingMode.TwoWay);
+
+    public Color OutlineColor
+    {
+        get => (Color)GetValue(OutlineColorProperty);
+        set
+        {
+            SetValue(OutlineColorProperty, value);
+            UpdateColors();
+        }
+    }
+    public static readonly BindableProperty OnClickCommandProperty =
+        BindableProperty.Create(nameof(OnClickCommand), typeof(ICommand), typeof(WideRoundedButton), null, BindingMode.TwoWay);
+
+    public ICommand OnClickCommand
+    {
+        get => (ICommand)GetValue(OnClickCommandProperty);
+        set
+        {
+            // Copying into Button.Command is what makes a tap run the command.
+            Command = value;
+            SetValue(OnClickCommandProperty, value);
+        }
+    }
+
+    public WideRoundedButton()
+    {
+        // At this point OutlineColor is still null, so the colours set here are replaced when
+        // OutlineColor is assigned next.
+        IsOutline = true;
+        OutlineColor = Color.FromArgb("#50b848");
+
+        FontAttributes = FontAttributes.Bold;
+        FontSize = 25;
+        HeightRequest = 45;
+        WidthRequest = 45;
+        HorizontalOptions = LayoutOptions.Center;
+        VerticalOptions = LayoutOptions.Center;
+
+        CornerRadius = 30;
+        BorderWidth = 1;
+    }
+
+    /// <summary>
+    /// Outline mode uses a white background with coloured text; filled mode swaps the two.
+    /// </summary>
+    private void UpdateColors()
+    {
+        BorderColor = OutlineColor;
+        BackgroundColor = IsOutline ? Colors.White : OutlineColor;
+        TextColor = IsOutline ? OutlineColor : Colors.White;
+    }
+}

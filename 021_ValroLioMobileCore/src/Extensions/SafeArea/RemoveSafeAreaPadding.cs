@@ -1,0 +1,32 @@
+using System;
+using ValroLio.Mobile.Core.Extensions.SafeArea.Interfaces;
+using ValroLio.Mobile.Core.Services;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace ValroLio.Mobile.Core.Extensions.SafeArea
+{
+    /// <summary>
+    /// Markup extension that returns the Thickness set in XAML as is; nothing is subtracted from
+    /// it.
+    /// </summary>
+    public class RemoveSafeAreaPadding : IMarkupExtension<Thickness>
+    {
+        public Thickness Thickness
+        {
+            get;
+            set;
+        }
+
+        public Thickness ProvideValue(IServiceProvider serviceProvider)
+        {
+            return Thickness;
+        }
+
+        /// <summary>
+        /// Non-generic entry point used by the XAML loader; forwards to the typed overload.
+        /// </summary>
+        object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider)
+            => (this as IMarkupExtension<Thickness>).ProvideValue(serviceProvider);
+    }
+}

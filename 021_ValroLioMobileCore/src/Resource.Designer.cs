@@ -1,0 +1,5 @@
+namespace ValroLio.Mobile.Core {
+
+    public class Resource : _Microsoft.Android.Resource.Designer.Resource {
+	}
+}

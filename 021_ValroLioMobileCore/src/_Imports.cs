@@ -1,0 +1,3 @@
+global using ValroLio.Mobile.Core.Validation;
+global using ValroLio.Mobile.Core.Validation.Interfaces;
+global using ValroLio.Mobile.Core.Validation.Rules;
