@@ -1,0 +1,9 @@
+namespace ValroLio.Logging.Api.Shared.Enums;
+
+public enum TicketType
+{
+    Problem,
+    Incident,
+    Question,
+    Task
+}
