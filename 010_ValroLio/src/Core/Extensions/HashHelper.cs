@@ -1,5 +1,5 @@
 using System.Data.HashFunction;
-using System.Data.HashFunction.MurmurHash;
+using System.Data.HashFunction.xxHash;
 using System.Text;
 using System.Text.Json;
 
@@ -7,7 +7,7 @@ namespace ValroLio.Core.Extensions;
 
 public static class HashHelper
 {
-    public static string CreateHash<T>(T source)
+    public static string CreateHash<T>(this T source)
     {
         var hash = ComputeMurmurHash3(source);
         return hash;
@@ -19,7 +19,7 @@ public static class HashHelper
     /// </summary>
     private static string ComputeMurmurHash3<T>(T source)
     {
-        var hasher = MurmurHash3Factory.Instance.Create() as IHashFunction;
+        var hasher = xxHashFactory.Instance.Create() as IHashFunction;
 
         // Property order in the JSON follows declaration order, so reordering properties changes
         // the hash.

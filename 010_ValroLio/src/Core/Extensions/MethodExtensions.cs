@@ -12,7 +12,7 @@ public static class MethodExtensions
     /// <param name="methodName">The name of the method, to check for an override.</param>
     /// <param name="baseType">The base type, the method may have been overridden on.</param>
     /// <returns><see cref="bool" /> indicating whether the method has actually been overridden.</returns>
-    public static bool IsMethodOverridden(Type derivedType, string methodName, Type baseType)
+    public static bool IsMethodOverridden(this Type derivedType, string methodName, Type baseType)
     {
         // Instance members only, public and non-public; static methods are never found.
         const BindingFlags flags = BindingFlags.Instance |
