@@ -1,5 +1,6 @@
 using ValroLio.Config.Api.Client.Interfaces;
 using ValroLio.Config.Api.Client.Repositories;
+using ValroLio.Config.Configuration;
 using ValroLio.Core.Configuration;
 using TalsaTix.Core.Retries;
 using TalsaTix.Core.Serialization.JsonText;
@@ -26,12 +27,12 @@ namespace ValroLio.Config.Api.Client
         }
 
         /// <summary>
-        /// Factory path: the server URL is fixed here and retry strategy and timeout come from the
+        /// Factory path: the server URL comes from ConfigManagerOptions.ServiceUrl; retry strategy and timeout come from the
         /// options' ApiConfig.
         /// </summary>
-        public ConfigApiClient(IHttpClientFactory factory, AppOptions options)
+        public ConfigApiClient(IHttpClientFactory factory, AppOptions options, ConfigManagerOptions managerOptions)
         {
-            RegisterRepository("https://api-sollazo-config.example/", 
+            RegisterRepository(managerOptions.ServiceUrl, 
                 options.ApplicationName, 
                 factory, 
                 options.ApiConfig.RetryStrategy, 

@@ -5,7 +5,6 @@ using TalsaTix.Core.Clients;
 using TalsaTix.Core.Serialization;
 using ValroLio.VehicleInspection.Api.Client.Subscriptions;
 using ValroLio.VehicleInspection.Api.Shared.Dto;
-using ValroLio.Abstractions;
 using ValroLio.Reactive.Interfaces;
 using ValroLio.VehicleInspection.Api.Client.Interfaces;
 

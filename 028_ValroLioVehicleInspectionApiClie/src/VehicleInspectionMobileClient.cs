@@ -1,7 +1,6 @@
 using System.Net.Http;
 using Microsoft.Extensions.Logging;
 using ValroLio.Config;
-using ValroLio.Config.Api.Shared.Clients;
 using ValroLio.Config.Interfaces;
 using ValroLio.VehicleInspection.Api.Client.Interfaces;
 using Microsoft.Extensions.DependencyInjection;

@@ -6,7 +6,6 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Net;
 using System.Net.Http;
-using Serilog.HttpClient.Extensions;
 namespace ValroLio.Clients.Extensions
 {
     public static class BuilderExtensions
@@ -20,6 +19,7 @@ namespace ValroLio.Clients.Extensions
             services.AddSingleton<IModuleMarker, HttpClientModule>();
             services.AddTransient<AuthenticationHeaderHandler>();
             services.AddTransient<TargetDataCentreHandler>();
+            services.AddTransient<RequestLoggerHandler>();
             services.AddHttpClient("SollazoClient", x =>
             {
                 // A whole call, retries included, is cut off after 20 seconds.
@@ -29,20 +29,7 @@ namespace ValroLio.Clients.Extensions
             .RemoveAllLoggers()
             .AddHttpMessageHandler<AuthenticationHeaderHandler>()
             .AddHttpMessageHandler<TargetDataCentreHandler>()
-                .LogRequestResponse(options =>
-        {
-            options.LogMode = Serilog.HttpClient.LogMode.LogAll;
-            options.RequestHeaderLogMode = Serilog.HttpClient.LogMode.LogAll;
-            options.ResponseHeaderLogMode = Serilog.HttpClient.LogMode.LogAll;
-            // Bodies are logged only for failed calls; headers are logged for every call.
-            options.RequestBodyLogMode = Serilog.HttpClient.LogMode.LogFailures;
-            options.ResponseBodyLogMode = Serilog.HttpClient.LogMode.LogFailures;
-            // Masked names are reset to these three, replacing any defaults.
-            options.MaskedProperties.Clear();
-            options.MaskedProperties.Add("password");
-            options.MaskedProperties.Add("token");
-            options.MaskedProperties.Add("authorization");
-        })
+            .AddHttpMessageHandler<RequestLoggerHandler>()
             .ConfigurePrimaryHttpMessageHandler(_ =>
             {
                 return new HttpClientHandler

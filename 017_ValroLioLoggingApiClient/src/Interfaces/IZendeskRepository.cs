@@ -2,7 +2,6 @@ using ValroLio.Logging.Api.Shared.Dto;
 using System.Collections.Generic;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
-using ValroLio.Abstractions;
 
 namespace ValroLio.Logging.Api.Client.Interfaces
 {

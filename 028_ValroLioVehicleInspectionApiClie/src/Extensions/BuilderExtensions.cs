@@ -1,6 +1,3 @@
-using ValroLio.Abstractions;
-using ValroLio.Abstractions.Services;
-using ValroLio.Abstractions.Telemetry;
 using ValroLio.Reactive.Interfaces;
 using ValroLio.VehicleInspection.Api.Client.Subscriptions;
 using Microsoft.Extensions.DependencyInjection;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ValroLio.Abstractions.Telemetry;
 using ValroLio.Config.Api.Shared.Extensions;
 using ValroLio.VehicleInspection.Api.Client.Interfaces;
 using ValroLio.VehicleInspection.Api.Shared.Dto;
