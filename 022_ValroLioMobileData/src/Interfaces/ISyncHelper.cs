@@ -1,5 +1,3 @@
-using ValroLio.Mobile.Data.Repositories;
-
 namespace ValroLio.Mobile.Data.Interfaces
 {
     /// <summary>

@@ -10,6 +10,12 @@ internal class LiteDataBuilder : DataStoreBuilder
 {
     private readonly ILogger<LiteDataBuilder> _logger;
     private readonly LiteDataOptions _options;
+
+    public LiteDataBuilder(ILogger<LiteDataBuilder> logger, LiteDataOptions options) : base(options)
+    {
+        _logger = logger;
+        _options = options;
+    }
     
     /// <inheritdoc />
     public override async Task<IDataStoreBuilder> Build()
