@@ -3,6 +3,8 @@ using Android.App;
 using Android.Content;
 using Android.Gms.Tasks;
 using Android.Net;
+using Application = Android.App.Application;
+using Uri = Android.Net.Uri;
 using ValroLio.Mobile.Core.Interfaces;
 using ValroLio.Mobile.Core.Platforms.Android.BarcodeScanner;
 using Microsoft.Maui.ApplicationModel;

@@ -3,6 +3,8 @@ using Android.Graphics;
 using Android.OS;
 using Android.Views;
 using Android.Views.InputMethods;
+using View = Android.Views.View;
+using Rect = Android.Graphics.Rect;
 using ValroLio.Mobile.Core.Interfaces;
 using Microsoft.Maui.ApplicationModel;
 

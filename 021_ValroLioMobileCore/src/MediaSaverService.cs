@@ -32,7 +32,7 @@ namespace ValroLio.Mobile.Core
         {
             var activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity;
 
-            var mediaDirectoryName = mediaType == MediaType.Image
+            var mediaDirectoryName = mediaType == MediaType.Photo
                 ? Android.OS.Environment.DirectoryPictures
                 : Android.OS.Environment.DirectoryMovies;
 
@@ -42,13 +42,13 @@ namespace ValroLio.Mobile.Core
             if (OperatingSystem.IsAndroidVersionAtLeast(29))
             {
                 var appName = Platform.AppContext.ApplicationInfo.LoadLabel(Platform.AppContext.PackageManager);
-                var mimeType = mediaType == MediaType.Image ? "image/jpeg" : "video/mp4";
+                var mimeType = mediaType == MediaType.Photo ? "image/jpeg" : "video/mp4";
                 // The entry stays pending, and hidden from other apps, until the bytes are
                 // written. It is only cleared after a successful write.
                 var isPending = true;
 
                 // Set provider and details about file path
-                var contentUri = mediaType == MediaType.Image
+                var contentUri = mediaType == MediaType.Photo
                     ? global::Android.Provider.MediaStore.Images.Media.ExternalContentUri!
                     : global::Android.Provider.MediaStore.Video.Media.ExternalContentUri!;
 

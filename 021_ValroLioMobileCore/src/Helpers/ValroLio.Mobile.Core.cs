@@ -327,6 +327,7 @@ namespace ValroLio.Mobile.Core.Extensions
             services.TryAddSingleton<IMainThreadDispatcher, MainThreadDispatcher>();
             services.TryAddSingleton<IUnitsOfMeasureService, UnitsOfMeasureService>();
             services.TryAddSingleton<ITimedAllowedResponseService, TimedAllowedResponseService>();
+            services.TryAddSingleton<INavigationService, NavigationService>();
 
             // Configure is not a TryAdd. It appends a configure action on every call and the
             // actions run in order, so an app's own Configure for these options, applied later,

@@ -6,7 +6,6 @@ namespace ValroLio.Mobile.Core.Styles;
 /// <summary>
 ///     Resource dictionary holding the button styles used across the application's UI.
 /// </summary>
-[XamlFilePath("Styles/Buttons.xaml")]
 public partial class Buttons : ResourceDictionary
 {
     /// <summary>Initializes a new instance of the Buttons resource dictionary.</summary>

@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls;
 
 namespace ValroLio.Mobile.Core.Styles
 {
-	[XamlFilePath("Styles/Labels.xaml")]
 	public partial class Labels : ResourceDictionary
 	{
 		public Labels()

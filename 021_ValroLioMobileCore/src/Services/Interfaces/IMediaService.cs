@@ -21,7 +21,7 @@ namespace ValroLio.Mobile.Core.Services.Interfaces
         Task<bool> EnsureStoragePermissionAsync();
         Task<byte[]> PickMediaAsync(MediaType mediaType);
         Task<byte[]> ResizeMediaAsync(MediaType mediaType, byte[] mediaData, string imagePath);
-        Task<(bool isSaved, string message)> SaveFileAsync(string fileName, byte[] mediaData, string filePath = null);
-        Task<(bool isSaved, string message)> SaveMediaFileAsync(string fileName, MediaType mediaType, byte[] mediaData, string sourceFilePath = null);
+        Task<(bool Success, string FilePath)> SaveFileAsync(string fileName, byte[] mediaData, string filePath = null);
+        Task<(bool Success, string FilePath)> SaveMediaFileAsync(string fileName, MediaType mediaType, byte[] mediaData, string sourceFilePath = null);
     }
 }

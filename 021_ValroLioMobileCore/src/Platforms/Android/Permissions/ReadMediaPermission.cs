@@ -7,10 +7,12 @@ namespace ValroLio.Mobile.Core.Platforms.Android.Permissions
     /// </summary>
     internal class ReadMediaPermission : BasePlatformPermission
     {
+#if ANDROID
         public override (string androidPermission, bool isRuntime)[] RequiredPermissions =>
         [
             (global::Android.Manifest.Permission.ReadMediaVideo, true),
             (global::Android.Manifest.Permission.ReadMediaImages, true),
         ];
+#endif
     }
 }
