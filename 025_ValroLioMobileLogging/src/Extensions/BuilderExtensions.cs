@@ -87,7 +87,7 @@ public static class BuilderExtensions
                 .Enrich.WithDemystifiedStackTraces()
                 .WriteTo.DurableHttpUsingTimeRolledBuffers(
                     requestUri: string.Empty,
-                    bufferBaseFileName: "Buffer",
+                    bufferBaseFileName: Path.Combine(FileSystem.AppDataDirectory, "Buffer"),
                     bufferRollingInterval: BufferRollingInterval.Day,
                     retainedBufferFileCountLimit: 31,
                     logEventsInBatchLimit: 1000,
@@ -110,7 +110,7 @@ public static class BuilderExtensions
             SelfLog.Enable(msg => { });
         });
 
-		return builder;
+		return builder.UseLoggingService();
     }
 
     public static MauiAppBuilder UseLoggingService(

@@ -5,7 +5,7 @@ namespace ValroLio.Mobile.Logging.Services.S3;
 /// <summary>
 /// Interface for communicating with a S3 logging service.
 /// </summary>
-public interface IS3LoggingService
+public interface IS3LoggingService : ILoggingServiceBase
 {
     /// <summary>
     /// Get temporary credentials for an S3 bucket.

@@ -8,6 +8,8 @@ namespace ValroLio.Mobile.Logging.Services.SalesForce;
 /// </summary>
 public interface ISalesForceLoggingService
 {
+    Task<string> CreateCaseAsync(CaseDto caseDto);
+
     /// <summary>
     ///     Uploads a file as an attachment to a Sales Force Case using assigned Case ID.
     /// </summary>
