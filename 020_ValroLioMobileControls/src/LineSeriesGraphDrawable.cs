@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Maui.Graphics;
 using ValroLio.Mobile.Controls.Graphs.LineSeries.Models;
+using Font = Microsoft.Maui.Graphics.Font;
 
 namespace ValroLio.Mobile.Controls
 {

@@ -55,7 +55,7 @@ public class CustomPinHandler : MapPinHandler
 	/// Replaces the default pin mapper, so any pin property not listed here is never pushed to the
 	/// native marker.
 	/// </summary>
-	public static IPropertyMapper<IMapPin, IMapPinHandler> CustomMapper = new PropertyMapper<ICustomPin, IMapPinHandler>(ElementHandler.ElementMapper)
+	public static IPropertyMapper<IMapPin, IMapPinHandler> CustomMapper = new PropertyMapper<ICustomPin, IMapPinHandler>(Microsoft.Maui.Handlers.ElementHandler.ElementMapper)
 	{
 		["Location"] = MapLocation,
 		["Label"] = MapLabel,
@@ -65,7 +65,7 @@ public class CustomPinHandler : MapPinHandler
 	};
 }
 
-public class Map : Microsoft.Maui.Controls.Maps.Map, IMap
+public class Map : Microsoft.Maui.Controls.Maps.Map, Microsoft.Maui.Maps.IMap
 {
 	/// <summary>
 	/// The default list instance is shared by every Map. The change callback fires only when a new

@@ -10,7 +10,6 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace ValroLio.Mobile.Controls;
 
-[XamlFilePath("Popups/PromptPopup.xaml")]
 public partial class PromptPopup : AwaitableResultPopup<string>
 {
     public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(PromptPopup), default(string), BindingMode.TwoWay);

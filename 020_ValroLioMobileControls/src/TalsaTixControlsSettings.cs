@@ -3,6 +3,8 @@ using CommunityToolkit.Maui;
 using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Platform;
 using ZXing.Net.Maui.Controls;
+using Microsoft.Extensions.DependencyInjection;
+using ValroLio.Mobile.Controls.Popups.Service;
 
 namespace ValroLio.Mobile.Controls;
 
@@ -11,6 +13,7 @@ public static class TalsaTixControlsSettings
     public static MauiAppBuilder ConfigureTalsaTixControls(this MauiAppBuilder builder)
     {
         builder.ConfigureMauiHandlers(RegisterHandlers);
+        builder.Services.AddSingleton<IPopupService, PopupService>();
 		return builder;
     }
 	/// <summary>

@@ -1,0 +1,3 @@
+namespace ValroLio.Mobile.Controls.ListItems.Enums;
+
+public enum ActionStatusType { None, Ok, Pending }
