@@ -34,9 +34,9 @@ public abstract class StartupServiceBase : IStartupService
     
     protected string Environment => _context.Environment;
 
-    protected bool HasAuthenticated => _context.IsConnected;
+    protected bool HasAuthenticated => _context.IsAuthenticated;
 
-    protected bool HasWorkingConnection => _context.IsAuthenticated;
+    protected bool HasWorkingConnection => _context.IsConnected;
 
     /// <summary>
     /// Null when no account has been selected.

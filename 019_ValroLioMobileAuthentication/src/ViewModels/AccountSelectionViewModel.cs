@@ -16,7 +16,7 @@ using System.Collections.ObjectModel;
 
 namespace ValroLio.Mobile.Authentication.ViewModels
 {
-    public class AccountSelectionViewModel : ViewModelBase
+    public partial class AccountSelectionViewModel : ViewModelBase
     {
         private readonly IAccountService _accountService;
         private readonly AppOptions _appOptions;

@@ -21,7 +21,6 @@ using Microsoft.Maui.Devices;
 using System.Diagnostics;
 using ValroLio.Mobile.Core.Messages;
 using ValroLio.Core.Interfaces;
-using ValroLio.Reactive.Messages;
 using System.Reactive.Disposables;
 
 namespace ValroLio.Mobile.Authentication.ViewModels

@@ -103,14 +103,14 @@ namespace ValroLio.Mobile.Languaging.Persistence
         /// </summary>
         public DateTimeOffset GetLastModifiedDate(string languageCode)
         {
-            return DateTimeOffset.Parse(Microsoft.Maui.Storage.Preferences.Get(languageCode, DateTimeOffset.MinValue.ToString()));
+            return DateTimeOffset.Parse(_userPrefSettingsManager.Get(languageCode, DateTimeOffset.MinValue.ToString()));
         }
 
         public void SetLastModifiedDate(string languageCode, DateTimeOffset lastModifiedDate)
         {
             // ToString uses the current culture, so a culture change between save and read can
             // make Parse fail.
-            Microsoft.Maui.Storage.Preferences.Set(languageCode, lastModifiedDate.ToString());
+            _userPrefSettingsManager.Set(languageCode, lastModifiedDate.ToString());
         }
 
         /// <summary>

@@ -187,9 +187,10 @@ public abstract class AuthenticationManagerBase : TalsaTixManager, IAuthenticati
 
             return true;
         },
-        defaultResult: false,
-        finallyAction: async () => IsBusySigningIn = false,
-        exceptionAction: () =>
+        nonDefaultResultOnError: true,
+        errorResult: false,
+        finallyFunc: async () => IsBusySigningIn = false,
+        onErrorFunc: () =>
             {
                 if (_userCanceled)
                 {
