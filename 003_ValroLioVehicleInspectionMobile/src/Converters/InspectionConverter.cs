@@ -198,7 +198,7 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
             OrganisationId = uiModel.OrganisationId,
             DriverId = uiModel.DriverId,
             AssetId = uiModel.AssetId,
-            AssetSource = uiModel.AssetSource,
+            AssetSource = (Api.Shared.Enums.AssetSource)uiModel.AssetSource,
             DateTimeCompleted = uiModel.DateTimeCompleted,
             DateTimeCreated = uiModel.DateTimeCreated,
             SignaturePath = uiModel.SignaturePath,
@@ -207,8 +207,8 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
             TemplateId = uiModel.TemplateId,
             HuboReadingKm = uiModel.HuboReadingKm,
             InspectionId = uiModel.InspectionId,
-            InspectionStatus = uiModel.InspectionStatus,
-            TemplateType = uiModel.TemplateType,
+            InspectionStatus = (Api.Shared.Enums.InspectionStatus)uiModel.InspectionStatus,
+            TemplateType = (Api.Shared.Enums.TemplateType)uiModel.TemplateType,
             TemplateDescription = uiModel.TemplateDescription,
             OdoReadingKm = uiModel.OdoReadingKm,
             Steps = uiModel.Steps?.Select(step => step.ToDtoModel())?.ToList() ?? [],
@@ -234,9 +234,9 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
             StepRecordId = uiModel.StepRecordId,
             StepLibraryId = uiModel.StepLibraryId,
             ResultText = uiModel.ResultText,
-            ResultType = uiModel.ResultType,
-            Criticality = uiModel.Criticality,
-            InspectionSection = uiModel.InspectionSection,
+            ResultType = (Api.Shared.Enums.StepResultType)uiModel.ResultType,
+            Criticality = (Api.Shared.Enums.Criticality)uiModel.Criticality,
+            InspectionSection = (Api.Shared.Enums.InspectionSection)uiModel.InspectionSection,
             DateTimeCompleted = uiModel.DateTimeCompleted,
             DateTimeCreated = uiModel.DateTimeCreated,
             CommentResults = uiModel.CommentResults.ToDtoModelCollection(),
@@ -245,10 +245,10 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
             Name = uiModel.Name,
             Description = uiModel.Description,
             SortOrder = uiModel.SortOrder,
-            StepType = uiModel.StepType,
+            StepType = (Api.Shared.Enums.StepType)uiModel.StepType,
             Mandatory = uiModel.Mandatory,
-            CommentRequirement = uiModel.CommentRequirement,
-            PhotoRequirement = uiModel.PhotoRequirement
+            CommentRequirement = (Api.Shared.Enums.CommentRequirement)uiModel.CommentRequirement,
+            PhotoRequirement = (Api.Shared.Enums.PhotoRequirement)uiModel.PhotoRequirement
         };
 
         public static CoordinateDto ToDtoModel(this CoordinateModel carrier) => carrier is null ? null : new CoordinateDto()
@@ -440,7 +440,7 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
 
         public static ExternalAssetDto ToDtoModel(this ExternalAssetModel carrier) => carrier is null ? null : new ExternalAssetDto()
         {
-            AssetType = carrier.AssetType,
+            AssetType = (Api.Shared.Enums.AssetType)carrier.AssetType,
             Description = carrier.Description
         };
 
@@ -452,7 +452,7 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
         {
             AssetId = assetId,
             InspectionId = inspectionId,
-            AssetType = carrier.AssetType,
+            AssetType = (Api.Shared.Enums.AssetType)carrier.AssetType,
             Description = carrier.Description
         };
 
@@ -463,7 +463,7 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
         public static ExternalAssetModel ToUIModel(this ExternalAssetData carrier) =>
             carrier is null ? null : new ExternalAssetModel
             {
-                AssetType = carrier.AssetType,
+                AssetType = (Models.Enums.AssetType)carrier.AssetType,
                 Description = carrier.Description
             };
 

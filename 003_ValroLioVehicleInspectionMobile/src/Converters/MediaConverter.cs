@@ -44,7 +44,7 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
             {
                 OrganisationId = uiModel.OrganisationId,
                 EntityId = uiModel.EntityId,
-                Entity = uiModel.Entity,
+                Entity = (Api.Shared.Enums.MediaEntityType)uiModel.Entity,
                 FileName = uiModel.FileName,
                 IsThumbnail = uiModel.IsThumbnail,
                 MediaFile = uiModel.MediaFile,

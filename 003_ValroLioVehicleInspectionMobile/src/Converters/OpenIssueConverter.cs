@@ -2,7 +2,6 @@ using ValroLio.Mobile.Controls.ListItems.Enums;
 using ValroLio.Mobile.Controls.ListItems.Models;
 using ValroLio.Mobile.Controls.ListItems.Models.Base;
 using ValroLio.Mobile.Core.Services.Interfaces;
-using ValroLio.Mobile.Languaging.Abstractions;
 using ValroLio.Mobile.Languaging.Services;
 using ValroLio.VehicleInspection.Api.Shared.Dto;
 using ValroLio.VehicleInspection.Mobile.Controls.Images.Models;
@@ -35,9 +34,9 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
                 StepLibraryId = dto.StepLibraryId,
                 OrganisationId = dto.OrganisationId,
                 AssetId = dto.AssetId,
-                Criticality = dto.Criticality,
-                Section = dto.Section,
-                Status = dto.Status,
+                Criticality = (Enums.Criticality)dto.Criticality,
+                Section = (Enums.InspectionSection)dto.Section,
+                Status = (Enums.OpenIssueStatus)dto.Status,
                 JobNumber = dto.JobNumber,
                 FirstReportedDate = dto.FirstReportedDate.SpecifyUTC(),
                 LastReportedDate = dto.LastReportedDate.SpecifyUTC(),
@@ -234,9 +233,9 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
                 StepLibraryId = uiModel.StepLibraryId,
                 OrganisationId = uiModel.OrganisationId,
                 AssetId = uiModel.AssetId,
-                Criticality = uiModel.Criticality,
-                Section = uiModel.Section,
-                Status = uiModel.Status,
+                Criticality = (Api.Shared.Enums.Criticality)uiModel.Criticality,
+                Section = (Api.Shared.Enums.InspectionSection)uiModel.Section,
+                Status = (Api.Shared.Enums.OpenIssueStatus)uiModel.Status,
                 JobNumber = uiModel.JobNumber,
                 FirstReportedDate = uiModel.FirstReportedDate,
                 LastReportedDate = uiModel.LastReportedDate,

@@ -2,11 +2,11 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Windows.Input;
 using ValroLio.VehicleInspection.Api.Shared.Dto;
-using ValroLio.VehicleInspection.Mobile.Abstractions.Models;
 using ValroLio.VehicleInspection.Mobile.Controls.Images.Models;
 using ValroLio.VehicleInspection.Mobile.Controls.ListItems.Enums;
 using ValroLio.VehicleInspection.Mobile.Controls.ListItems.Models;
 using ValroLio.VehicleInspection.Mobile.Data;
+using ValroLio.VehicleInspection.Mobile.Enums;
 using ValroLio.VehicleInspection.Mobile.Extensions;
 using ValroLio.VehicleInspection.Mobile.Models;
 

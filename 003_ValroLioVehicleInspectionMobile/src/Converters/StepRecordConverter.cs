@@ -1,5 +1,6 @@
 using CommentResultDto = ValroLio.VehicleInspection.Api.Shared.Dto.StepRecordCommentDto;
 using StepRecordDto = ValroLio.VehicleInspection.Api.Shared.Dto.StepRecordDto;
+using ValroLio.VehicleInspection.Mobile.Enums;
 
 namespace ValroLio.VehicleInspection.Mobile.Converters;
 

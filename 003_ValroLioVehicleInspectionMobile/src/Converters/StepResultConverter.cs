@@ -1,4 +1,5 @@
 using InspectionSection = ValroLio.VehicleInspection.Mobile.Enums.InspectionSection;
+using ValroLio.VehicleInspection.Mobile.Enums;
 
 namespace ValroLio.VehicleInspection.Mobile.Converters;
 

@@ -69,7 +69,7 @@ internal static class TemplateConverter
             OrganisationId = dto.OrganisationId,
             SpecialInstructions = dto.SpecialInstructions,
             TemplateId = dto.TemplateId,
-            TemplateType = dto.TemplateType,
+            TemplateType = (Enums.InspectionType)dto.TemplateType,
             Steps = dto.TemplateSteps.ToDataStoreModelCollection(dto.TemplateId)
         };
     }

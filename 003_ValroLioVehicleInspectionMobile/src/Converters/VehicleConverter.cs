@@ -264,7 +264,7 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
 				Title = subName,
 				Subtitle = model.FleetNumber,
 				ShowChevronIcon = true,
-				ActionColour = Colors.Accent,
+				ActionColour = ValroLio.Mobile.Core.Styles.Colors.Accent,
 				ActionTappedCommand = command
 			};
 		}

@@ -1,6 +1,4 @@
 using System.Text.Json.Serialization;
-using ValroLio.Clients.Models;
-using ValroLio.Models;
 using ValroLio.VehicleInspection.Api.Shared;
 using ValroLio.VehicleInspection.Mobile.Enums;
 

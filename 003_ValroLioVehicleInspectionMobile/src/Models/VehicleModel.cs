@@ -1,7 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Text.Json.Serialization;
-using ValroLio.Clients.Models;
-using ValroLio.Models;
 using ValroLio.VehicleInspection.Api.Shared;
 
 namespace ValroLio.VehicleInspection.Mobile.Models

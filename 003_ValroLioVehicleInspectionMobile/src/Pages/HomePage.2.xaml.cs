@@ -11,16 +11,12 @@ using ValroLio.Mobile.Authentication.Services;
 using ValroLio.Mobile.Controls;
 using ValroLio.Mobile.Core;
 using ValroLio.Mobile.Data;
-using ValroLio.Mobile.Data.LiteDB.Helpers;
 using ValroLio.Mobile.Languaging;
 using ValroLio.Mobile.MainMenu.Services;
-using ValroLio.Mobile.Platforms.Android;
 using ValroLio.VehicleInspection.Mobile.Services;
 using Microsoft.Maui.Devices.Sensors;
 using System.Text.Json;
 using Mopups.Services;
-using Location = ValroLio.VehicleInspection.Mobile.Services.Location;
-using Telerik.Maui.Controls.Notification;
 using TrailerCardWithRemove = ValroLio.VehicleInspection.Mobile.Controls.TrailerCardWithRemove;
 
 namespace ValroLio.VehicleInspection.Mobile.Pages;

@@ -5,30 +5,23 @@ using CommunityToolkit.Mvvm.Input;
 
 using Microsoft.Maui.Layouts;
 
-using ValroLio.Api.Shared.Mobile;
-using ValroLio.Api.Shared.Mobile.Assets;
-using ValroLio.Api.Shared.Mobile.Repairs;
-using ValroLio.Api.Shared.Mobile.VehicleChecks;
 using ValroLio.Mobile.Controls;
-using ValroLio.VehicleInspection.Mobile.Components.Base;
 using ValroLio.VehicleInspection.Mobile.Controls;
-using ValroLio.VehicleInspection.Mobile.Handlers;
-using ValroLio.VehicleInspection.Mobile.Navigation;
 using ValroLio.VehicleInspection.Mobile.Services;
-using ValroLio.VehicleInspection.Mobile.Services.Management;
-using ValroLio.VehicleInspection.Mobile.Services.Mapping;
 
 using Mopups.Services;
 
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 
-using InspectionMediator = ValroLio.VehicleInspection.Mobile.Pages.VehicleCheckInspection.InspectionMediator;
 
 namespace ValroLio.VehicleInspection.Mobile.Pages;
 
 public partial class HomePage : ContentView
 {
+	private HomePage homePage;
+	private RefreshView refreshView;
+
 	public HomePage()
 	{
 		InitializeComponent();
@@ -223,7 +216,7 @@ public partial class HomePage : ContentView
 		trailersLayout.HorizontalOptions = LayoutOptions.Fill;
 		trailersLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("SelectedTrailers", converter: (IValueConverter)FindStaticResource("IsListNotNullOrEmptyConverter"), source: this));
 		trailersLayout.VerticalOptions = LayoutOptions.Center;
-		BindableLayout.SetItemTemplate(trailersLayout, new DataTemplate(LoadTrailerTemplate));
+		BindableLayout.SetItemTemplate(trailersLayout, TrailerCardTemplate);
 		contentLayout.Children.Add(trailersLayout);
 
 		var scrollView = new ScrollView

@@ -42,16 +42,16 @@ namespace ValroLio.VehicleInspection.Mobile.Services
             // today's date.
             switch (maintenanceSettings.InspectionHistoryPeriod)
             {
-                case InspectionHistoryPeriod.Today:
+                case InspectionHistoryPeriod.Daily:
                     startDate = startDate.Date;
                     break;
-                case InspectionHistoryPeriod.Last7Days:
+                case InspectionHistoryPeriod.Weekly:
                     startDate = startDate.Date.AddDays(-7);
                     break;
-                case InspectionHistoryPeriod.Last1Month:
+                case InspectionHistoryPeriod.Monthly:
                     startDate = startDate.Date.AddMonths(-1);
                     break;
-                case InspectionHistoryPeriod.Last3Months:
+                case InspectionHistoryPeriod.Quarterly:
                     startDate = startDate.Date.AddMonths(-3);
                     break;
             }

@@ -2,7 +2,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Maui.ApplicationModel;
 using ValroLio.Mobile.Controls.Popups.Models;
 using ValroLio.Mobile.Controls.Popups.Service;
-using ValroLio.Mobile.Core.Models;
 using ValroLio.Mobile.Core.Services;
 using ValroLio.Mobile.Core.Services.Interfaces;
 using ValroLio.VehicleInspection.Mobile.Extensions;

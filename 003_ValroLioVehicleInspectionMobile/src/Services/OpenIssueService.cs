@@ -4,7 +4,6 @@ using ValroLio.VehicleInspection.Mobile.Services.Network.Interfaces;
 
 using ValroLio.Mobile.Authentication.Interfaces;
 using ValroLio.VehicleInspection.Api.Client;
-using ValroLio.VehicleInspection.Mobile.Data.Storage.Dtos;
 using ValroLio.VehicleInspection.Mobile.Data.Storage.Interfaces;
 using ValroLio.VehicleInspection.Mobile.Converters;
 

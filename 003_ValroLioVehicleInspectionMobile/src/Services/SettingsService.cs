@@ -93,7 +93,7 @@ public class SettingsService : SettingsServiceBase
     {
         // checkIfPersist is false, so selecting an account here always goes through the startup
         // flow.
-        return await _startupService.OnAccountSelected(checkIfPersist: false);
+        return await _startupService.OnAccountSelected(signOutOnFailure: false);
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace ValroLio.VehicleInspection.Mobile.Synchronization
                 var mdto = new MediaBaseDto
                 {
                     OrganisationId = _account.SelectedAccount.Drivers.FirstOrDefault().OrganisationGroupId,
-                    Entity = media.Entity,
+                    Entity = (Api.Shared.Enums.MediaEntityType)media.Entity,
                     EntityId = media.EntityId,
                     FileName = media.FileName,
                     IsThumbnail = false,

@@ -4,8 +4,6 @@ using ValroLio.Mobile.Authentication.Extensions;
 using ValroLio.Mobile.Data.Interfaces;
 using ValroLio.VehicleInspection.Mobile.Data.Storage.Helpers;
 using ValroLio.VehicleInspection.Mobile.Data.Storage.Interfaces;
-using ValroLio.VehicleInspection.Mobile.Models.Assets;
-using ValroLio.VehicleInspection.Mobile.Models.Trailers;
 using ValroLio.VehicleInspection.Mobile.Preferences;
 
 namespace ValroLio.VehicleInspection.Mobile.Data.Storage;

@@ -24,11 +24,6 @@ public partial class AssetSelectPage : ContentPageBase
     private RadComboBox sortComboBox;
     private CollectionView ListItemWithAction;
 
-    public AssetSelectPage()
-    {
-        InitializeComponent();
-    }
-
     private void InitializeComponent()
     {
         var languageConverter = (IValueConverter)FindStaticResource("languageConverter");
@@ -211,7 +206,7 @@ public partial class AssetSelectPage : ContentPageBase
     /// Any text change, including one pushed from the FilterString binding, runs
     /// CloseFilterBoxCommand.
     /// </summary>
-    private void FilterEntry_TextChanged(object sender, TextChangedEventArgs e)
+    private void CloseFilterOnTextChanged(object sender, TextChangedEventArgs e)
     {
         (BindingContext as VehicleSelectViewModel)?.CloseFilterBoxCommand.Execute(null);
     }
@@ -220,7 +215,7 @@ public partial class AssetSelectPage : ContentPageBase
     /// Changing the sort option reloads the list through the refresh command rather than re-sorting
     /// in place.
     /// </summary>
-    private void SortComboBox_SelectionChanged(object sender, ComboBoxSelectionChangedEventArgs e)
+    private void RefreshOnSortChanged(object sender, ComboBoxSelectionChangedEventArgs e)
     {
         (BindingContext as VehicleSelectViewModel)?.RefreshAssetListCommand.Execute(null);
     }

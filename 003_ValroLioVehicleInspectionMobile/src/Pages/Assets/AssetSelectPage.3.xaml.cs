@@ -4,13 +4,9 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 
-using ValroLio.Abstractions.ResourceInfos.Pagination;
-using ValroLio.Mobile.Authentication.Abstraction;
 using ValroLio.Mobile.Controls;
 using ValroLio.Mobile.Core.Pages;
 using ValroLio.Mobile.Languaging;
-using ValroLio.VehicleInspection.Mobile.Database;
-using ValroLio.VehicleInspection.Mobile.Language;
 using ValroLio.VehicleInspection.Mobile.ViewModels.Assets;
 
 namespace ValroLio.VehicleInspection.Mobile.Pages.Assets;

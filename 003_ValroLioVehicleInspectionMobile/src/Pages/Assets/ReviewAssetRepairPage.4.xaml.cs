@@ -6,15 +6,6 @@ namespace ValroLio.VehicleInspection.Mobile.Pages.Assets;
 
 public partial class ReviewAssetRepairPage : ContentPageBase
 {
-    public ReviewAssetRepairPage(ReviewAssetDefectsViewModel vm)
-    {
-        InitializeComponent();
-
-        // The factory runs once per realised row, so each item gets its own Grid and bindings
-        // resolve against that item.
-        CollectionViewItems.ItemTemplate = new DataTemplate(LoadDataTemplate);
-    }
-
     Grid LoadDataTemplate()
     {
         // These resources are read once when the row is built; a missing key throws here.

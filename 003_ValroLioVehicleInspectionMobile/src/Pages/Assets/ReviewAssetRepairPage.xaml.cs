@@ -17,6 +17,10 @@ public partial class ReviewAssetRepairPage : ContentPageBase
         BindingContext = _viewModel = viewModel;
 
         InitializeComponent();
+
+        // The factory runs once per realised row, so each item gets its own Grid and bindings
+        // resolve against that item.
+        CollectionViewItems.ItemTemplate = new DataTemplate(LoadDataTemplate);
     }
 
     protected override void OnSizeAllocated(double width, double height)

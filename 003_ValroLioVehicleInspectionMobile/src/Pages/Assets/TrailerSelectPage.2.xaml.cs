@@ -7,14 +7,7 @@ namespace ValroLio.VehicleInspection.Mobile.Pages.Assets;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class TrailerSelectPage : ContentPageBase
 {
-    public TrailerSelectPage(TrailerSelectViewModel viewModel)
-    {
-        InitializeComponent();
-
-        BindingContext = viewModel;
-    }
-
-    protected override void OnAppearing()
+    private void OnAppearingTrailerList()
     {
         // Disconnects the list's platform handler before the binding is reapplied.
         TrailerList.Handler?.DisconnectHandler();
@@ -26,15 +19,11 @@ public partial class TrailerSelectPage : ContentPageBase
             // appearance.
             TrailerList.SetBinding(CollectionView.SelectionModeProperty, nameof(TrailerSelectViewModel.CollectionSelectionMode));
         }
-
-        base.OnAppearing();
     }
 
-    protected override void OnDisappearing()
+    private void OnDisappearingTrailerList()
     {
         // Disconnects the list's platform handler whenever the page leaves the screen.
         TrailerList.Handler?.DisconnectHandler();
-
-        base.OnDisappearing();
     }
 }

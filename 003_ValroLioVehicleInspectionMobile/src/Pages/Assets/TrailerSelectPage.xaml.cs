@@ -19,10 +19,12 @@ public partial class TrailerSelectPage : ContentPageBase
         BindingContext = _viewModel = viewModel;
 
         InitializeComponent();
+        TrailerList.ItemTemplate = CreateTrailerItemTemplate();
     }
 
     protected override void OnAppearing()
     {
+        OnAppearingTrailerList();
         base.OnAppearing();
 
         // Drop any earlier registration first, so a page that appears again without having
@@ -56,6 +58,7 @@ public partial class TrailerSelectPage : ContentPageBase
 
     protected override void OnDisappearing()
     {
+        OnDisappearingTrailerList();
         base.OnDisappearing();
 
         // Raised on every disappearance, including when the page is simply covered by another.

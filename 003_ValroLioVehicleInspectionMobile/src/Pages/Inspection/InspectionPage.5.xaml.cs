@@ -1,3 +1,4 @@
+using ValroLio.Mobile.Core.Pages;
 using ValroLio.VehicleInspection.Mobile.Controls.ListItems.Models;
 
 namespace ValroLio.VehicleInspection.Mobile.Pages.Inspection;
@@ -5,8 +6,6 @@ namespace ValroLio.VehicleInspection.Mobile.Pages.Inspection;
 /// <summary>
 /// The inspection page route.
 /// </summary>
-[Route(PageNames.INSPECTION)]
-[AutoConstruct(typeof( NavigationService), IsRequired = true)]
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class InspectionPage : ContentPageBase
 {
@@ -29,7 +28,7 @@ public partial class InspectionPage : ContentPageBase
             };
             stepsLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Background");
             stepsLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(TabListItemModel.ChecklistDisplay));
-            BindableLayout.SetItemTemplate(stepsLayout, CreateChecklistItemTemplate());
+            BindTabChecklist(stepsLayout, BindableLayout.ItemsSourceProperty, BindableLayout.ItemTemplateProperty);
 
             var emptyLabel = new Label
             {

@@ -12,12 +12,6 @@ public partial class InspectionRecordPage : ContentPageBase
 {
 	private InspectionRecordPage inspectionRecordPage;
 
-	public InspectionRecordPage(InspectionRecordViewModel vm)
-	{
-		InitializeComponent();
-		BindingContext = vm;
-	}
-
 	/// <summary>
 	/// Left empty on purpose; tapping a section does nothing here.
 	/// </summary>
@@ -29,7 +23,7 @@ public partial class InspectionRecordPage : ContentPageBase
 	{
 		var nameScope = new NameScope();
 		NameScope.SetNameScope(this, nameScope);
-		nameScope.RegisterName("inspectionRecordPage", this);
+		((INameScope)nameScope).RegisterName("inspectionRecordPage", this);
 		inspectionRecordPage = this;
 
 		var isNotNullConverter = new IsNotNullConverter();
@@ -108,7 +102,7 @@ public partial class InspectionRecordPage : ContentPageBase
 		};
 		checklistLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Background");
 		checklistLayout.SetBinding(BindableLayout.ItemsSourceProperty, "CollapsibleListItemModels");
-		BindableLayout.SetItemTemplate(checklistLayout, new DataTemplate(LoadDataTemplate));
+		BindableLayout.SetItemTemplate(checklistLayout, CreateCheckListItemTemplate());
 
 		var checklistGrid = new Grid
 		{

@@ -1,7 +1,6 @@
 using ValroLio.Mobile.Core;
 using ValroLio.Mobile.Core.Pages;
 using ValroLio.VehicleInspection.Mobile.ViewModels;
-using ValroLio.VehicleInspection.Mobile.Views.ContentViews;
 
 namespace ValroLio.VehicleInspection.Mobile.Pages.Inspection
 {

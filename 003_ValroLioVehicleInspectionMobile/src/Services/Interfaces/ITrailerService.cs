@@ -56,6 +56,6 @@ public interface ITrailerService
     /// <param name="description">The description.</param>
     /// <param name="orgId">The org id.</param>
     /// <returns>The trailer and an indicator of whether an existing one was found.</returns>
-    Task<(TrailerModel Trailer, bool FoundExisting)> CreateUnmanagedTrailer(string description, long orgId);
+    Task<(TrailerModel Trailer, bool AlreadyExists)> CreateUnmanagedTrailer(string description, long orgId);
     #endregion
 }

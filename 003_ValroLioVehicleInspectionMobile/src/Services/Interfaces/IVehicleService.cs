@@ -75,6 +75,6 @@ public interface IVehicleService
     /// <param name="orgId">The org id.</param>
     /// <param name="assetId">The asset id. If not specified (0) a negative number is generated.</param>
     /// <returns>The vehicle and an indicator of whether an existing one was found.</returns>
-    public Task<(VehicleModel Vehicle, bool FoundExisting)> CreateUnmanagedVehicle(string description, long orgId, long assetId = 0);
+    public Task<(VehicleModel Vehicle, bool AlreadyExists)> CreateUnmanagedVehicle(string description, long orgId, long assetId = 0);
     #endregion
 }

@@ -68,7 +68,7 @@ internal class InspectionResponse : IInspectionResponse
     /// </summary>
     private async Task DeletePossibleDuplicateFromServer(InspectionResultModel model)
     {
-        var duplicate = await this.database.Inspections.SelectByInspectionIdAndLocallyCreatedAsync(model.OrganisationId, model.InspectionId);
+        var duplicate = await this.database.Inspections.SelectByInspectionIdAndLocallyCreatedAsync(model.OrganisationId, model.InspectionId, true);
         if (duplicate != null)
         {
             logger.LogDebug("Found duplicate inspection  - Internal Id: {id} - InspectionId: {externalId}", duplicate.Id, duplicate.InspectionId);
@@ -152,7 +152,7 @@ internal class InspectionResponse : IInspectionResponse
             for (var i = 0; i < inspectionResult.Steps.Count; i++)
             {
                 var model = inspectionModel.Steps[i];
-                var step = inspectionResult.Steps.FirstOrDefault(x => x.StepLibraryId == model.StepLibraryId && x.InspectionSection == model.InspectionSection);
+                var step = inspectionResult.Steps.FirstOrDefault(x => x.StepLibraryId == model.StepLibraryId && (InspectionSection)x.InspectionSection == model.InspectionSection);
                 // A step with no server match gets 0, and its media is skipped.
                 model.StepRecordId = step?.StepRecordId ?? 0;
                 if (model.MediaPaths?.Count > 0 && model.StepRecordId > 0)

@@ -1,10 +1,8 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.Logging;
 using ValroLio.Core.Events;
-using ValroLio.Mobile.Data.Enumeration;
 using ValroLio.Mobile.Data.Events;
 using ValroLio.Mobile.Data.Network;
-using ValroLio.Mobile.Data.Storage.Interfaces;
 using ValroLio.VehicleInspection.Api.Client;
 using ValroLio.VehicleInspection.Api.Shared.Dto;
 using ValroLio.VehicleInspection.Mobile.Converters;
@@ -14,7 +12,6 @@ using ValroLio.VehicleInspection.Mobile.Messages;
 using ValroLio.VehicleInspection.Mobile.Models;
 using ValroLio.VehicleInspection.Mobile.Services.Interfaces;
 using ValroLio.VehicleInspection.Mobile.Services.Network.Interfaces;
-using ValroLio.VehicleInspection.Shared.Dto;
 
 namespace ValroLio.VehicleInspection.Mobile.Services.Network
 {

@@ -135,7 +135,8 @@ namespace ValroLio.VehicleInspection.Mobile.Services.Network
             long assetId,
             Func<VehicleModel, Task> refresh,
             Action onCompleted,
-            bool isLocallyCreated = false)
+            bool isLocallyCreated = false,
+            bool forceRefresh = false)
         {
             _ilogger.LogDebug("Retrieving vehicle with assetId {assetId} for organization {orgId}", assetId, orgId);
 
@@ -180,7 +181,7 @@ namespace ValroLio.VehicleInspection.Mobile.Services.Network
             };
 
             NetworkBoundRequest<VehicleModel, Api.Shared.Dto.VehicleDto, VehicleData> networkRequest = new();
-            
+            networkRequest.ForceOnline = forceRefresh;
             networkRequest.ExceptionRaised += Request_ExceptionRaised;
             networkRequest.LoggingRaised += Request_LoggingRaised;
             networkRequest.FetchData(request);

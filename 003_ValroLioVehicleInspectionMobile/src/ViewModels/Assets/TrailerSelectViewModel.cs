@@ -261,7 +261,7 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels.Assets
         {
             // Closing without saving never persists the working selection.
             WeakReferenceMessenger.Default.Send(new KeyboardMessage(false));
-            WeakReferenceMessenger.Default.Send(new ModalClosedMessage());
+            WeakReferenceMessenger.Default.Send(new ModalClosedMessage(null));
             await _navigationService.PopModalAsync();
         }
 
@@ -306,7 +306,7 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels.Assets
             CanClose = false;
             CanSave = false;
             await _navigationService.PopModalAsync();
-            WeakReferenceMessenger.Default.Send(new ModalClosedMessage());
+            WeakReferenceMessenger.Default.Send(new ModalClosedMessage(null));
             // The selection is stored before LastUsed is stamped. LastUsed is what the
             // ByMostRecentlyUsed sort orders on.
             _assetSelectionService.SetSelectedTrailers(_trailerSelectionIds);
@@ -362,9 +362,9 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels.Assets
             if (!string.IsNullOrWhiteSpace(response))
             {
                 var result = await _trailerService.CreateUnmanagedTrailer(response, _userAccountInfo.SelectedAccount?.DriverProfile.OrganisationId ?? 0);
-                var trailer = result.trailer;
+                var trailer = result.Trailer;
 
-                if (result.isUnique)
+                if (!result.AlreadyExists)
                 {
                     var vehicleListItem = TrailerConverter.ToCheckListItem(trailer, SelectAssetCommand);
 

@@ -279,7 +279,7 @@ public partial class CheckListItemModel : ObservableObject
         {
             // Pass/fail steps need a Pass or Fail status; every other step type needs a non-blank
             // TextResponse.
-            this._requiredResponseFailure = this.StepType == StepType.PassOrFail
+            this._requiredResponseFailure = this.StepType == StepType.PassFail
                 ? this.Status == CheckStatus.NotActioned
                 : string.IsNullOrWhiteSpace(this.TextResponse);
         }
@@ -334,7 +334,7 @@ public partial class CheckListItemModel : ObservableObject
 
     private CheckListButtonType GetButtonType(StepLibraryModel stepLibrary)
     {
-        return stepLibrary.StepType == StepType.PassOrFail ? CheckListButtonType.PassAndFail : CheckListButtonType.Pencil;
+        return stepLibrary.StepType == StepType.PassFail ? CheckListButtonType.PassAndFail : CheckListButtonType.Pencil;
     }
 
     #endregion

@@ -30,7 +30,7 @@ public interface IVehicleRequests
    /// <param name="refresh">Indicator of whether the refresh.</param>
    /// <param name="onCompleted">Action to be performed when the action completes.</param>
    /// <param name="isLocallyCreated">if set to <c>true</c> [is locally created].</param>
-   void GetVehicleById(long orgId, long assetId, Func<VehicleModel, Task> refresh, Action onCompleted, bool isLocallyCreated = false);
+   void GetVehicleById(long orgId, long assetId, Func<VehicleModel, Task> refresh, Action onCompleted, bool isLocallyCreated = false, bool forceRefresh = false);
 
    /// <summary>
    /// Saves the vehicles.

@@ -1,0 +1,9 @@
+namespace ValroLio.VehicleInspection.Mobile.Controls.ListItems.Enums;
+
+public enum CheckStatus
+{
+    None,
+    NotActioned,
+    Passed,
+    Failed
+}

@@ -1,0 +1,9 @@
+namespace ValroLio.VehicleInspection.Mobile.Enums;
+
+public enum CommentRequirement
+{
+    OnFail,
+    Always,
+    Optional,
+    Hide
+}

@@ -1,0 +1,9 @@
+namespace ValroLio.VehicleInspection.Mobile.Enums;
+
+/// <summary>
+/// Where a step comment came from; saved as a number in CommentResultData.Source.
+/// </summary>
+public enum CommentResultSource
+{
+    Library
+}

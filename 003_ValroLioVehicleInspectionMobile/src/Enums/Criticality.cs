@@ -1,0 +1,9 @@
+namespace ValroLio.VehicleInspection.Mobile.Enums;
+
+public enum Criticality
+{
+    Critical,
+    Major,
+    Minor,
+    NotApplicable
+}

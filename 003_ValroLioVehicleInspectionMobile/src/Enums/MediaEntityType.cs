@@ -1,0 +1,7 @@
+namespace ValroLio.VehicleInspection.Mobile.Enums;
+
+public enum MediaEntityType
+{
+    OpenIssue,
+    StepRecord
+}

@@ -1,0 +1,8 @@
+namespace ValroLio.VehicleInspection.Mobile.Enums;
+
+public enum OpenIssueStatus
+{
+    Open,
+    ApprovalRequired,
+    Resolved
+}

@@ -1,0 +1,9 @@
+namespace ValroLio.VehicleInspection.Mobile.Models.Enums;
+
+public enum AssetSortType
+{
+    ByMostRecentlyUsed,
+    ByDescription,
+    ByRegistrationNumber,
+    ByFleetNumber
+}

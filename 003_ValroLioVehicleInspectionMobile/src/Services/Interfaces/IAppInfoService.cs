@@ -1,0 +1,6 @@
+namespace ValroLio.VehicleInspection.Mobile.Services.Interfaces;
+
+public interface IAppInfoService
+{
+    string AppName { get; }
+}
