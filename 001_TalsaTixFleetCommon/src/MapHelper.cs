@@ -8,6 +8,9 @@ namespace TalsaTix.Fleet.Common
     {
         Phone = 0,
         Tablet = 1,
+        IosTablet = 2,
+        Web = 3,
+        Talsatix = 4
     }
 
     public enum ToastType
@@ -39,7 +42,33 @@ namespace TalsaTix.Fleet.Common
         SubTrip = 7,
         AllDayTrips = 8,
         EditTrip = 9,
-        MyPosition = 10
+        MyPosition = 10,
+        AssetOverview = 11,
+        AssetMap,
+        AssetMovementMap,
+        FavouritesWithDriversMap,
+        TripAssignmentMap,
+        EventMap,
+        TripMap,
+        TripEventMap,
+        SubTripMap,
+        MapOnlyWithoutPopups,
+        ActiveTrails,
+        AllAsset,
+        Asset,
+        Both,
+        EventPosition,
+        EventTrips,
+        Favorite,
+        Favourites,
+        Generic,
+        Path,
+        Position,
+        QueryNotification,
+        SubTrips,
+        Subtrip,
+        TripExpired,
+        Trips
     }
 
 
@@ -55,6 +84,19 @@ namespace TalsaTix.Fleet.Common
         DayTripStart = 4,
         DayTripEnd = 5,
         SegmentTripStart = 6,
-        ActiveTrailNode = 7
+        ActiveTrailNode = 7,
+        Start = 8,
+        End,
+        Line,
+        TripMark,
+        Middle,
+        Stop,
+        Details,
+        StartFlag,
+        EndFlag,
+        GenericStart,
+        GenericEnd,
+        TripTracking,
+        TripsInMonth
     }
 }

@@ -11,7 +11,8 @@ namespace TalsaTix.Fleet.Common
         EventNotifications = 2,
         Settings = 3,
         Logout = 4,
-        Dashboard  = 5
+        Dashboard  = 5,
+        Alerts = 6
     }
 
     /// <summary>
@@ -20,6 +21,8 @@ namespace TalsaTix.Fleet.Common
     public enum MenuItemType
     {
         Root,
-        FirstLevel
+        FirstLevel,
+        WithoutChildren,
+        SingleChild
     }
 }

@@ -30,7 +30,10 @@ namespace TalsaTix.Fleet.Common
     {
         NotMoving,
         Unknown,
-        Moving
+        Moving,
+        GreenSpeed = Moving,
+        Parked = NotMoving,
+        Stopped = 3
     }
 
     /// <summary>
@@ -49,7 +52,8 @@ namespace TalsaTix.Fleet.Common
     public enum PlatformType
     {
         iOS = 1,
-        Android = 2
+        Android = 2,
+        Mobile = 3
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Eventsets;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Helpers;
 using System.Collections.Generic;
 

@@ -28,7 +28,16 @@ namespace TalsaTix.Fleet.Common
         DriverID,
         EmployeeNumber,
         Speed,
-        IgnitionStatus
+        IgnitionStatus,
+        Name,
+        ThirdPartyId,
+        FleetNo,
+        ThirdPartyIdDriver,
+        Driver,
+        Registration,
+        MaxSpeed,
+        Id,
+        Ignition
     }
 
     /// <summary>

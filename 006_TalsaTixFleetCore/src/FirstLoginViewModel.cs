@@ -1,14 +1,11 @@
 using System;
 using System.Threading.Tasks;
 using TalsaTix.Fleet.Common;
-using TalsaTix.Fleet.Core.Agents.V1;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.ViewModels;
 using TalsaTix.Fleet.Core.ViewModels.Navigation;
-using TalsaTix.Fleet.Core.ViewModels.Settings;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
-using TalsaTix.Mobile.Fleet.WebApi.Shared.Models.V1.Asset;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using TalsaTix.Fleet.Language;

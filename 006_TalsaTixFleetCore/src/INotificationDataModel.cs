@@ -1,4 +1,3 @@
-using TalsaTix.Fleet.Core.Services.WebApi.Client.Models.Notification;
 
 namespace TalsaTix.Fleet.Core
 {

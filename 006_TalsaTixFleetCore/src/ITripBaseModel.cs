@@ -1,4 +1,3 @@
-using TalsaTix.Fleet.Core.Services.WebApi.Client.Models.Reports;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
 using System;
 

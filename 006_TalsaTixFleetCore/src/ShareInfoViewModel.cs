@@ -338,6 +338,12 @@ namespace TalsaTix.Fleet.Core
         }
 
 
+        private void GetFavouriteAndPosition()
+        {
+            FavouriteVM = _shareInfo.IsDriver ? Task.Run(CreateFavouriteViewModelFromDriver).Result : _assetManager.LoadFavouriteAsset(_shareInfo.FavouriteId);
+            _position = _shareInfo.FavouritePosition ?? FavouriteVM?.Position;
+        }
+
         /// <summary>
         /// Loads the driver favourite for the shared favourite id.
         /// </summary>

@@ -6,6 +6,7 @@ using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Core.ViewModels;
 using TalsaTix.Fleet.Core.ViewModels.Common;
 using TalsaTix.Fleet.Core.ViewModels.DirtyCheckModels;
+using TalsaTix.Fleet.Core.ViewModels.Maps;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using System;

@@ -166,7 +166,7 @@ namespace TalsaTix.Fleet.Core
 					// Clears the selected annotation first, then passing null to SetActiveTrail
 					// closes the trail.
 					ParentMapViewModel.UnselectAnnotation();
-					ParentMapViewModel.SetActiveTrail(null, fromParentMap: true);
+					ParentMapViewModel.SetActiveTrail(null, fetchData: false);
 				});
 				return _toggleActiveTrailCommand;
 			}

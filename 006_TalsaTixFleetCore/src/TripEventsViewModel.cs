@@ -4,12 +4,10 @@ using System.Threading.Tasks;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Common.Enums;
 using TalsaTix.Fleet.Core.Managers;
-using TalsaTix.Fleet.Core.Models;
 using TalsaTix.Fleet.Core.ViewModels;
 using TalsaTix.Fleet.Core.ViewModels.Common;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
 using TalsaTix.Fleet.Core.ViewModels.Selections;
-using TalsaTix.Fleet.Core.ViewModels.People;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Fleet.Utilities.Platform.Application;
@@ -18,7 +16,6 @@ using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Xamarin.Essentials;
 
 namespace TalsaTix.Fleet.Core
 {

@@ -1,12 +1,10 @@
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Core.Managers;
-using TalsaTix.Fleet.Core.Models;
 using TalsaTix.Fleet.Core.ViewModels;
 using TalsaTix.Fleet.Core.ViewModels.Favourites;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Fleet.Utilities.Platform.Application;
-using TalsaTixViews.Shared.Core.Models;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;

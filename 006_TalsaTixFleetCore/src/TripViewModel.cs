@@ -25,7 +25,7 @@ namespace TalsaTix.Fleet.Core
     /// are held as preformatted strings and paired with a unit string, while the Display*
     /// properties join them for the UI.
     /// </summary>
-    public class TripViewModel : BaseViewModel, ITripModel
+    public class TripViewModel : BaseViewModel, ITripModel, ITripDataModel
     {
         private readonly IAssetManager _assetManager;
         private readonly IApplicationConfiguration _appConfigService;

@@ -6,11 +6,7 @@ using TalsaTix.Fleet.Data.Mappings;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.DriverState;
 using TalsaTix.Mobile.Fleet.WebApi.Client;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Interfaces;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Agreements;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Units;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Dashboard;
 using Newtonsoft.Json;
 using System;
@@ -22,14 +18,7 @@ using System.Threading.Tasks;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Assets;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Assets;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Drivers;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.ApplicationSettings;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Vehicles;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.MessageCentre;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.MessageCentre;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Trips;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Helpers;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Dashboard;
-using TalsaTix.Fleet.Common.Models.DTO;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Locations;
 
 namespace TalsaTix.Fleet.Data

@@ -3,10 +3,6 @@ using TalsaTix.Fleet.Data.Cache;
 using TalsaTix.Fleet.Data.Interfaces;
 using TalsaTix.Fleet.Data.Mappings;
 using TalsaTix.Mobile.Fleet.WebApi.Client;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Asset;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Driver;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Messages;
-using TalsaTix.Mobile.Fleet.WebApi.Client.Models.TalsaTix;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -15,8 +11,6 @@ namespace TalsaTix.Fleet.Data
 {
   public partial class DataController : IDataController
   {
-    private readonly ICacheManager cacheManager;
-    private readonly ITalsaTixFleetMobileApiClient apiDataService;
 
     public async Task<List<ExtendedPositionEntity>> GetLatestFavouritePositions(List<long> assetIds, List<long> driverIds, bool fetchFromCache, bool mustFetch = false)
     {

@@ -20,6 +20,7 @@ using TalsaTix.Mobile.Core.WebApi.Shared.Models.Trips;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Users;
 using TalsaTix.Fleet.Common.Models;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Helpers;
+using TalsaTix.Mobile.Core.WebApi.Shared.Models.Positions;
 using TalsaTix.Fleet.Language;
 
 namespace TalsaTix.Fleet.Data
@@ -32,7 +33,7 @@ namespace TalsaTix.Fleet.Data
 
         #region Trips
 
-        public async Task<(List<TripEntity> Trips, List<TripEventEntity> TripEvents, List<CostEntity> Costs, List<FuelPurchaseEntity> Fuels)> GetTripsForFavourite(long favouriteId, bool isAsset, long? beforeTripId = null, long? afterTripId = null, long? lastCostEntryId = null, long? lastFuelEntryId = null, ModelZonedDateTime lastEntryDate = null)
+        public async Task<(List<TripEntity> Trips, List<TripEventEntity> TripEvents, List<CostEntity> Costs, List<FuelPurchaseEntity> FuelPurchases)> GetTripsForFavourite(long favouriteId, bool isAsset, long? beforeTripId = null, long? afterTripId = null, long? lastCostEntryId = null, long? lastFuelEntryId = null, ModelZonedDateTime lastEntryDate = null)
         {
             List<TripEntity> newTrips = null, trips = null;
             List<TripEventEntity> newTripEvents = null, tripEvents = null;
@@ -505,6 +506,33 @@ namespace TalsaTix.Fleet.Data
                 await apiDataService.GetSubscriptionEntityStateSummaryCollectionByOrgIdAsync();
 
             return result;
+        }
+
+        public async Task<List<ModelSubscriptionEntityStatus>> GetSubscriptionEntityStatusCollectionByOrgIdAsync()
+        {
+            var result = await apiDataService.GetSubscriptionEntityStatusCollectionByOrgIdAsync();
+            return result;
+        }
+
+        public async Task<List<ModelSubscriptionDetail>> GetSubscriptionDetailCollectionByOrgIdAsync()
+        {
+            var result = await apiDataService.GetSubscriptionDetailCollectionByOrgIdAsync();
+            return result;
+        }
+
+        public async Task<bool> HasAnySubscriptionByOrgIdAndStateAsync(CoreEnums.SubscriptionState state)
+        {
+            bool result = await apiDataService.HasAnySubscriptionByOrgIdAndStateAsync(state);
+            return result;
+        }
+
+        #endregion
+
+        #region AVL Replay
+
+        public async Task<ModelTrack> GetAvlCollectionByAssetIdAsync(long assetId, long lastTripId, long lastPositionId, bool lastIsAssetMoving)
+        {
+            return await apiDataService.GetAvlCollectionByAssetIdAsync(assetId, lastTripId, lastPositionId, lastIsAssetMoving);
         }
 
         #endregion

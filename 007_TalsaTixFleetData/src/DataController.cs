@@ -1,28 +1,18 @@
 using Akavache;
 using TalsaTix.Fleet.Common;
-using TalsaTix.Fleet.Common.Mappings;
-using TalsaTix.Fleet.Common.Map;
 using TalsaTix.Fleet.Common.Models;
-using TalsaTix.Fleet.Common.Map.PinRotation;
 
 using TalsaTix.Fleet.Data.Cache;
-using TalsaTix.Fleet.Data.Converters;
-using TalsaTix.Fleet.Data.Exceptions;
 using TalsaTix.Fleet.Data.Interfaces;
 using TalsaTix.Fleet.Data.Mappings;
-using TalsaTix.Fleet.Data.Responses;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;
 using Newtonsoft.Json;
 using TalsaTix.Mobile.Fleet.WebApi.Client;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models;
-using TalsaTix.Mobile.Fleet.WebApi.Client.RequestParameters;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Complex;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.DTO;
 using TalsaTix.Mobile.Core.WebApi.Shared.Status;
 using TalsaTix.Fleet.Utilities;
-using TalsaTix.Fleet.Utilities.AppPublic;
 using TalsaTix.Fleet.Utilities.Platform.System;
 using System;
 using System.Collections.Generic;
@@ -30,19 +20,11 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using TalsaTix.Fleet.Common.Extensions;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Assets;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Erp;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Events;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Groups;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Notifications;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Trips;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Users;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Zones;
-using TalsaTix.Mobile.Core.WebApi.Shared.Support.BaseEntities;
-using TalsaTix.Mobile.Core.WebApi.Shared.Support.StatusEnums;
-using TalsaTix.Fleet.Utilities.Platform.Location;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Erp.Logistics;
 using TalsaTix.Fleet.Utilities.Platform.Files;
 
 namespace TalsaTix.Fleet.Data
@@ -561,6 +543,12 @@ namespace TalsaTix.Fleet.Data
                 }
             }
             return sites;
+        }
+
+        public async Task<List<SiteEntity>> GetSitesForUser()
+        {
+            var orgAndSites = await apiDataService.GetOrgAndSiteCollectionByUserIdAsync();
+            return orgAndSites?.SiteCollection.Map<List<SiteEntity>>();
         }
 
         public async Task<List<SiteEntity>> GetSitesByOrgId(long orgId, bool ignoreCache = false)

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using TalsaTix.Mobile.Core.WebApi.Shared.Clients;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
+using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
 using TalsaTix.Mobile.Core.WebApi.Shared.Http;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models;
 using TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos.SystemUsers;
@@ -157,6 +158,15 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client
                 return authPermissionsResp;
             }
         }
+
+        // The interfaces name the base class's Run... operations without the prefix.
+        Task<ITalsaTixHttpResponseModel<List<ModelServerEnvironment>>> IMobileWebApiClient.GetServerEnvironmentCollectionAsync() => RunGetServerEnvironmentCollectionAsync();
+        public Task<ITalsaTixHttpResponseModel<Dictionary<int, List<long>>>> AuthorizeByGroupIdsAsync(List<int> permissionIds, List<long> siteIds) => RunAuthorizeByGroupIdsAsync(permissionIds, siteIds);
+        public Task<ITalsaTixHttpResponseModel<string>> AuthorizeByPermissionIdAsync(int permissionId, long siteId) => RunAuthorizeByPermissionIdAsync(permissionId, siteId);
+        public Task<ITalsaTixHttpResponseModel<Dictionary<long, bool>>> AuthorizeByPermissionAndGroupIdsAsync(int permissionId, List<long> siteIds) => RunAuthorizeByPermissionAndGroupIdsAsync(permissionId, siteIds);
+        public Task<ITalsaTixHttpResponseModel<Dictionary<int, bool>>> AuthorizeByPermissionIdsAndGroupAsync(List<int> permissionIds, long groupId) => RunAuthorizeByPermissionIdsAndGroupAsync(permissionIds, groupId);
+        public ITalsaTixHttpResponseModel<List<int>> AuthorizeByPermissionIdsAndPlatformTypeAsync(List<int> permissionIds) => new TalsaTixHttpResponseModel<List<int>>(AuthorizeByPermissionIdsAndPlatformType(permissionIds));
+        public ITalsaTixHttpResponseModel<string> AuthorizeByPermissionIdAndPlatformTypeAsync(int permissionIds) => new TalsaTixHttpResponseModel<string>(AuthorizeByPermissionIdAndPlatformType(permissionIds).ToBooleanString());
 
         /// <summary>
         /// An orgId of 0 keeps the org already held in SessionParameters. Any other value replaces

@@ -6,7 +6,6 @@ using TalsaTix.Mobile.Core.WebApi.Shared.Models.Groups;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Helpers;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Locations;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Logbook;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Mileages;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Positions;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Selections;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Trips;

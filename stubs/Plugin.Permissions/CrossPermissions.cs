@@ -4,7 +4,7 @@ using Plugin.Permissions.Abstractions;
 
 namespace Plugin.Permissions.Abstractions
 {
-    public enum Permission { Camera, Storage }
+    public enum Permission { Camera, Storage, Location }
 
     public enum PermissionStatus { Denied, Disabled, Granted, Restricted, Unknown }
 

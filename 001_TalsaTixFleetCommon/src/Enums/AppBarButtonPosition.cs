@@ -8,5 +8,10 @@ namespace TalsaTix.Fleet.Common.Enums
         /// Only two positions exist. The values are fixed by the comment above.
         /// </summary>
         Right = 1,
+        ActionBar = 2,
+        End = 3,
+        LhsFromLeft = 4,
+        PageRightFirst = 5,
+        PopUp = 6
     }
 }

@@ -25,6 +25,27 @@ namespace TalsaTix.Fleet.Common.Enums
         DeleteButton = 13,
         SitesButton = 14,
         EditPencilButton = 15,
-        MoreButton = 16
+        MoreButton = 16,
+        Save = 17,
+        BackButton = 18,
+        BackArrow = 19,
+        Accept = 20,
+        Action = 21,
+        Close = 22,
+        CrossButton = 23,
+        DeleteText = 24,
+        DirtyCheckBack = 25,
+        DirtyCheckSave = 26,
+        DisabledPlusButton = 27,
+        Done = 28,
+        Edit = 29,
+        ExclamationButton = 30,
+        FavouritesButton = 31,
+        Icon = 32,
+        Rule = 33,
+        RuleDisabled = 34,
+        Sites = 35,
+        TaskListButton = 36,
+        UserDp = 37
     }
 }

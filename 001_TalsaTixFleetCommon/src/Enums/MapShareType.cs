@@ -7,6 +7,8 @@ namespace TalsaTix.Fleet.Common.Enums
     {
         Favourite = 0,
         Trip = 1,
-        Event = 2
+        Event = 2,
+        CurrentPosition = 3,
+        TripEvent = 4
     }
 }

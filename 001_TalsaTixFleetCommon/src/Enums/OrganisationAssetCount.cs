@@ -7,6 +7,9 @@ namespace TalsaTix.Fleet.Common.Enums
     {
         Unknown = 0,
         ZeroAssets = 1,
-        MoreThanZeroAssets = 2
+        MoreThanZeroAssets = 2,
+        NoAssets = 3,
+        HasAssets = 4,
+        NoOrgSelected = 5
     }
 }

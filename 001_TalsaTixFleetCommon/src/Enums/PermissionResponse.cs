@@ -17,5 +17,8 @@ namespace TalsaTix.Fleet.Common.Enums
         Unknown,
 
         TakenToSettings,
+        Allowed,
+        Authorized,
+        ShowingOpenSettings
     }
 }

@@ -6,6 +6,12 @@ namespace TalsaTix.Fleet.Common.Enums
     public enum ViewModelState
     {
         Initial,
-        Reselection
+        Reselection,
+        View,
+        Selection,
+        Tabbed,
+        Edit,
+        Init,
+        Root
     }
 }

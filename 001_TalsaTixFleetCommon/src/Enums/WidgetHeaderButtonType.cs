@@ -8,5 +8,7 @@ namespace TalsaTix.Fleet.Common.Enums
         /// Settings is 1 because it follows Back.
         /// </summary>
         Settings,
+        SettingsButton,
+        BackButton
     }
 }

@@ -10,6 +10,7 @@ using TalsaTix.Fleet.Utilities;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Logbook;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Positions;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Assets;
+using MvvmCross.Logging;
 using MvvmCross.ViewModels;
 using System;
 using System.Collections.Generic;

@@ -8,10 +8,7 @@ using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Devices;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Sessions;
 using System.Threading;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models;
-using TalsaTix.Fleet.Core.Navigation.ViewModels.Authentication;
-using TalsaTix.Fleet.Core.Language;
 using TalsaTix.Fleet.Language;
-using TalsaTix.Fleet.Model.Constants;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using TalsaTix.Fleet.Core.Helpers.Interfaces;
@@ -20,15 +17,8 @@ using TalsaTix.Mobile.Core.WebApi.Shared.Status;
 using TalsaTix.Fleet.Utilities.Platform.System;
 using TalsaTix.Fleet.Utilities.Platform.Application;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
-using TalsaTix.Fleet.Utilities.Platform.Location;
-using TalsaTix.Fleet.Utilities.Platform.BarcodeScanning;
-using TalsaTix.Fleet.Utilities.Platform.Toast;
-using TalsaTix.Fleet.Utilities.Platform.ActivityIndicator;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Data.Interfaces;
-using TalsaTix.Fleet.Core.Navigation.Parameters;
-using TalsaTix.Fleet.Utilities.Platform.Storage.Public;
-using TalsaTix.Fleet.Utilities.Platform.Storage;
 
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
 using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
@@ -279,7 +269,7 @@ namespace TalsaTix.Fleet.Core.Managers
                     MobilePlatformType = _appConfigService.GetPlatformType().ToString(),
                     DeviceToken = _userSettings.DeviceToken,
                     ApplicationId = AppID,
-                    DeviceKey = Xamarin.Essentials.DeviceInfo.Model + " - " + Xamarin.Essentials.DeviceInfo.Manufacturer + " - " + Xamarin.Essentials.DeviceInfo.Name
+                    DeviceKey = Microsoft.Maui.Devices.DeviceInfo.Model + " - " + Microsoft.Maui.Devices.DeviceInfo.Manufacturer + " - " + Microsoft.Maui.Devices.DeviceInfo.Name
                 };
 
                 if (_userSettings.MustDeRegister)
@@ -313,7 +303,7 @@ namespace TalsaTix.Fleet.Core.Managers
                 MobilePlatformType = _appConfigService.GetPlatformType().ToString(),
                 DeviceToken = deviceToken,
                 ApplicationId = AppID,
-                DeviceKey = Xamarin.Essentials.DeviceInfo.Model + " - " + Xamarin.Essentials.DeviceInfo.Manufacturer + " - " + Xamarin.Essentials.DeviceInfo.Name
+                DeviceKey = Microsoft.Maui.Devices.DeviceInfo.Model + " - " + Microsoft.Maui.Devices.DeviceInfo.Manufacturer + " - " + Microsoft.Maui.Devices.DeviceInfo.Name
             };
 
            await _apiDataService.DeRegisterDeviceToken(deToken).ConfigureAwait(false);

@@ -1,5 +1,4 @@
 using TalsaTix.Fleet.Common;
-using TalsaTix.Fleet.Core.ViewModels.Events;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Mobile.Core.WebApi.Shared.Status;
 using System.Threading.Tasks;
@@ -20,7 +19,8 @@ namespace TalsaTix.Fleet.Core.Managers
         /// Runs func and reports any error except an unauthorized one, which triggers a session
         /// resume and a second attempt.
         /// </summary>
-        protected async Task<TResult> CheckForErrorsAsync<TResult>(Func<Task<TResult>> func, string errorTitle, bool nonDefaultResultOnError = false, TResult errorResult = default, bool showError = true, Func<Task> finallyFunc = null, [CallerMemberName] string methodName = default)
+        protected async Task<TResult> CheckForErrorsAsync<TResult>(Func<Task<TResult>> func, string errorTitle, bool nonDefaultResultOnError = false, TResult errorResult = default, bool showError = true, Func<Task> finallyFunc = null, [CallerMemberName] string methodName = default,
+            bool fetchFromApi = true, string fName = null, bool showErrorAndExit = false, Action onFinally = null, bool resetIsBusy = false, TResult defaultReturn = default)
         {
             try
             {
@@ -28,13 +28,13 @@ namespace TalsaTix.Fleet.Core.Managers
             }
             catch (Exception ex)
             {
-                if (ex is TalsaTixMobileUnauthorizedException)
+                if (ex is TalsaTixMobileUnauthorizedException && fetchFromApi)
                 {
                     // On an expired session, func runs again through ResumeSession; errors from
                     // that retry are not caught here and skip HandleError.
                     return await (await _authManager.ResumeSession<Task<TResult>>(() => func()).ConfigureAwait(false));
                 }
-                ErrorHandler.HandleError(string.IsNullOrEmpty(errorTitle) ? "An error has occurred." : errorTitle, ex, this.GetType().ToString(), methodName, showError);
+                ErrorHandler.HandleError(string.IsNullOrEmpty(errorTitle) ? "An error has occurred." : errorTitle, ex, this.GetType().ToString(), fName ?? methodName, showError || showErrorAndExit);
 
                 if (nonDefaultResultOnError)
                 {
@@ -43,7 +43,7 @@ namespace TalsaTix.Fleet.Core.Managers
 
                 // Reached only when nonDefaultResultOnError is false, so errorResult is ignored
                 // unless that flag is set.
-                return default(TResult);
+                return defaultReturn;
             }
             finally
             {
@@ -52,11 +52,12 @@ namespace TalsaTix.Fleet.Core.Managers
                 {
                     await finallyFunc();
                 }
+                onFinally?.Invoke();
             }
 
         }
 
-        protected async Task CheckForErrorsAsync(Func<Task> func, string errorTitle, bool showError = true, Func<Task> finallyFunc = null, [CallerMemberName] string methodName = default)
+        protected async Task CheckForErrorsAsync(Func<Task> func, string errorTitle, bool showError = true, Func<Task> finallyFunc = null, [CallerMemberName] string methodName = default, bool fetchFromApi = true, string fName = null)
         {
             try
             {
@@ -64,14 +65,14 @@ namespace TalsaTix.Fleet.Core.Managers
             }
             catch (Exception ex)
             {
-                if (ex is TalsaTixMobileUnauthorizedException)
+                if (ex is TalsaTixMobileUnauthorizedException && fetchFromApi)
                 {
                     // The retried task is awaited so its completion, or its exception, reaches the
                     // caller.
                     await (await _authManager.ResumeSession<Task>(() => func()).ConfigureAwait(false));
                     return;
                 }
-                ErrorHandler.HandleError(string.IsNullOrEmpty(errorTitle) ? "An error has occurred." : errorTitle, ex, this.GetType().ToString(), methodName, showError);
+                ErrorHandler.HandleError(string.IsNullOrEmpty(errorTitle) ? "An error has occurred." : errorTitle, ex, this.GetType().ToString(), fName ?? methodName, showError);
             }
             finally
             {

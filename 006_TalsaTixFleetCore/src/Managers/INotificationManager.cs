@@ -1,7 +1,6 @@
 namespace TalsaTix.Fleet.Core.Managers
 {
     using Common;
-    using Helpers.Group;
     using ViewModels.Maps;
     using ViewModels.Notifications;
     using ViewModels.NotificationRules;

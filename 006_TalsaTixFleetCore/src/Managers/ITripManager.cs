@@ -5,7 +5,6 @@ namespace TalsaTix.Fleet.Core.Managers
 {
     using System.Threading.Tasks;
     using MvvmCross.ViewModels;
-    using ViewModels.Trips;
 
     /// <summary>
     /// Trip history paging; optional cursors mark where the previous page ended.

@@ -13,6 +13,7 @@ using TalsaTix.Fleet.Data.Mappings;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
+using Utility = TalsaTix.Fleet.Utilities.Utility;
 using TalsaTix.Mobile.Fleet.WebApi.Client;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Notifications;
@@ -67,7 +68,7 @@ namespace TalsaTix.Fleet.Core.Managers
                         notification.EventTime.IsoDateTimeString = modelPayload.EventDateTime.ToString();
                         notification.EventTime.TimeZoneShortCode = modelPayload.TimeZone;
 
-                        NotificationViewModel vmNotification = notification.MapNotificationEntity().Map<NotificationViewModel>();
+                        NotificationViewModel vmNotification = notification.MapNotificationEntity<NotificationEntity>().Map<NotificationViewModel>();
 
                         // HasPosition is copied from the payload after the view model mapping.
                         vmNotification.HasPosition = modelPayload.HasPosition;

@@ -281,7 +281,7 @@ namespace TalsaTix.Fleet.Core.Managers
             {
                 // Utility.Try returns null when mapping fails, and then nothing is saved.
                 var siteEntity = Utility.Try(() => site.Map<SiteEntity>(),
-                                             failureMessage: "OrganisationManager failed to map site view model to site!");
+                                             message: "OrganisationManager failed to map site view model to site!");
                 if (siteEntity != null)
                 {
                     await _dataContext.SaveSiteSelection(siteEntity);
@@ -298,7 +298,7 @@ namespace TalsaTix.Fleet.Core.Managers
             await CheckForErrorsAsync(async () =>
             {
                 var siteEntities = Utility.Try(() => siteModels.Map<List<SiteEntity>>(),
-                                               failureMessage: "OrganisationManager failed to map sites view model to sites!");
+                                               message: "OrganisationManager failed to map sites view model to sites!");
                 //Remove artificial 'All' site
                 if (siteEntities != null)
                 {

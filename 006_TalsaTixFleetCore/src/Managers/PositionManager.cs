@@ -1,7 +1,6 @@
 using TalsaTix.Fleet.Core.Helpers.Interfaces;
 using TalsaTix.Fleet.Core.Mapping;
 using TalsaTix.Fleet.Core.ViewModels.Favourites;
-using TalsaTix.Fleet.Core.WebApiClient.Interfaces;
 using TalsaTix.Fleet.Data.Interfaces;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;

@@ -796,7 +796,7 @@ namespace TalsaTix.Fleet.Core.Mapping
         /// <typeparam name="T"></typeparam>
         /// <param name="source"></param>
         /// <param name="dest"></param>
-        public static void Map<T>(this FuelPurchaseEntity source, FuelPurchaseViewModel dest) where T : FuelPurchaseViewModel
+        public static void Map(this FuelPurchaseEntity source, FuelPurchaseViewModel dest)
         {
             if (source == null)
             {
@@ -924,7 +924,7 @@ namespace TalsaTix.Fleet.Core.Mapping
         /// <typeparam name="T"></typeparam>
         /// <param name="source"></param>
         /// <param name="dest"></param>
-        public static CostsViewModel Map<T>(this CostEntity source, CostsViewModel dest) where T : CostsViewModel
+        public static CostsViewModel Map(this CostEntity source, CostsViewModel dest)
         {
             if (source == null)
             {

@@ -20,7 +20,7 @@ namespace TalsaTix.Fleet.Core.Routers
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using Xamarin.Essentials;
+    using Microsoft.Maui.Devices;
 
     /// <summary>
     /// Decides which main tabs exist from the user's read permissions and device idiom, and tracks

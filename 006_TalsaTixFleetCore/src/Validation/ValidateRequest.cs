@@ -14,7 +14,7 @@ namespace TalsaTix.Fleet.Core.Validation
         public ValidateResult Validate<TRequest, TValidator>(TRequest request, bool forceValidate = false) where TRequest : class where TValidator : class, IValidator, new()
         {
             var validator = Activator.CreateInstance<TValidator>();
-            var result = validator.Validate(request);
+            var result = validator.Validate(new ValidationContext<TRequest>(request));
 
             var model = new ValidateResult
             {
@@ -31,7 +31,7 @@ namespace TalsaTix.Fleet.Core.Validation
         public ValidateResult Validate<TRequest, TValidator>(TRequest request, Dictionary<string, string> mappings, bool forceValidate = false) where TRequest : class where TValidator : class, IValidator, new()
         {
             var validator = Activator.CreateInstance<TValidator>();
-            var result = validator.Validate(request);
+            var result = validator.Validate(new ValidationContext<TRequest>(request));
 
             var model = new ValidateResult
             {
@@ -61,7 +61,7 @@ namespace TalsaTix.Fleet.Core.Validation
         {
             var validator = Activator.CreateInstance<TValidator>();
             // ConfigureAwait(false) means the result may come back off the UI thread.
-            var result = await validator.ValidateAsync(request, properties).ConfigureAwait(false);
+            var result = await validator.ValidateAsync(request, default, properties).ConfigureAwait(false);
 
             var model = new ValidateResult
             {

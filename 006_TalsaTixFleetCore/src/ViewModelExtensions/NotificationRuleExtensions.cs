@@ -3,6 +3,8 @@ using System.Linq;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Core.ViewModels.NotificationRules;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
+using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
+using TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters;
 using MvvmCross;
 
 namespace TalsaTix.Fleet.Core.ViewModelExtensions

@@ -5,12 +5,8 @@ using MvvmCross.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using TalsaTix.Fleet.Common;
-using TalsaTix.Fleet.Core.Extensions.Navigation;
-using TalsaTix.Fleet.Core.Mvx.Commands;
 using TalsaTix.Fleet.Core.Messages;
 using TalsaTix.Fleet.Utilities;
-using TalsaTix.Fleet.Core.Messages.Location;
-using TalsaTix.Fleet.Core.Models;
 
 namespace TalsaTix.Fleet.Core.ViewModels
 {

@@ -12,7 +12,6 @@ using TalsaTix.Fleet.Core.Messages;
 using TalsaTix.Fleet.Core.ViewModels.Common;
 using TalsaTix.Fleet.Core.ViewModels.DirtyCheckModels;
 using TalsaTix.Fleet.Core.ViewModels.Favourites.Assets;
-using TalsaTix.Fleet.Core.ViewModels.ModelValidators.NotificationRule;
 using TalsaTix.Fleet.Core.ViewModels.Notifications;
 using TalsaTix.Fleet.Core.ViewModels.NotificationRules;
 using TalsaTix.Fleet.Core.ViewModels.RegionalSettings;
@@ -20,7 +19,6 @@ using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Fleet.Utilities.Platform.Application;
-using TalsaTix.Fleet.Utilities.Platform.Common;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
 using Newtonsoft.Json;
 using FluentValidation;
@@ -63,9 +61,6 @@ namespace TalsaTix.Fleet.Core.ViewModels
 
         [MvxInject]
         public IMvxMessenger Messenger { get; set; }
-
-        [MvxInject]
-        public ISubscriptionManager SubstriptionManager { get; set; }
 
         [MvxInject]
         public IUserSettings UserSettings { get; set; }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using TalsaTix.Fleet.Common;
-using TalsaTix.Fleet.Core.Extensions.Navigation;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.Mapping;
 using TalsaTix.Fleet.Core.Messages;

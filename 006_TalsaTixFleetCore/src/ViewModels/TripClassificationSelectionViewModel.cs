@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using TalsaTix.Fleet.Common.Enums;
 using TalsaTix.Fleet.Common.Models;
-using TalsaTix.Fleet.Core.Constants;
-using TalsaTix.Fleet.Core.Extensions;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.Messages;
 using TalsaTix.Fleet.Core.ViewModels.Common;

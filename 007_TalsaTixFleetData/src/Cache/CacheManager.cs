@@ -33,10 +33,10 @@ namespace TalsaTix.Fleet.Data.Cache
     public async Task<TResult> GetOrFetchObject<TResult>(
       string key,
       Func<Task<TResult>> fetchFunc,
-      DateTimeOffset expiryDate,
+      DateTimeOffset? expiryDate = null,
       bool cacheNulls = false)
     {
-      TResult obj = await BlobCache.LocalMachine.GetOrFetchObject<TResult>(key, fetchFunc, new DateTimeOffset?(expiryDate));
+      TResult obj = await BlobCache.LocalMachine.GetOrFetchObject<TResult>(key, fetchFunc, expiryDate ?? CacheExpiry.OneDay);
       // A null result is still written by GetOrFetchObject, so unless cacheNulls is set it is
       // removed again and the next call fetches afresh.
       if (!cacheNulls && (object) obj == null)
@@ -130,6 +130,13 @@ namespace TalsaTix.Fleet.Data.Cache
         val = true;
       }
       return val;
+    }
+
+    public async Task LoadCacheAssets(List<long> assetIds)
+    {
+      var prefixes = assetIds.Select(id => $"{id}_").ToList();
+      foreach (string key in (await GetCacheKeys()).Where(k => prefixes.Any(k.StartsWith)))
+        await BlobCache.InMemory.Insert(key, await BlobCache.LocalMachine.Get(key));
     }
 
     public async Task Invalidate(string key)

@@ -17,10 +17,10 @@ namespace TalsaTix.Fleet.Data.Cache
         /// <returns>The or fetch object.</returns>
         /// <param name="key">Key to lookup in the cache</param>
         /// <param name="fetchFunc">Fetch function in case there's no object in the cache or in case it is already expired</param>
-        /// <param name="expiryDate">Expire date of the object being stored</param>
+        /// <param name="expiryDate">Expire date of the object being stored; the end of today when not given</param>
         /// <param name="cacheNulls">If set to true cache when the fetchFunc returns null, otherwise return default value of return type</param>
         /// <typeparam name="TResult">T object type</typeparam>
-        Task<TResult> GetOrFetchObject<TResult>(string key, Func<Task<TResult>> fetchFunc, DateTimeOffset expiryDate, bool cacheNulls = false);
+        Task<TResult> GetOrFetchObject<TResult>(string key, Func<Task<TResult>> fetchFunc, DateTimeOffset? expiryDate = null, bool cacheNulls = false);
 
         /// <summary>
         /// Gets the or fetch object from memory.
@@ -112,5 +112,11 @@ namespace TalsaTix.Fleet.Data.Cache
         /// <param name="prefix">optional prefix to filter on</param>
         /// <returns>The list of all keys in cache</returns>
         Task<List<string>> GetCacheKeys(string prefix = null);
+
+        /// <summary>
+        /// Loads the given assets' entries (keys "{assetId}_...") from the local store into the memory cache.
+        /// </summary>
+        /// <param name="assetIds">Ids of the assets</param>
+        Task LoadCacheAssets(List<long> assetIds);
     }
 }

@@ -303,16 +303,13 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Clients
             parameters.ServerInstanceUrl = DefaultServerInstanceUrl;
             if (parameters.PlatformType == TalsaTixPlatformType.None) parameters.PlatformType = TalsaTixPlatformType.LightFleet; 
             // The environment name is taken from the url only when it is blank. For example, a url
-            // containing the uat host gives "UAT". If the url matches more than one host, the last
-            // match wins.
+            // with a uat host gives "UAT".
             if (string.IsNullOrWhiteSpace(parameters.EnvironmentName))
             {
-                if (parameters.ServerInstanceUrl.Contains("fleetmobileapi.live.example")) parameters.EnvironmentName = "UK";
-                if (parameters.ServerInstanceUrl.Contains("fleetmobileapi.uat.example")) parameters.EnvironmentName = "UAT";
-                if (parameters.ServerInstanceUrl.Contains("fleetmobileapi.dev.example")) parameters.EnvironmentName = "INT";
+                parameters.EnvironmentName = parameters.ServerInstanceUrl.ToEnvironmentName();
             }
 
-            // If the url is not recognised and no name is set, it throws before any request is
+            // If the url is not valid and no name is set, it throws before any request is
             // sent.
             if (string.IsNullOrWhiteSpace(parameters.EnvironmentName)) throw new Exception("The specified environment name is either null or NOT supported");
 

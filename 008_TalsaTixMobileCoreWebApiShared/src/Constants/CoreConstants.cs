@@ -318,7 +318,8 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Constants
             /// </summary>
             None,
             Streamax,
-            Cathexis
+            Cathexis,
+            Vidtronix
         }
     }
 }

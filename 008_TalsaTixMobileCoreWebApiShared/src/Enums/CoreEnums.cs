@@ -51,6 +51,18 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             Unverified = 7,
             Inactive = 8,
             SuccessWithTemporaryPassword = 9,
+            Fail = Error,
+            Expired = TemporyPasswordExpired,
+            BadCredentials = InvalidCredentials,
+            PasswordInvalid = InvalidCredentials,
+            NoConnection = 10,
+            ConnectionProblem = 11,
+            ConversionError = 12,
+            UnableToResolve = 13,
+            Incorrect_app_version = 14,
+            NotTrusted = 15,
+            NotTrustedInsecure = 16,
+            NotValid = 17,
            
         }
 
@@ -78,7 +90,8 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             RequestHighResolutionVideo = 0,
             CathexisLinkCarrier = 1,
             ViewCombinedVideoClip = 2,
-            ViewImageClip = 3
+            ViewImageClip = 3,
+            Audio = 4
         }
 
         /// <summary>
@@ -106,13 +119,17 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             /// per 100 km in the second.
             /// </summary>
             DistanceUnitsPerVolumeUnits = 0,
-            VolumeUnitsPer100DistanceUnits = 1
+            VolumeUnitsPer100DistanceUnits = 1,
+            KmPerUnit = DistanceUnitsPerVolumeUnits,
+            FuelPurchase = 2
         }
 
         public enum EntityType : byte
         {
             Asset = 0,
-            User = 1
+            User = 1,
+            Vehicle = Asset,
+            Driver = User
         }
 
         public enum EventType : byte
@@ -166,7 +183,8 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             MetricHiRes = 3,
             SemiMetricUsGallons = 4,
             SemiMetricCanada = 5,
-            SemiMetricUk = 6
+            SemiMetricUk = 6,
+            SemiMetricUK = SemiMetricUk
         }
 
         public enum TalsaTixPlatformType : byte
@@ -174,7 +192,9 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             Unknown = 0,
             All = 1,
             LightFleet = 2,
-            PremiumFleet = 3
+            PremiumFleet = 3,
+            None = Unknown,
+            TalsaTixLight = LightFleet
         }
 
         public enum TalsaTixRsoType : byte
@@ -191,7 +211,12 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             Successful = 1,
             ImeiAlreadyInUse = 2,
             NoSubscriptionCredits = 3,
-            ImeiNotFound = 4
+            ImeiNotFound = 4,
+            IoTError = 5,
+            Failure = Error,
+            Success = Successful,
+            AlreadyExist = ImeiAlreadyInUse,
+            NotFound = ImeiNotFound
         }
 
         public enum MobileExeceptionType : byte
@@ -210,14 +235,20 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             Moving = 1,
             NotMoving = 2,
             NoMobileDevice = 3,
-            TabsPosition = 4
+            TabsPosition = 4,
+            Stationary = NotMoving
         }
 
         public enum NotificationRuleType : byte
         {
             Assets = 0,
             Drivers = 1,
-            Assetwithdrivers = 2
+            Assetwithdrivers = 2,
+            DurationWithinLocation = 3,
+            AssetsOnly = Assets,
+            DriversOnly = Drivers,
+            AssetsWithDrivers = Assetwithdrivers,
+            Vehicle = Assets
         }
 
         public enum NotificationStatus : byte
@@ -268,7 +299,15 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             Today = 0,
             Yesterday = 1,
             LastWeek = 2,
-            Last7Days = 3
+            Last7Days = 3,
+            ThisWeek = 4,
+            ThisMonth = 5,
+            ThisYear = 6,
+            Custom = 7,
+            None = 8,
+            Week = LastWeek,
+            Yesterdays7Days = Last7Days,
+            Monthly = ThisMonth
         }
 
         /// <summary>
@@ -285,7 +324,12 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             LocationStopped = 4,
 
             MovementBetween = 5,
-            DurationAtLocation = 6
+            DurationAtLocation = 6,
+            FuelLevel = 7,
+
+            LocationStarted = LocationStart,
+            LocationMovementBetween = MovementBetween,
+            LocationDurationAt = DurationAtLocation
         }
 
         /// <summary>
@@ -299,7 +343,13 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             Canceled = 2,
             Error = 3,
             InArrears = 4,
-            Suspended = 5
+            Suspended = 5,
+            NoSubscription = 6,
+            SubscriptionInArrears = InArrears,
+            Arrears = InArrears,
+            PastDue = InArrears,
+            SubscriptionSuspended = Suspended,
+            InTrashCan = Suspended
         }
 
         /// <summary>
@@ -396,7 +446,12 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             AdminBilling = 5,
             Premium = 6,
             ConsumerAdmin = 7,
-            SignUpAdmin = 8
+            SignUpAdmin = 8,
+            M2mSystem = 9,
+            Driver = Mobile,
+            NormalUser = Basic,
+            OrgAdmin = Admin,
+            Principal = Admin
         }
 
         public enum TripClassification : byte
@@ -420,7 +475,8 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Enums
             Volume = 6,
             Temperature = 7,
             Weight = 8,
-            Distance = 9
+            Distance = 9,
+            Fuel = 10
         }
     }
 }

@@ -1,4 +1,3 @@
-using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Utils.Helpers;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
 using TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos;
@@ -228,21 +227,10 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
             }
 
             // The environment is inferred from the server URL only when none is set. A URL
-            // matching none of these leaves it blank, and then no env header is sent.
+            // that is not valid leaves it blank, and then no env header is sent.
             if (string.IsNullOrWhiteSpace(sessionParameters.EnvironmentName))
             {
-                if (sessionParameters.ServerInstanceUrl.Contains("api.fleethost.example"))
-                {
-                    sessionParameters.EnvironmentName = "UK";
-                }
-                if (sessionParameters.ServerInstanceUrl.Contains("api.uat.fleethost.example"))
-                {
-                    sessionParameters.EnvironmentName = "UAT";
-                }
-                if (sessionParameters.ServerInstanceUrl.Contains("api.fleetdev.example"))
-                {
-                    sessionParameters.EnvironmentName = "INT";
-                }
+                sessionParameters.EnvironmentName = sessionParameters.ServerInstanceUrl.ToEnvironmentName();
             }
 
             if (string.IsNullOrEmpty(sessionParameters.ServerInstanceUrl))

@@ -38,6 +38,20 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
             return source.Trim('/').Trim('\\').Trim('?');
         }
 
+        /// <summary>
+        /// The one rule for a server address's environment: a "uat" label in the host gives "UAT",
+        /// an "int" or "dev" label gives "INT", any other address (the production list
+        /// fleetmobileapi.example, or a local server) gives "UK". A blank or invalid address gives null.
+        /// </summary>
+        public static string ToEnvironmentName(this string serverUrl)
+        {
+            if (!Uri.TryCreate(serverUrl?.Trim(), UriKind.Absolute, out var uri)) return null;
+            var labels = uri.Host.ToLowerInvariant().Split('.');
+            if (labels.Contains("uat")) return "UAT";
+            if (labels.Contains("int") || labels.Contains("dev")) return "INT";
+            return "UK";
+        }
+
         public static string ToUri(this WebRouteDefinition rd, IDictionary<string, string> parameters, bool appendExtraParametersToQueryString = true)
         {
             if (rd == null)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Selections;
 using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
+using TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters;
 using TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos.Trip;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos

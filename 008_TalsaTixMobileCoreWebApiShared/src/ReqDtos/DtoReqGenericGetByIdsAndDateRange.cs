@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Selections;
 using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
+using TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos
 {

@@ -110,7 +110,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
             {
                 // This overload takes no request object; the route plus the shared parameters are
                 // all that is sent.
-                var response = await SubmitWebRequestAsync<DtoMedicalAndRoadsideAssist>(FleetWebApiRoutes.GroupRoutes.Orgs.GetMedicalAndRoadsideAssistNumbersRoute, Parameters);
+                var response = await SubmitWebRequestAsync<DtoMedicalAndRoadsideAssist>(FleetWebApiRoutes.GroupRoutes.Orgs.GetMedicalAndRoadsideAssistNumbersRoute, Parameters, null);
                 return response.ToResponseModel(new ModelMedicalAndRoadsideAssist() { MedicalNumber = response.ResponseData.MedicalNumber, RoadsideNumber = response.ResponseData.RoadsideNumber });
             }
             catch

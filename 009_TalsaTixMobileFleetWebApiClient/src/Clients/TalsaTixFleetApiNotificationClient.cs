@@ -46,7 +46,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 Dto = NotificationConverters.ToDto(model)
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.SaveNotificationRuleRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<DtoNotificationRule>(FleetWebApiRoutes.NotificationRoutes.SaveNotificationRuleRoute, dtoReq, Parameters);
             return response.ToResponseModel(NotificationConverters.ToModel(response.ResponseData));
         }
 
@@ -74,7 +74,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 ExtraBoolean = markAsListed
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.GetNotificationCollectionByUserIdRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<List<DtoNotification>>(FleetWebApiRoutes.NotificationRoutes.GetNotificationCollectionByUserIdRoute, dtoReq, Parameters);
             return response.ToResponseModel(NotificationConverters.ToModelCollection(response.ResponseData));
         }
 
@@ -90,7 +90,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 ExtraDateTime = lastDateTime
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.GetNotificationCollectionOnDemandByUserIdRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<List<DtoNotification>>(FleetWebApiRoutes.NotificationRoutes.GetNotificationCollectionOnDemandByUserIdRoute, dtoReq, Parameters);
             return response.ToResponseModel(NotificationConverters.ToModelCollection(response.ResponseData));
         }
 
@@ -107,7 +107,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 DebugLevel = debugLevel
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.DebugGetNotificationCollectionOnDemandByUserIdRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<DtoNotificationDebugResponse>(FleetWebApiRoutes.NotificationRoutes.DebugGetNotificationCollectionOnDemandByUserIdRoute, dtoReq, Parameters);
             return response.ToResponseModel(NotificationConverters.ToDebugModelCollection(response.ResponseData));
         }
 
@@ -121,7 +121,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 Dto = NotificationConverters.ToDto(model)
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.GetNotificationEventItemCollectionByIdRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<List<DtoNotificationEventItem>>(FleetWebApiRoutes.NotificationRoutes.GetNotificationEventItemCollectionByIdRoute, dtoReq, Parameters);
             return response.ToResponseModel(NotificationConverters.ToModelCollection(response.ResponseData));
         }
 
@@ -136,7 +136,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 Dto = NotificationConverters.ToDto(model)
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.DeleteNotificationRuleCollectionRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<string>(FleetWebApiRoutes.NotificationRoutes.DeleteNotificationRuleCollectionRoute, dtoReq, Parameters);
             return response.ToResponseModel(response.ResponseData);
 
         }
@@ -148,7 +148,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 Dto = NotificationConverters.ToDto(model)
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.DeleteNotificationCollectionRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<string>(FleetWebApiRoutes.NotificationRoutes.DeleteNotificationCollectionRoute, dtoReq, Parameters);
             return response.ToResponseModel(response.ResponseData);
         }
 
@@ -162,7 +162,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
                 Dto = NotificationConverters.ToDto(model)
             };
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.UpdateNotificationCollectionRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<string>(FleetWebApiRoutes.NotificationRoutes.UpdateNotificationCollectionRoute, dtoReq, Parameters);
             return response.ToResponseModel(response.ResponseData);
         }
 
@@ -173,7 +173,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
         {
             var dtoReq = new DtoReqGenericGetBySession();
 
-            var response = await SubmitWebRequestAsync(FleetWebApiRoutes.NotificationRoutes.GetNotificationBadgeCountByUserIdRoute, dtoReq, Parameters);
+            var response = await SubmitWebRequestAsync<DtoNotificationBadgeCount>(FleetWebApiRoutes.NotificationRoutes.GetNotificationBadgeCountByUserIdRoute, dtoReq, Parameters);
             return response.ToResponseModel(NotificationConverters.ToModel(response.ResponseData));
         }
 

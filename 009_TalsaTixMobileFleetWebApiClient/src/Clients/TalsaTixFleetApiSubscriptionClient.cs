@@ -4,6 +4,7 @@ using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
 using TalsaTix.Mobile.Core.WebApi.Shared.Http;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models;
+using TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters;
 using TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos;
 using TalsaTix.Mobile.Core.WebApi.Shared.Routes;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Converters;

@@ -3,7 +3,6 @@ using FluentValidation.Results;
 using TalsaTix.Fleet.Core.ViewModels.Auth;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Core.ViewModels.Common;
-using TalsaTix.Fleet.Core.ViewModels.LiveTracking;
 
 namespace TalsaTix.Fleet.Core.Validation.Validators
 {

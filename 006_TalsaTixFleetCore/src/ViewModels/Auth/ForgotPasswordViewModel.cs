@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Core.Managers;
-using TalsaTix.Fleet.Core.Requests;
 using TalsaTix.Fleet.Core.Validation;
 using TalsaTix.Fleet.Core.Validation.Validators;
 using TalsaTix.Fleet.Core.ViewModels.Common;
@@ -30,7 +29,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Auth
 
         protected override MvxObservableCollection<AppBarButtonViewModel> CreateAppBarButtons()
         {
-            return CreateBackButtonOnlyList();
+            return this.CreateBackButtonOnlyList();
         }
 
         public bool Test

@@ -42,9 +42,10 @@ namespace TalsaTix.Fleet.Core.ViewModels.Common
             ICommand command = null,
             MvxInteraction interaction = null,
             int permissionId = 0,
-            bool enabled = true,
+            bool isEnabled = true,
             bool canShow = true,
-            bool? isVisible = null)
+            bool? isVisible = null,
+            bool IsCustomView = false)
         {
             var appBarButtonViewModel = Mvx.IoCConstruct<AppBarButtonViewModel>();
 
@@ -55,7 +56,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Common
             appBarButtonViewModel.Command = command;
             appBarButtonViewModel.Interaction = interaction;
             appBarButtonViewModel.PermissionId = permissionId;
-            appBarButtonViewModel.IsEnabled = enabled;
+            appBarButtonViewModel.IsEnabled = isEnabled;
+            appBarButtonViewModel.IsCustomView = IsCustomView;
             appBarButtonViewModel.CanShow = canShow;
             if (isVisible != null)
                 appBarButtonViewModel.IsVisible = isVisible.GetValueOrDefault();
@@ -84,6 +86,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Common
         public int Ordinal { get; private set; }
 
         public bool CanShow { get; private set; }
+
+        public bool IsCustomView { get; private set; }
 
         public string Name
         {

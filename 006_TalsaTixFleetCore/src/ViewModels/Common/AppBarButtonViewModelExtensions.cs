@@ -22,7 +22,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Common
             return list;
         }
 
-        public static AppBarButtonViewModel CreateProfile(this ITalsatixViewModel viewModel, bool hasBackButton)
+        public static AppBarButtonViewModel CreateProfile(this ITalsatixViewModel viewModel, bool hasBackButton = false)
         {
             // Profile moves to the second left slot when a back button takes the first.
             return AppBarButtonViewModel.Create(hasBackButton ? 2 : 1, AppBarButtonType.Profile, AppBarButtonPosition.Left,

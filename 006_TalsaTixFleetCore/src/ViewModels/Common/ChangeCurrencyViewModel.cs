@@ -33,7 +33,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Common
 
         protected override MvxObservableCollection<AppBarButtonViewModel> CreateAppBarButtons()
         {
-            return CreateBackButtonOnlyList();
+            return this.CreateBackButtonOnlyList();
         }
 
         public MvxObservableCollection<ModelCurrencyTypeItemEntity> DataList

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.ViewModels.Common;
-using TalsaTix.Fleet.Core.ViewModels.Site;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
@@ -40,8 +39,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
         {
             var list = new MvxObservableCollection<AppBarButtonViewModel>();
             list.Add(AppBarButtonViewModel.Create(
-                1, Common.Enums.AppBarButtonType.Save,
-                Common.Enums.AppBarButtonPosition.Right,
+                1, Fleet.Common.Enums.AppBarButtonType.Save,
+                Fleet.Common.Enums.AppBarButtonPosition.Right,
                 LanguageResolver.Save,
                 SaveCommand));
 

@@ -24,7 +24,8 @@ using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Xamarin.Essentials;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Devices;
 
 namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
 {
@@ -186,7 +187,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
             IsGraphMax = e.DisplayInfo.Orientation == DisplayOrientation.Landscape;
             // On iOS the graphs are refreshed after rotation so they are redrawn at the new size;
             // the returned tasks are not awaited.
-            if (Xamarin.Essentials.DeviceInfo.Platform == DevicePlatform.iOS)
+            if (DeviceInfo.Platform == DevicePlatform.iOS)
             {
                 foreach (var item in DashboardItems)
                 {
@@ -264,7 +265,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
 
         async Task DoDateSelectionAsync()
         {
-            DashboardDateSelectionEntity result = await NavigationService.Navigate<DashboardDateSelectionViewModel, DashboardDateSelectionEntity>().ConfigureAwait(false);
+            DashboardDateSelectionEntity result = await NavigationService.Navigate<DashboardDateSelectionViewModel, int, DashboardDateSelectionEntity>().ConfigureAwait(false);
             // A null result means the date screen was closed without a choice, so the current text
             // is kept.
             if (result != null)

@@ -15,7 +15,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using Xamarin.Essentials;
+    using Microsoft.Maui.ApplicationModel;
+    using Microsoft.Maui.Devices;
     using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
 
     /// <summary>

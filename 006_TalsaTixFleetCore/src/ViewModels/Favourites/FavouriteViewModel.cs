@@ -12,7 +12,6 @@ using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.ViewModels.Favourites.Assets;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
-using TalsaTix.Fleet.Core.ViewModels.Monitoring;
 using TalsaTix.Fleet.Core.ViewModels.NotificationRules;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Utilities;
@@ -21,7 +20,6 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using TMapViews.Models;
-using TalsaTix.Fleet.Core.Module;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
 

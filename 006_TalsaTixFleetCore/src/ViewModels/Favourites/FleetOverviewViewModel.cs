@@ -10,7 +10,6 @@ using TalsaTix.Fleet.Common.Enums;
 using TalsaTix.Fleet.Core.Interfaces;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Data.Settings;
-using TalsaTix.Fleet.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
@@ -20,7 +19,6 @@ using Nito.AsyncEx;
 using TalsaTix.Fleet.Core.Mapping;
 using TalsaTix.Fleet.Core.ViewModels.Favourites.Assets;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
-using TalsaTix.Fleet.Core.ViewModels.Map.Objects;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Core.ViewModels.Selections;
 using TalsaTix.Fleet.Core.ViewModels.Common;
@@ -30,8 +28,6 @@ using TalsaTix.Fleet.Utilities.Platform.Application;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
 using TalsaTix.Mobile.Fleet.WebApi.Client.Models.Subscription;
-using Xamarin.Essentials;
-using TalsaTix.Fleet.Core.ViewModels.IntroductionWalkthrough;
 using SubscriptionState = TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums.SubscriptionState;
 using SystemUserType = TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums.SystemUserType;
 
@@ -745,7 +741,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
             // Mapping is tried through Utility.Try with the message shown. Navigation happens only
             // when a non-null entity comes back.
             var favEntity = Utility.Try(() => fav.Map<FavouriteEntity>(),
-                2,
+                LogLevel.Info,
                 "AllFavouritesViewModel failed to map view model to favourite!");
 
             if (favEntity != null)

@@ -1,11 +1,8 @@
-using TalsaTix.Fleet.Core.ViewModels.Alerts;
 using MvvmCross.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
-using TalsaTix.Fleet.Common.Constants;
 using TalsaTix.Fleet.Core.Helpers.Interfaces;
 using TalsaTix.Fleet.Core.Managers;
-using TalsaTix.Fleet.Data.Models;
 using TalsaTix.Fleet.Utilities.Platform.Application;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
 using TalsaTix.Fleet.Common;
@@ -14,7 +11,6 @@ using System.Threading.Tasks;
 using MvvmCross.Commands;
 using TalsaTix.Fleet.Utilities;
 using TMapViews.Models;
-using TalsaTix.Fleet.Core.ViewModels.UserControl;
 using System.Linq.Expressions;
 using TalsaTix.Fleet.Language;
 

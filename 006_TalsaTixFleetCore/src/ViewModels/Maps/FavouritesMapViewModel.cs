@@ -13,7 +13,6 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
     using TalsaTix.Fleet.Core.Helpers;
     using TalsaTix.Fleet.Core.Helpers.Interfaces;
     using TalsaTix.Fleet.Utilities.Platform.Application;
-    using TalsaTix.Fleet.Utilities.Platform.Xamarin;
     using TalsaTix.Fleet.Utilities;
     using TalsaTix.Fleet.Data.Settings;
 
@@ -234,7 +233,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
                     // bounds divided by the view's diagonal size, times 10. For example, a 5000 m
                     // bounds diagonal over a diagonal size of 500 gives 10 m per unit, so markers
                     // must be more than 100 m apart.
-                    var proportionalSpreadRequirement = (float)(MapHelper.DistanceBetweenCoordinates(bounds.MinLat, bounds.MinLong, bounds.MaxLat, bounds.MaxLong) / diagSize) * 10;
+                    var proportionalSpreadRequirement = (float)(MapHelper.DistanceBetweenCoordinates(bounds.S, bounds.W, bounds.N, bounds.E) / diagSize) * 10;
                     // The first trail point is always added, marked as Middle, and becomes the
                     // anchor that later points are measured from.
                     TrailPositionViewModel newTrailPosition, intermediatePosition = new TrailPositionViewModel(trailPositions[0])

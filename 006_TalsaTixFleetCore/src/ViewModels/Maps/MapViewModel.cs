@@ -1,7 +1,6 @@
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Common.Enums;
 using TalsaTix.Fleet.Core.Managers;
-using TalsaTix.Fleet.Core.ViewModels.Account;
 using TalsaTix.Fleet.Core.ViewModels.Common;
 using TalsaTix.Fleet.Core.ViewModels.Favourites;
 using TalsaTix.Fleet.Data.Settings;
@@ -10,9 +9,7 @@ using TMapViews.Models;
 using TalsaTix.Fleet.Utilities.Platform.Application;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models;
-using TalsaTix.Mobile.Core.WebApi.Shared.Models.Cluster;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Positions;
-using TalsaTix.Mobile.Core.WebApi.Shared.Responses.FleetManagement;
 using MvvmCross.Commands;
 using MvvmCross;
 using MvvmCross.Logging;
@@ -395,7 +392,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
 				{
 					// Labels are part of each marker, so a change refreshes the map without
 					// replacing the source.
-					vm.RefreshMapSource(setSource: false, refreshMap: true);
+					vm.RefreshMapSource(forceTrailReset: false, fullFavReset: true);
 				}
 					
 			}
@@ -760,7 +757,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
 				{
 					// Without fetching, the map source is rebuilt from the data already held,
 					// which is how a trail-stop message clears the trail.
-					vm.RefreshMapSource(setSource: true, false);
+					vm.RefreshMapSource(forceTrailReset: true, false);
 				}
 			}
 		}

@@ -10,7 +10,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
     public static class MapViewModelExtensions
     {
 
-        public static Task NavigateForMap(this IMvxNavigationService navigationService, IMvxMessenger messenger, IApplicationConfiguration applicationConfiguration, MapParameter mapObject, bool initialise)
+        public static Task NavigateForMap(this IMvxNavigationService navigationService, IMvxMessenger messenger, IApplicationConfiguration applicationConfiguration, MapParameter mapObject, bool initialise = false)
         {
             if (applicationConfiguration.GetDeviceType() == DeviceType.Phone)
             {

@@ -15,6 +15,7 @@ using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities.Platform.Application;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
 using TalsaTix.Mobile.Core.WebApi.Shared;
+using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
@@ -118,7 +119,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Navigation
 
         public override Task Initialize()
         {
-            CanReadNotifications = _permissionManager.AuthorizeByPermissionId(Constants.CorePermissions.CAN_READ_NOTIFICATIONS.Id, _sharedContext.IsLight);
+            CanReadNotifications = _permissionManager.AuthorizeByPermissionId(CorePermissions.CAN_READ_NOTIFICATIONS.Id, _sharedContext.IsLight);
             
             SetupOverflowMenu();
 
@@ -128,14 +129,14 @@ namespace TalsaTix.Fleet.Core.ViewModels.Navigation
         public override void ViewAppearing()
         {
             base.ViewAppearing();
-            FetchPlatformPermission(Constants.CorePermissions.CAN_READ_PERSONAL_PROFILE_PIC.Id);
+            FetchPlatformPermission(CorePermissions.CAN_READ_PERSONAL_PROFILE_PIC.Id);
         }
 
         public void SetupOverflowMenu()
         {
             // Must be set before CreateLightMenu, which reads it to decide whether Manage and
             // Alerts appear.
-            CanReadNotifications = _permissionManager.AuthorizeByPermissionId(Constants.CorePermissions.CAN_READ_NOTIFICATIONS.Id, _sharedContext.IsLight);
+            CanReadNotifications = _permissionManager.AuthorizeByPermissionId(CorePermissions.CAN_READ_NOTIFICATIONS.Id, _sharedContext.IsLight);
             
             CreateLightMenu();
             CreatePremiumMenu();
@@ -367,7 +368,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Navigation
 
         public void UpdateProfilePermissions()
         {
-            FetchPlatformPermission(Constants.CorePermissions.CAN_READ_PERSONAL_PROFILE_PIC.Id);
+            FetchPlatformPermission(CorePermissions.CAN_READ_PERSONAL_PROFILE_PIC.Id);
         }
 
         public bool HasInitisedTabs { get; set; }

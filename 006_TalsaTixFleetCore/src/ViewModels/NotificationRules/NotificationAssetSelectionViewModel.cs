@@ -11,7 +11,6 @@ using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using TalsaTix.Fleet.Core.ViewModels.Shared;
 
 namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
 {

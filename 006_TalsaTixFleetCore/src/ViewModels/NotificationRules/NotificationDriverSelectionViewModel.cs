@@ -6,7 +6,6 @@ using System.Windows.Input;
 using TalsaTix.Fleet.Common.Enums;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.ViewModels.Common;
-using TalsaTix.Fleet.Core.ViewModels.NotificationRules.ParameterTypes;
 using TalsaTix.Fleet.Language;
 using MvvmCross.Commands;
 using MvvmCross.Logging;

@@ -9,13 +9,13 @@ using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.ViewModels.DirtyCheckModels;
 using TalsaTix.Fleet.Core.ViewModels.Favourites.Assets;
 using TalsaTix.Fleet.Core.Validation;
-using TalsaTix.Fleet.Core.Validation.Enums;
 using TalsaTix.Fleet.Core.Validation.Validators;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities.Platform.Application;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
+using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
@@ -1280,6 +1280,13 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
                 IsDirty = true;
                 RaisePropertyChanged(() => SelectedRuleItem);
             }
+        }
+
+        /// <summary>
+        /// A rule belongs to no site, so there is no site name to fetch.
+        /// </summary>
+        public void GetSiteName()
+        {
         }
 
         public bool HasBreadCrumb => false;

@@ -13,7 +13,6 @@ using MvvmCross.ViewModels;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using TalsaTix.Fleet.Utilities.Platform.InputValidation;
 using MvvmCross.Plugin.Color;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
 using TalsaTix.Fleet.Common.Enums;
@@ -179,7 +178,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
 
             // If mapping the rule fails, Utility.Try yields null and the tap is ignored rather
             // than opening an editor with a broken entity.
-            var notification = Utility.Try(() => vm.ToEntity(), context: "NotificationRuleViewModel failed to map view model to NotificationRule!");
+            var notification = Utility.Try(() => vm.ToEntity(), message: "NotificationRuleViewModel failed to map view model to NotificationRule!");
             if (notification == null) return;
 
             var temp = await NavigationService.Navigate<NotificationRuleViewModel, NotificationRuleEntity, bool>(notification);

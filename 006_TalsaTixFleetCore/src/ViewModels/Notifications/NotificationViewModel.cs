@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Common.Models;
-using TalsaTix.Fleet.Common.Resx;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;

@@ -1,5 +1,4 @@
 using TalsaTix.Fleet.Common;
-using TalsaTix.Fleet.Core.Attributes;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.ViewModels.Common;
 using TalsaTix.Fleet.Language;

@@ -1,4 +1,3 @@
-using TalsaTix.Fleet.Core.Attributes;
 using TalsaTix.Fleet.Core.ViewModels.Common;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;

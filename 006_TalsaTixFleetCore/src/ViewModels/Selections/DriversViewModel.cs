@@ -2,7 +2,6 @@ using FFImageLoading;
 using FFImageLoading.Cache;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Common.Enums;
-using TalsaTix.Fleet.Core.Extensions;
 using TalsaTix.Fleet.Core.ViewModels.Common;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
 using TalsaTix.Fleet.Data.Settings;

@@ -11,7 +11,6 @@ using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Data.Interfaces;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;
-using Xamarin.Essentials;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
 using TalsaTix.Fleet.Utilities.Platform.Application;

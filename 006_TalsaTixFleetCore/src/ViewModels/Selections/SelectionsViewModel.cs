@@ -19,7 +19,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using TalsaTix.Fleet.Common.Models.Domain;
 using TalsaTix.Fleet.Core.Mapping;
 
 namespace TalsaTix.Fleet.Core.ViewModels.Selections

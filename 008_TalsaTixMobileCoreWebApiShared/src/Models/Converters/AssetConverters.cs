@@ -4,7 +4,7 @@ using System.Linq;
 using TalsaTix.Mobile.Core.WebApi.Shared.Clients;
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Assets;
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Selections;
-using TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
+using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Assets;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Selections;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
-using TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
+using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Groups;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Helpers;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Positions;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
+using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Helpers;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Selections;
 

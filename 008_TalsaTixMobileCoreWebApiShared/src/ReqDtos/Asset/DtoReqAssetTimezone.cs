@@ -1,4 +1,4 @@
-using TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
+using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,5 @@
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Selections;
-using TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
+using static TalsaTix.Mobile.Core.WebApi.Shared.Enums.CoreEnums;
 using System.Collections.Generic;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos.Dashboard

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.ViewModels.Common;
-using TalsaTix.Fleet.Core.ViewModels.DynamicForms.Rows;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using MvvmCross.Logging;

@@ -3,6 +3,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Fuel
     using System;
     using System.Threading.Tasks;
     using TalsaTix.Fleet.Common.Enums;
+    using TalsaTix.Fleet.Common.Models;
+    using TalsaTix.Fleet.Core.Platform.UserInteraction;
     using TalsaTix.Fleet.Core.Interfaces;
     using TalsaTix.Fleet.Core.Managers;
     using TalsaTix.Fleet.Core.ViewModels.Common;
@@ -63,6 +65,15 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Fuel
         }
 
         public Action OnPermissionsSet { get; set; }
+
+        private async Task CheckPermissionsAsync()
+        {
+            var result = await UserInteraction.CheckPermission(PermissionRequest.NewRequest(Plugin.Permissions.Abstractions.Permission.Location,
+                LanguageResolver.PermissionLocationRationale, LanguageResolver.PermissionLocationRationaleTitle,
+                LanguageResolver.PermissionLocationSettings, LanguageResolver.PermissionLocationServicesTitle));
+            LocationStatus = result[Plugin.Permissions.Abstractions.Permission.Location];
+            OnPermissionsSet?.Invoke();
+        }
 
         private Coordinate _location;
         public Coordinate Location

@@ -7,7 +7,6 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Fuel
     using System.Windows.Input;
     using TalsaTix.Fleet.Common;
     using TalsaTix.Fleet.Common.Models;
-    using TalsaTix.Fleet.Common.Models.DtoModels;
     using TalsaTix.Fleet.Data.Settings;
     using TalsaTix.Fleet.Language;
     using TalsaTix.Fleet.Utilities;

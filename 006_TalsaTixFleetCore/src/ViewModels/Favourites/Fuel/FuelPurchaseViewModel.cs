@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Common.Models;
-using TalsaTix.Fleet.Common.Permissions;
 using TalsaTix.Fleet.Core.Helpers.Interfaces;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.Mapping;
@@ -23,7 +22,6 @@ using TalsaTix.Fleet.Language;
 using TalsaTix.Fleet.Utilities;
 using TalsaTix.Fleet.Utilities.Platform.System;
 using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
-using TalsaTix.Fleet.Utilities.Text;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
 using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
@@ -34,7 +32,7 @@ using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using static TalsaTix.Fleet.Utilities.TimeZoneExtensions;
+using TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters;
 
 namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Fuel
 {
@@ -671,6 +669,18 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Fuel
                     var assetDetail = await _assetManager.GetAssetDetailById(AssetId);
                     FuelType = assetDetail?.FuelType?.Name;
                 }
+            }
+        }
+
+        private async Task NavigateToFillLocationAsync()
+        {
+            UserInteraction.Vibrate();
+
+            var coordinate = await NavigationService.Navigate<FillLocationViewModel, Coordinate, Coordinate>(LocationCoordinate).ConfigureAwait(false);
+            if (coordinate != null)
+            {
+                LocationCoordinate = coordinate;
+                Location = coordinate.LocationString;
             }
         }
 

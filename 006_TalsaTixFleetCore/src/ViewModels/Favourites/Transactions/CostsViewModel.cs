@@ -21,6 +21,8 @@ using TalsaTix.Fleet.Utilities.Platform.UserInteraction;
 using TalsaTix.Mobile.Fleet.WebApi.Client;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Helpers;
+using TalsaTix.Mobile.Core.WebApi.Shared.Extensions;
+using TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;

@@ -1,6 +1,5 @@
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Events;
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Logbook;
-using TalsaTix.Mobile.Core.WebApi.Shared.Framework;
 using System;
 using System.Collections.Generic;
 

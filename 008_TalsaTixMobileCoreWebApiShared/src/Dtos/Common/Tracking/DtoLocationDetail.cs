@@ -1,5 +1,4 @@
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Helpers;
-using TalsaTix.Mobile.Core.WebApi.Shared.Framework;
 using System;
 using System.Collections.Generic;
 

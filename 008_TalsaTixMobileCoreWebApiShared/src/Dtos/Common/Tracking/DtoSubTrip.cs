@@ -1,6 +1,5 @@
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Helpers;
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Selections;
-using TalsaTix.Mobile.Core.WebApi.Shared.Framework;
 using System;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Tracking

@@ -1,5 +1,4 @@
 using TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Selections;
-using TalsaTix.Mobile.Core.WebApi.Shared.Framework;
 using System;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Tracking

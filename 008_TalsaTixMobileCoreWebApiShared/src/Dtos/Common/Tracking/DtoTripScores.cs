@@ -1,4 +1,3 @@
-using TalsaTix.Mobile.Core.WebApi.Shared.Framework;
 using System;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Tracking

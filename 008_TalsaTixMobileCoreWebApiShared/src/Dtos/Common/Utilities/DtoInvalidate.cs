@@ -1,5 +1,4 @@
 using TalsaTix.Mobile.Core.WebApi.Shared.Enums;
-using TalsaTix.Mobile.Core.WebApi.Shared.Framework;
 using System;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Utilities

@@ -1,4 +1,3 @@
-using TalsaTix.Mobile.Core.WebApi.Shared.Framework;
 
 namespace TalsaTix.Mobile.Core.WebApi.Shared.Dtos.Common.Utilities
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TalsaTix.Fleet.Common.Models;
-using TalsaTix.Fleet.Core.Factories;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.Mapping;
 using TalsaTix.Fleet.Core.ViewModels.Dashboard._Base;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using TalsaTix.Fleet.Core.Factories;
 using TalsaTix.Fleet.Core.Managers;
 using TalsaTix.Fleet.Core.Mapping;
 using TalsaTix.Fleet.Core.ViewModels.Dashboard._Base;

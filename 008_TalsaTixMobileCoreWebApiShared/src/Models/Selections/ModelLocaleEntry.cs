@@ -1,0 +1,21 @@
+namespace TalsaTix.Mobile.Core.WebApi.Shared.Models.Selections
+{
+    /// <summary>
+    /// One locale's number and date patterns, the model of DtoLocaleEntry.
+    /// </summary>
+    public class ModelLocaleEntry : ModelBase
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string ShortName { get; set; }
+        public string PositiveNumberPattern { get; set; }
+        public string NegativeNumberPattern { get; set; }
+        public string MonthDayPattern { get; set; }
+        public string YearMonthPattern { get; set; }
+        public string LongDatePattern { get; set; }
+        public string LongTimePattern { get; set; }
+        public string ShortDatePattern { get; set; }
+        public string ShortTimePattern { get; set; }
+        public string FullDateTimePattern { get; set; }
+    }
+}
