@@ -317,12 +317,11 @@ namespace TalsaTix.Fleet.Data
 
             var events = await cacheManager.GetOrFetchObject("EventList", async () =>
             {
-                return await GetEventsFromApi(selectAllEvents);
+                var fetched = await GetEventsFromApi(selectAllEvents);
+                // Runs without being awaited, once per fetch from the API.
+                _ = Task.Run(async () => { await SaveEventSelectionsInList(false); });
+                return fetched;
             }, CacheExpiry.Never);
-
-            // This runs without being awaited. SaveEventSelectionsInList calls GetEventsForOrg,
-            // which starts this task again, so each call keeps scheduling another refresh.
-            _ = Task.Run(async () => { await SaveEventSelectionsInList(false); });
 
 
             // OrderBy(Selected) puts unselected events first, the opposite of the driver ordering.

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Maui.Controls.Shapes;
 using ValroLio.Authentication.Api.Shared.Dto;
-using ValroLio.Mobile.Core.Shapes;
 using ValroLio.Mobile.MainMenu.Extensions;
 using ValroLio.Mobile.MainMenu.ViewModels;
 using System.Collections.ObjectModel;

@@ -219,6 +219,8 @@ internal static class BuilderExtensions
                     Timeout = TimeSpan.FromSeconds(20)
                 };
             })
+            // The config API address set for the device (CONFIG_API_URL) replaces the fixed one.
+            .Configure<ValroLio.Config.Configuration.ConfigManagerOptions>(options => options.ServiceUrl = Environment.GetEnvironmentVariable("CONFIG_API_URL") ?? options.ServiceUrl)
             .ConfigureOptions<MenuPageOptions>()
             .Configure<MenuPageOptions>(options =>
             {

@@ -38,6 +38,14 @@ namespace ValroLio.VehicleInspection.Mobile.Services
         private readonly IGlobalPreferences _globalPreferences;
         private readonly IMobileGeolocationService _mobileGeolocationService;
 
+        public InspectionService(ILogger<InspectionService> logger, IApplicationStore applicationStore, IInspectionRequests inspectionRequests,
+            IUserAccountInfo userAccountInfo, ILanguageService languageService, Microsoft.Maui.Storage.IPreferences preferences,
+            IGlobalPreferences globalPreferences, IMobileGeolocationService mobileGeolocationService)
+        {
+            (_logger, _applicationStore, _inspectionRequests, _userAccountInfo) = (logger, applicationStore, inspectionRequests, userAccountInfo);
+            (_languageService, _preferences, _globalPreferences, _mobileGeolocationService) = (languageService, preferences, globalPreferences, mobileGeolocationService);
+        }
+
         public AssetModel? CurrentInspectionAsset { get; set; }
         public bool IsExternalInspection { get; set; }
         public AssetType CurrentInspectionAssetType { get; set; }
@@ -56,13 +64,13 @@ namespace ValroLio.VehicleInspection.Mobile.Services
         public Dictionary<long, List<InspectionResultModel>> InspectionHistoryPerAsset { get; set; }
 
         /// <summary>
-        /// Ordered page routes of an inspection; each entry is the full path from the inspection
-        /// root, used to rebuild navigation up to a saved page.
+        /// Ordered page routes of an inspection; the routes up to a saved page are joined to rebuild
+        /// navigation to it.
         /// </summary>
         private readonly List<string> _inspectionPageStack = new()
         {
             "InspectionPage",
-            "InspectionPage/CompleteInspectionPage"
+            "CompleteInspectionPage"
         };
 
         /// <summary>
@@ -233,8 +241,7 @@ namespace ValroLio.VehicleInspection.Mobile.Services
                     break;
             }
 
-            // Removes only an exact "CompleteInspectionPage" entry; the stack holds
-            // "InspectionPage/CompleteInspectionPage", so that entry is not matched by this call.
+            // A template that asks for no readings skips the readings page.
             if (!IncludeCompleteInspectionRoute)
                 navigationRoutes.Remove("CompleteInspectionPage");
 

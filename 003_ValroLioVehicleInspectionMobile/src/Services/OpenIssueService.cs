@@ -10,8 +10,7 @@ using ValroLio.VehicleInspection.Mobile.Converters;
 namespace ValroLio.VehicleInspection.Mobile.Services;
 
 /// <summary>
-/// Holds the approval-required issue lists for the current vehicle and trailer. Both lists start
-/// null and must be assigned before RemoveOpenIssue or RefreshOpenIssuesApprovalRequired run.
+/// Holds the approval-required issue lists for the current vehicle and trailer.
 /// </summary>
 class OpenIssueService : IOpenIssueService
 {
@@ -34,9 +33,9 @@ class OpenIssueService : IOpenIssueService
         this.client = client;
     }
 
-    public List<OpenIssueModel> VehicleOpenIssuesApprovalRequired { get; set; }
-    public List<OpenIssueModel> TrailerOpenIssuesApprovalRequired { get; set; }
-    public List<OpenIssueModel> CurrentOpenIssuesList { get; set; }
+    public List<OpenIssueModel> VehicleOpenIssuesApprovalRequired { get; set; } = new();
+    public List<OpenIssueModel> TrailerOpenIssuesApprovalRequired { get; set; } = new();
+    public List<OpenIssueModel> CurrentOpenIssuesList { get; set; } = new();
 
     public void ApproveOpenIssue(OpenIssueModel openIssue)
     {

@@ -2,8 +2,6 @@ using ValroLio.Authentication.Api.Client.Extensions;
 using ValroLio.Mobile.Authentication;
 using ValroLio.Mobile.Authentication.Interfaces;
 using ValroLio.Mobile.Languaging;
-using ValroLio.Mobile.Languaging.Interfaces;
-using ValroLio.Mobile.Languaging.Resources;
 using ValroLio.Mobile.MainMenu.Pages;
 using ValroLio.Mobile.MainMenu.Services;
 using ValroLio.Mobile.MainMenu.ViewModels;
@@ -33,8 +31,8 @@ namespace ValroLio.Mobile.MainMenu.Extensions
 
             builder.Services.ConfigureAuthenticationClient();
 
-			// Runs after the registrations above, with an empty string as its argument.
-			builder.UseLanguageService(string.Empty);
+			// Runs after the registrations above, with the base module that holds the menu's strings.
+			builder.UseLanguageService("sollazo_baseapp");
             return builder;
         }
 
@@ -77,6 +75,9 @@ namespace ValroLio.Mobile.MainMenu.Extensions
             // Registers the platform's default picker instance, so every consumer gets that same
             // object.
             builder.Services.TryAddSingleton(MediaPicker.Default);
+            services.TryAddSingleton(_ => VersionTracking.Default);
+            services.TryAddSingleton(_ => Browser.Default);
+            services.TryAddSingleton(_ => Vibration.Default);
 			services.TryAddSingleton<IAuthenticationManager, AuthenticationManager>();
 			return builder;
         }

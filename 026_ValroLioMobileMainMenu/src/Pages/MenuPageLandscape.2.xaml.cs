@@ -12,11 +12,6 @@ namespace ValroLio.Mobile.MainMenu.Pages;
 
 public partial class MenuPageLandscape : MenuContentPage
 {
-    public MenuPageLandscape()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Builds the whole layout in code. The content, spinner and side bar share IsBusy, so one of
     /// them is shown at a time.

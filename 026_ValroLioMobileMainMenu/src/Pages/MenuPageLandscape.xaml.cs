@@ -9,6 +9,9 @@ namespace ValroLio.Mobile.MainMenu.Pages;
 
 public partial class MenuPageLandscape : MenuContentPage
 {
+    private MenuPageLandscape menuPage;
+    private MenuCarousel Menu;
+
     public MenuPageLandscape(IMainMenuViewModel viewModel, ILanguageService languageService)
     {
         // The converters go into Resources before InitializeComponent so the XAML can resolve them

@@ -8,6 +8,9 @@ namespace ValroLio.Mobile.MainMenu.Pages;
 
 public partial class MenuPagePortrait : MenuContentPage
 {
+    private MenuPagePortrait menuPage;
+    private MenuCarousel Menu;
+
     public TranslatableString SignOutText { get; set; }
     public TranslatableString AboutText { get; set; }
     public TranslatableString SupportText { get; set; }

@@ -2,7 +2,6 @@ using Microsoft.Maui.ApplicationModel;
 using ValroLio.Mobile.Core.ViewModels;
 using ValroLio.Mobile.Controls.Popups.Service;
 using System.Windows.Input;
-using ValroLio.Mobile.Controls.Components;
 using ValroLio.Mobile.Languaging;
 
 namespace ValroLio.Mobile.MainMenu.ViewModels;

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using ValroLio.Mobile.Core.Validation;
 using ValroLio.Mobile.Logging.Models;
-using ValroLio.Mobile.Logging.Services.Interfaces;
 using System.Collections.ObjectModel;
 
 namespace ValroLio.Mobile.MainMenu.ViewModels;

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -10,11 +9,9 @@ using ValroLio.Mobile.Authentication.Interfaces;
 using ValroLio.Mobile.Controls.Popups.Service;
 using ValroLio.Mobile.Controls.Popups.Models;
 using ValroLio.Mobile.Core.Interfaces;
-using ValroLio.Mobile.Core.Models;
 using ValroLio.Mobile.Languaging.Services;
 using ValroLio.Mobile.MainMenu.Services;
 using ValroLio.Mobile.MainMenu.Configuration;
-using ValroLio.Mobile.MainMenu.Interfaces;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
