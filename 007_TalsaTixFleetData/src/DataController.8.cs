@@ -1,8 +1,0 @@
-using TalsaTix.Fleet.Data.Interfaces;
-
-namespace TalsaTix.Fleet.Data
-{
-    public partial class DataController : IDataController
-    {
-	}
-}
