@@ -29,7 +29,7 @@ public class TripManagerTests
     [Fact]
     public async Task AssetTimelineJoinsTripsCostsAndFuelNewestFirst()
     {
-        new App().Initialize(new MvxLogProvider(NullLoggerFactory.Instance));
+        new TalsaTix.Fleet.Core.App().Initialize(new MvxLogProvider(NullLoggerFactory.Instance));
         using var host = new FleetDataHost();
         Mvx.RegisterSingleton(DispatchProxy.Create<IApplicationConfiguration, Unused>());
         Mvx.RegisterSingleton(DispatchProxy.Create<IUserInteraction, Unused>());
