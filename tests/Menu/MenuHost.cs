@@ -119,7 +119,7 @@ public sealed class MenuHost : IDisposable
         }
 
         protected override Window CreateWindow(IActivationState activationState) =>
-            new(new Shell { Items = { new ShellContent { Route = "DashboardPage", Content = new ContentPage { Title = "Dashboard" } } } });
+            new(new Shell { Items = { new ShellContent { Route = "menuhome", Content = new ContentPage { Title = "Dashboard" } } } });
     }
 
     private sealed class TempFileSystem(string root) : IFileSystem
