@@ -16,7 +16,7 @@ builder.Services.ConfigureHttpJsonOptions(o =>
     o.SerializerOptions.PropertyNamingPolicy = null;
     o.SerializerOptions.PropertyNameCaseInsensitive = true;
 });
-var store = new Store(builder.Configuration["Seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
+var store = new Store(builder.Configuration["Seed"] ?? Path.Combine(AppContext.BaseDirectory, "Servers.seed.json"));
 var app = builder.Build();
 var data = store.Data;
 

@@ -1,0 +1,138 @@
+// Stands in for the phone's screen: no pixels; the page on top is read as text (its title, then each visible label,
+// entry, button and list row, numbered), and a numbered item is tapped or typed into as a finger would.
+using System.Collections;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace AndroidHost;
+
+public static class Screen
+{
+    public sealed record Item(string Text, Action? Tap, Action<string>? Type);
+
+    static readonly MethodInfo SendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!;
+    static readonly ConditionalWeakTable<ItemsView, ConditionalWeakTable<object, View>> rows = new();
+
+    // The page the user sees: the top modal, else the shell's (or navigation/tab page's) current page. As the platform's
+    // shell renderer does, a shell content not shown before gets its page made from its template.
+    public static Page? CurrentPage
+    {
+        get
+        {
+            var page = Application.Current?.Windows.FirstOrDefault()?.Page;
+            page = page?.Navigation.ModalStack.LastOrDefault() ?? page;
+            while (true)
+            {
+                var inner = page switch { Shell s => s.CurrentPage ?? (s.CurrentItem?.CurrentItem?.CurrentItem as IShellContentController)?.GetOrCreateContent(), NavigationPage n => n.CurrentPage, TabbedPage t => t.CurrentPage, FlyoutPage f => f.Detail, _ => null };
+                if (inner is null || inner == page) return page;
+                page = inner;
+            }
+        }
+    }
+
+    // Reads the current page (on the main thread): its text and its numbered items.
+    public static (string Text, List<Item> Items, Page? Page) Read()
+    {
+        var page = CurrentPage;
+        var items = new List<Item>();
+        if (page != null) Walk(page, items);
+        var text = new StringBuilder($"== {(string.IsNullOrEmpty(page?.Title) ? "" : page.Title + " ")}({page?.GetType().Name ?? "no page"})\n");
+        for (var i = 0; i < items.Count; i++) text.Append($"  {i + 1}. {items[i].Text}\n");
+        return (text.ToString(), items, page);
+    }
+
+    static void Walk(Element element, List<Item> items)
+    {
+        if (element is VisualElement { IsVisible: false }) return;
+        switch (element)
+        {
+            case Label label:
+                var text = Clean(LabelText(label));
+                if (text != null || Tapper(label) != null) items.Add(new(text ?? "(icon)", Tapper(label), null));
+                return;
+            case Button button:
+                items.Add(new($"[{Clean(button.Text) ?? "(icon)"}]{(button.IsEnabled ? "" : " (disabled)")}", button.IsEnabled ? ((IButton)button).Clicked : null, null));
+                return;
+            case ImageButton image:
+                items.Add(new("[(image)]", image.IsEnabled ? ((IButton)image).Clicked : null, null));
+                return;
+            case InputView input:
+                items.Add(new($"[{input.Placeholder}: {(input is Entry { IsPassword: true } ? new string('*', input.Text?.Length ?? 0) : input.Text)}]",
+                    input is Entry entry ? ((IEntry)entry).Completed : null, t => input.Text = t));
+                return;
+            case CheckBox check:
+                items.Add(new($"[{(check.IsChecked ? "x" : " ")}]", () => check.IsChecked = !check.IsChecked, null));
+                return;
+            case Switch toggle:
+                items.Add(new($"[{(toggle.IsToggled ? "on" : "off")}]", () => toggle.IsToggled = !toggle.IsToggled, null));
+                return;
+            case ActivityIndicator { IsRunning: true }:
+                items.Add(new("(busy)", null, null));
+                return;
+            case ItemsView list:
+                Rows(list, items);
+                return;
+        }
+        if (element is View view && Tapper(view) is { } tap)
+        {
+            var inner = Texts(view);
+            items.Add(new(inner.Count > 0 ? string.Join(" | ", inner) : "(tap)", tap, null));
+            return;
+        }
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Walk(child, items);
+    }
+
+    // A list row: the texts of its item template filled with the item; tapping it runs its tap gesture, else selects it.
+    static void Rows(ItemsView list, List<Item> items)
+    {
+        foreach (var item in (list.ItemsSource as IEnumerable)?.Cast<object>() ?? [])
+        {
+            if (list.ItemTemplate is null || item is null)
+            {
+                items.Add(new($"- {item}", Select(list, item), null));
+                continue;
+            }
+            var view = rows.GetOrCreateValue(list).GetValue(item, i =>
+            {
+                var template = list.ItemTemplate is DataTemplateSelector s ? s.SelectTemplate(i, list) : list.ItemTemplate;
+                var content = template.CreateContent();
+                var row = content as View ?? ((ViewCell)content).View;
+                row.BindingContext = i;
+                row.Parent = list;
+                return row;
+            });
+            items.Add(new($"- {string.Join(" | ", Texts(view))}", TapIn(view) ?? Select(list, item), null));
+        }
+    }
+
+    static Action? Select(ItemsView list, object? item) => list switch
+    {
+        SelectableItemsView { SelectionMode: SelectionMode.Single } s => () => s.SelectedItem = item,
+        SelectableItemsView { SelectionMode: SelectionMode.Multiple } m => () => { if (!m.SelectedItems.Remove(item!)) m.SelectedItems.Add(item!); },
+        _ => null
+    };
+
+    static List<string> Texts(Element element)
+    {
+        var items = new List<Item>();
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Walk(child, items);
+        return items.Select(i => i.Text).Where(t => t != "(icon)").ToList();
+    }
+
+    static Action? TapIn(Element element) => element is View v && Tapper(v) is { } tap ? tap
+        : ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Select(TapIn).FirstOrDefault(t => t != null);
+
+    static Action? Tapper(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap && view.IsEnabled
+        ? () => SendTapped.Invoke(tap, [view, null])
+        : null;
+
+    static string? LabelText(Label label) => label.FormattedText is { } f ? string.Concat(f.Spans.Select(s => s.Text)) : label.Text;
+
+    // Icon-font glyphs (private use area) read as nothing.
+    static string? Clean(string? text)
+    {
+        var kept = new string((text ?? "").Where(c => c < '\uE000' || c > '\uF8FF').ToArray()).Trim();
+        return kept.Length == 0 ? null : kept.ReplaceLineEndings(" ");
+    }
+}
