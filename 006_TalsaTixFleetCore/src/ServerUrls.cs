@@ -16,7 +16,7 @@ namespace TalsaTix.Fleet.Core
     /// </summary>
     public static class ServerUrls
     {
-        public static readonly string ServerListURL = Environment.GetEnvironmentVariable("TALSATIX_SERVER_LIST_URL") ?? "https://fleetmobileapi.example";
+        public static string ServerListURL => Environment.GetEnvironmentVariable("TALSATIX_SERVER_LIST_URL") ?? "https://fleetmobileapi.example";
 
         const int MaxRetryCount = 3;
 

@@ -61,6 +61,7 @@ namespace TalsaTix.Fleet.Core.ViewModels
                 {
                     _selectedItem = value;
                     RaisePropertyChanged(() => SelectedItem);
+                    SelectTripClassification(_selectedItem);
                 }
             }
         }

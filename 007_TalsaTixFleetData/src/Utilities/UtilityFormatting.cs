@@ -49,10 +49,10 @@ namespace TalsaTix.Fleet.Utilities
             => Format(isoDateTime, culture, "dd MMM yyyy");
 
         /// <summary>
-        /// Short date and the time to the second, as video files are named by it.
+        /// Short date and the time to the second, separated by '-' (e.g. 10-15), as video files are named by it.
         /// </summary>
         public static string ToEventVideoTime(this string isoDateTime, ITimeFormatUtil timeFormatUtil, CultureInfo culture)
-            => Format(isoDateTime, culture, culture.DateTimeFormat.ShortDatePattern + " " + TimePattern(timeFormatUtil, true));
+            => Format(isoDateTime, culture, (culture.DateTimeFormat.ShortDatePattern + " " + TimePattern(timeFormatUtil, true)).Replace('/', '-').Replace(':', '-'));
 
         static string TimePattern(ITimeFormatUtil timeFormatUtil, bool seconds)
             => (timeFormatUtil?.Is24HourFormat() ?? true ? "HH:mm" : "h:mm") + (seconds ? ":ss" : "") + (timeFormatUtil?.Is24HourFormat() ?? true ? "" : " tt");

@@ -26,7 +26,7 @@ namespace TalsaTix.Fleet.Core.Platform.UserInteraction
 
                 case PermissionStatus.Granted:
                     {
-                        return PermissionResponse.Allowed;
+                        return PermissionResponse.Granted;
                     }
 
                 case PermissionStatus.Denied:

@@ -130,17 +130,17 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
             }
         }
 
-        private Task SelectItem(DashboardDateSelectionEntity selected)
+        private async Task SelectItem(DashboardDateSelectionEntity selected)
         {
             IsLoading = true;
             
-            manager.SaveDashboardDateSelection(selected.DateType);
+            await manager.SaveDashboardDateSelection(selected.DateType);
             
             UserInteraction.Vibrate();
 
             IsLoading = false;
             // Returns the chosen entity to the previous screen as this view model's result.
-            return NavigationService.Close(this, selected);
+            await NavigationService.Close(this, selected);
         }
     }
 }

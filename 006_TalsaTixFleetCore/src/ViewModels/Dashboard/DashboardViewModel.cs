@@ -98,7 +98,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
 
             // Subscribing and unsubscribing both go through the main thread, so the add and remove
             // run in the same order as ViewAppearing and ViewDisappeared.
-            MainThread.BeginInvokeOnMainThread(() =>
+            InvokeOnMainThread(() =>
             {
                 DeviceDisplay.MainDisplayInfoChanged += OnMainDisplayInfoChanged;
             });
@@ -106,7 +106,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
 
         public override void ViewDisappeared()
         {
-            MainThread.BeginInvokeOnMainThread(() =>
+            InvokeOnMainThread(() =>
             {
                 DeviceDisplay.MainDisplayInfoChanged -= OnMainDisplayInfoChanged;
             });

@@ -246,7 +246,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
         /// </summary>
         protected virtual void MaximiseGraph()
         {          
-            MainThread.BeginInvokeOnMainThread(() => 
+            InvokeOnMainThread(() => 
             {
                 if (!IsMaximised)
                 {

@@ -1,0 +1,222 @@
+// Stands in for the fleet app's screens: the view model on top of the navigation stand-in's stack, shown as text, with its commands run by number.
+using System.Collections;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using System.Windows.Input;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+using TalsaTix.Fleet.Core;
+using TalsaTix.Fleet.Core.Routers;
+using TalsaTix.Fleet.Core.ViewModels;
+using TalsaTix.Fleet.Core.ViewModels.Auth;
+using TalsaTix.Fleet.Core.ViewModels.Navigation;
+
+namespace FleetHost
+{
+    public sealed class Screen
+    {
+        static readonly FieldInfo Stack = typeof(MvxNavigationService).GetField("_stack", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly string[] LabelNames = ["Name", "Label", "Title", "Text"];
+        readonly IMvxNavigationService _navigation;
+        readonly HashSet<object> _tabbed = new();
+        object _target;
+
+        public Screen(IMvxNavigationService navigation) => _navigation = navigation;
+
+        public IReadOnlyList<IMvxViewModel> Screens
+        {
+            get
+            {
+                var stack = (List<IMvxViewModel>)Stack.GetValue(_navigation);
+                lock (stack) return stack.ToList();
+            }
+        }
+
+        public IMvxViewModel Top => Screens.LastOrDefault();
+
+        // The navigation screen stays around its tabs: its menu is shown with whatever is on top.
+        NavigationViewModel Frame => Screens.OfType<NavigationViewModel>().LastOrDefault();
+
+        public Task SettleAsync() => SettleAsync(null, null);
+
+        // Runs the action (a command) and waits until the screen settles.
+        public Task DoAsync(Func<Task> action)
+        {
+            var start = Top;
+            return SettleAsync(action(), start);
+        }
+
+        // Waits until running ends or another screen than start comes on top, and the top one has stopped loading and changing.
+        async Task SettleAsync(Task running, IMvxViewModel start, int quietMs = 400, int maxMs = 60000)
+        {
+            var lastChange = Environment.TickCount64;
+            PropertyChangedEventHandler changed = (_, _) => lastChange = Environment.TickCount64;
+            INotifyPropertyChanged watched = null;
+            for (var end = Environment.TickCount64 + maxMs; Environment.TickCount64 < end; await Task.Delay(50))
+            {
+                var top = Top;
+                if (!ReferenceEquals(top, watched))
+                {
+                    if (watched != null) watched.PropertyChanged -= changed;
+                    if ((watched = top as INotifyPropertyChanged) != null) watched.PropertyChanged += changed;
+                    lastChange = Environment.TickCount64;
+                }
+                // The first-login screen shows progress and moves on by itself.
+                if ((running == null || running.IsCompleted || !ReferenceEquals(top, start)) && !(top is BaseViewModel { IsLoading: true } or FirstLoginViewModel)
+                    && Environment.TickCount64 - lastChange > quietMs)
+                    break;
+            }
+            if (watched != null) watched.PropertyChanged -= changed;
+            // The tab bar's view shows the first tab once the navigation screen is up.
+            if (Top is NavigationViewModel navigation && _tabbed.Add(navigation))
+                await DoAsync(() => navigation.TabsRouter.NavigateForFirstTabCommand.ExecuteAsync());
+        }
+
+        public async Task<string> TabAsync(string name)
+        {
+            var router = Frame?.TabsRouter;
+            if (router == null) return "no tabs";
+            if (!Enum.TryParse<TabRoute>(name, true, out var route) || !router.TabRoutes.ContainsKey(route))
+                return "tabs: " + string.Join(" ", router.TabRoutes.Keys);
+            await DoAsync(() => router.SelectTabWithNavigationCommand.ExecuteAsync(route));
+            return Describe();
+        }
+
+        public async Task SignInAsync(string user, string password, string serverName)
+        {
+            if (Top is not LoginViewModel login) return;
+            login.UserName = user;
+            login.Password = password ?? "";
+            var picking = ((IMvxAsyncCommand)login.ServersCommand).ExecuteAsync();
+            await SettleAsync(picking, login);
+            if (Top is not LoginServersViewModel { Servers.Count: > 0 } servers) throw new InvalidOperationException($"No server list to sign in to: {Top?.GetType().Name} {picking.Exception?.InnerException}");
+            await servers.SaveServerCommand.ExecuteAsync(servers.Servers.FirstOrDefault(s => s.Name == serverName)
+                ?? servers.Servers.FirstOrDefault(s => s.ServerEnvironment.IsDefault) ?? servers.Servers[0]);
+            await picking;
+            var signingIn = ((IMvxAsyncCommand)login.LoginCommand).ExecuteAsync();
+            await SettleAsync(signingIn, login);
+            await signingIn;
+            await SettleAsync();
+        }
+
+        public string Describe()
+        {
+            var top = Top;
+            if (top == null) return "(no screen)";
+            var text = new StringBuilder($"== {top.GetType().Name}: {Read(top, top.GetType().GetProperty("NavbarTitle"))}\n");
+            foreach (var p in OwnProperties(top).Where(p => IsSimple(p.PropertyType)))
+                text.Append($"  {p.Name} = {Read(top, p)}\n");
+            foreach (var p in OwnProperties(top).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
+            {
+                var items = (Read(top, p) as IEnumerable)?.Cast<object>().ToList() ?? [];
+                text.Append($"  {p.Name} ({items.Count})\n");
+                text.Append(string.Concat(items.Take(15).Select((item, i) => $"    {i + 1}. {Label(item)}\n")));
+            }
+            if (Frame is { } frame && frame != top)
+                text.Append($"  menu: {string.Join(" | ", frame.OverflowMenuItems.Select((m, i) => $"{i + 1}. {m.MenuItem}"))} (list OverflowMenuItems N)\n");
+            return text.ToString().TrimEnd();
+        }
+
+        // With a list name and number, lists that row's commands; the next run runs one of them.
+        public string ListCommands(string list = null, string row = null)
+        {
+            _target = null;
+            if (list != null)
+            {
+                var owner = Top?.GetType().GetProperty(list) != null ? Top : Frame;
+                var items = (Read(owner, owner?.GetType().GetProperty(list)) as IEnumerable)?.Cast<object>().ToList();
+                if (items == null || !int.TryParse(row, out var n) || n < 1 || n > items.Count) return "no such row";
+                _target = items[n - 1];
+            }
+            return string.Join("\n", Commands(_target ?? Top).Select((c, i) =>
+                $"  {i + 1}. {c.Property.Name}{(ParameterType(c.Command) is { } t ? $" ({t.Name})" : "")}"));
+        }
+
+        public async Task<string> RunAsync(int number, string argument)
+        {
+            var start = Top;
+            var commands = Commands(_target ?? start);
+            _target = null;
+            if (number < 1 || number > commands.Count) return "no such command";
+            var command = commands[number - 1].Command;
+            var type = ParameterType(command);
+            var parameter = type == null || argument == null ? null : Parameter(type, argument);
+            if (!command.CanExecute(parameter)) return "(cannot run now)";
+            var running = Task.CompletedTask;
+            try
+            {
+                var executeAsync = command.GetType().GetMethods().FirstOrDefault(m => m.Name == "ExecuteAsync" && m.GetParameters().Length == 1
+                    && (type == null || m.GetParameters()[0].ParameterType == type));
+                if (executeAsync != null) running = (Task)executeAsync.Invoke(command, [parameter]);
+                else command.Execute(parameter);
+            }
+            catch (Exception e) { return $"[failed] {(e.InnerException ?? e).Message}"; }
+            await SettleAsync(running, start);
+            return running.IsFaulted ? $"[failed] {running.Exception!.InnerException!.Message}\n{Describe()}" : Describe();
+        }
+
+        public async Task<string> SetAsync(string name, string value)
+        {
+            var top = Top;
+            var property = top?.GetType().GetProperty(name);
+            if (property is not { CanWrite: true } || !IsSimple(property.PropertyType)) return "no such property";
+            property.SetValue(top, Convert(property.PropertyType, value));
+            await SettleAsync();
+            return Describe();
+        }
+
+        public async Task<string> BackAsync()
+        {
+            if (Top is { } top) await _navigation.Close(top);
+            await SettleAsync();
+            return Describe();
+        }
+
+        static List<(PropertyInfo Property, ICommand Command)> Commands(object vm) => vm == null ? [] :
+            vm.GetType().GetProperties().Where(p => typeof(ICommand).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0)
+                .Select(p => (p, Read(vm, p) as ICommand)).Where(c => c.Item2 != null).ToList();
+
+        // The view models' own properties, not the shared ones of their base classes.
+        static IEnumerable<PropertyInfo> OwnProperties(object vm) => vm.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0
+            && !p.DeclaringType!.Name.StartsWith("BaseViewModel") && p.DeclaringType.Namespace?.StartsWith("MvvmCross") != true
+            && !typeof(ICommand).IsAssignableFrom(p.PropertyType));
+
+        static bool IsSimple(Type t)
+        {
+            t = Nullable.GetUnderlyingType(t) ?? t;
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(DateTimeOffset);
+        }
+
+        static Type ParameterType(ICommand command) => command.GetType().GetInterfaces()
+            .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IMvxCommand<>))?.GetGenericArguments()[0];
+
+        // A simple parameter is parsed from the text; any other is item N of the first list on screen holding that kind.
+        object Parameter(Type type, string argument)
+        {
+            if (IsSimple(type)) return Convert(type, argument);
+            var top = Top;
+            var list = OwnProperties(top).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+                .Select(p => (Read(top, p) as IEnumerable)?.Cast<object>().ToList()).FirstOrDefault(l => l != null && l.Any(type.IsInstanceOfType));
+            return int.TryParse(argument, out var n) && list != null && n >= 1 && n <= list.Count ? list[n - 1] : null;
+        }
+
+        static object Convert(Type type, string text)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            return type.IsEnum ? Enum.Parse(type, text, true) : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.CurrentCulture);
+        }
+
+        static string Label(object item) => item.GetType().GetProperties().Where(p => p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0)
+            .OrderBy(p => Array.IndexOf(LabelNames, p.Name) is var i and >= 0 ? i : LabelNames.Length).Where(p => LabelNames.Any(p.Name.EndsWith))
+            .Select(p => Read(item, p) as string).FirstOrDefault(s => !string.IsNullOrEmpty(s)) ?? item.GetType().Name;
+
+        static object Read(object target, PropertyInfo property)
+        {
+            if (property == null) return null;
+            try { return property.GetValue(target); }
+            catch (TargetInvocationException e) { return $"!{e.InnerException?.GetType().Name}"; }
+        }
+    }
+}
