@@ -28,7 +28,9 @@ public class MobileLoggingCollection { }
 public class DeviceValues : DispatchProxy
 {
     private Dictionary<string, object> _values = new();
-    protected override object Invoke(MethodInfo m, object[] args) => _values[m.Name[4..]];
+    // A value the test did not give comes back as the type's default, whichever test installed the proxy last.
+    protected override object Invoke(MethodInfo m, object[] args) =>
+        _values.TryGetValue(m.Name[4..], out var v) ? v : m.ReturnType.IsValueType && m.ReturnType != typeof(void) ? Activator.CreateInstance(m.ReturnType)! : null!;
     public static T Of<T>(Dictionary<string, object> values) { var p = Create<T, DeviceValues>(); ((DeviceValues)(object)p)._values = values; return p; }
 }
 
@@ -59,7 +61,7 @@ public sealed class MobileLoggingHost : IDisposable
     public MobileLoggingHost()
     {
         Install(typeof(FileSystem), "SetCurrent", new TempFileSystem(Root));
-        Install(typeof(AppInfo), "SetCurrent", DeviceValues.Of<IAppInfo>(new() { ["Name"] = "Vehicle Check", ["VersionString"] = "3.1", ["BuildString"] = "310" }));
+        Install(typeof(AppInfo), "SetCurrent", DeviceValues.Of<IAppInfo>(new() { ["Name"] = "Vehicle Check", ["VersionString"] = "3.1", ["BuildString"] = "310", ["RequestedTheme"] = AppTheme.Light, ["RequestedLayoutDirection"] = LayoutDirection.LeftToRight }));
         Install(typeof(DeviceInfo), "SetCurrent", DeviceValues.Of<IDeviceInfo>(new() { ["Platform"] = DevicePlatform.Android, ["VersionString"] = "14", ["DeviceType"] = DeviceType.Physical,
             ["Manufacturer"] = "GOOGLE", ["Model"] = "Pixel 7", ["Name"] = "Pixel", ["Idiom"] = DeviceIdiom.Phone }));
         Install(typeof(Connectivity), "SetCurrent", DeviceValues.Of<IConnectivity>(new() { ["NetworkAccess"] = NetworkAccess.Internet, ["ConnectionProfiles"] = new[] { ConnectionProfile.WiFi } }));
