@@ -19,12 +19,11 @@ public class LanguageResolverTests
     }
 
     [Fact]
-    public void KeyMissingInCultureAndEnglishIsNull()
+    public void KeyMissingInCultureFallsBackToEnglish()
     {
         LanguageResolver.Culture = new CultureInfo("pt-BR");
         Assert.Equal("TalsaTix Fleet", LanguageResolver.AppName);
         LanguageResolver.Culture = new CultureInfo("nl");
-        Assert.Null(LanguageResolver.AppName);
-        Assert.Null(LanguageResolver.Add);
+        Assert.Equal("App name talsatix mobile", LanguageResolver.AppName);
     }
 }
