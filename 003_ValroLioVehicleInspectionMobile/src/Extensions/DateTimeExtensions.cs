@@ -61,7 +61,7 @@ public static class DateTimeExtensions
                 return value.ToString(format ?? "");
             }
 
-            return value.ToString(format + " (" + timzeZoneData.ShortName() + ")");
+            return value.ToString(format) + " (" + timzeZoneData.ShortName() + ")";
         }
         catch (Exception ex)
         {
