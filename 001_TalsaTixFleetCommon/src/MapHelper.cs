@@ -28,14 +28,16 @@ namespace TalsaTix.Fleet.Common
     }
 
     /// <summary>
-    /// Decides what is drawn on the map.
+    /// Decides what is drawn on the map. MapViewModel picks the map by the ...Map names, each map
+    /// reads its own names, and the screens that open a map pass others; names for the same map
+    /// share a value.
     /// </summary>
     public enum MapContentType
     {
         All = 0,
-        Drivers = 1,
-        Assets = 2,
-        Trip = 3,
+        Drivers = FavouritesWithDriversMap,
+        Assets = AssetMap,
+        Trip = MapOnlyWithoutPopups,
         Events = 4,
         SelectedFavourite = 5,
         SelectedEvent = 6,
@@ -43,7 +45,6 @@ namespace TalsaTix.Fleet.Common
         AllDayTrips = 8,
         EditTrip = 9,
         MyPosition = 10,
-        AssetOverview = 11,
         AssetMap,
         AssetMovementMap,
         FavouritesWithDriversMap,
@@ -54,21 +55,22 @@ namespace TalsaTix.Fleet.Common
         SubTripMap,
         MapOnlyWithoutPopups,
         ActiveTrails,
-        AllAsset,
-        Asset,
-        Both,
-        EventPosition,
-        EventTrips,
         Favorite,
-        Favourites,
-        Generic,
-        Path,
         Position,
-        QueryNotification,
-        SubTrips,
-        Subtrip,
         TripExpired,
-        Trips
+        AssetOverview = All,
+        AllAsset = AssetOverview,
+        Asset = AssetMap,
+        Both = AssetOverview,
+        EventPosition = EventMap,
+        EventTrips = TripMap,
+        Favourites = AssetOverview,
+        Generic = TripMap,
+        Path = SubTripMap,
+        QueryNotification = EventMap,
+        SubTrips = SubTripMap,
+        Subtrip = SubTripMap,
+        Trips = MapOnlyWithoutPopups
     }
 
 

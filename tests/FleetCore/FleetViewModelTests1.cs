@@ -326,7 +326,7 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : IClassFixture<Fl
         Assert.Equal("Site visit", Trip(detail, 7001).Comments);
     }
 
-    // ---- Maps (the event map; the favourites and trip maps wait on the map content type names, see the report) ----
+    // ---- Maps ----
 
     private async Task<MapViewModel> MapAsync(MapParameter parameter)
     {
@@ -334,6 +334,32 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : IClassFixture<Fl
         var map = Top<MapViewModel>();
         await Until(() => map.ContextViewModel?.MapSource?.Count > 0 || Shown.Contains("[error]"));
         return map;
+    }
+
+    [Fact]
+    public async Task MapTabShowsTheSelectedFavouritesAndATripShownOnTheMapHasItsStartAndEnd()
+    {
+        await SignInAsync();
+        var tabs = _screen.Screens.OfType<TalsaTix.Fleet.Core.ViewModels.Navigation.NavigationViewModel>().Single().TabsRouter;
+        await _screen.DoAsync(() => tabs.SelectTabWithNavigationCommand.ExecuteAsync(TalsaTix.Fleet.Core.Routers.TabRoute.Map));
+        var map = Top<MapViewModel>();
+        await Until(() => map.ContextViewModel?.MapSource?.Count > 0);
+        Assert.IsType<FavouritesMapViewModel>(map.ContextViewModel);
+        Assert.Contains("Van 01 (KL21 ABC)", map.ContextViewModel.MapSource.OfType<FavouriteViewModel>().Select(f => f.Name));
+
+        // A trip's "show on map" publishes its map (a phone's map tab takes it); off phones it opens the map screen with it.
+        await _screen.DoAsync(() => tabs.SelectTabWithNavigationCommand.ExecuteAsync(TalsaTix.Fleet.Core.Routers.TabRoute.FleetOverview));
+        var overview = Top<FleetOverviewViewModel>();
+        await Run(overview.FavouriteSelectedCommand, overview.AllList.Single(f => f.Name.StartsWith("Van 01")));
+        var detail = Top<FavouriteDetailViewModel>();
+        await Until(() => detail.Trips?.Count > 0 && !detail.IsLoading);
+        MapParameter shown = null;
+        using (Mvx.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Subscribe<MapRefreshMessage>(m => shown = m.Sender as MapParameter))
+            await Run(Trip(detail, 7001).ShowDetailsCommand);
+        var tripMap = await MapAsync(shown);
+        var trip = Assert.IsType<TripMapViewModel>(tripMap.ContextViewModel);
+        Assert.Equal(new[] { MapTripOption.Start, MapTripOption.End },
+            trip.MapSource.OfType<PositionViewModel>().Select(p => p.MapTripOption));
     }
 
     [Fact]

@@ -167,7 +167,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
         {
             DtoReqGeneralGetCollection request = new DtoReqGeneralGetCollection();
 
-            var response = await SubmitWebRequestAsync<List<DtoSystemUserPermissionType>>(FleetWebApiRoutes.SystemUserRoutes.GetSystemUserStatusByIdRoute, request, Parameters);
+            var response = await SubmitWebRequestAsync<List<DtoSystemUserPermissionType>>(FleetWebApiRoutes.SystemUserRoutes.GetSystemUserPermissionTypeCollectionRoute, request, Parameters);
 
             return response.ToResponseModel(SystemUserConverters.ToModelCollection(response.ResponseData));
         }

@@ -173,7 +173,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
             // The response is read as server settings and mapped to the client model after the
             // request completes.
             var response = await this.SubmitWebRequestAsync<DtoServerSettings>(
-                FleetWebApiRoutes.UtilityRoutes.PingServerRoute,
+                FleetWebApiRoutes.UtilityRoutes.GetServerSettingsRoute,
                 this.Parameters,
                 dictionaryParams);
 
@@ -189,7 +189,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
 
             // The response is read as app settings and mapped to the client model in the same way.
             var response = await this.SubmitWebRequestAsync<DtoAppSettings>(
-                FleetWebApiRoutes.UtilityRoutes.PingServerRoute,
+                FleetWebApiRoutes.UtilityRoutes.GetAppSettingsRoute,
                 this.Parameters,
                 dictionaryParams);
 
