@@ -61,7 +61,7 @@ namespace ValroLio.VehicleInspection.Mobile.Services
             (CurrentInspectionType?.MustTakeHourMeterReading ?? false) ||
             (CurrentInspectionType?.MustTakeHubometerReading ?? false);
 
-        public Dictionary<long, List<InspectionResultModel>> InspectionHistoryPerAsset { get; set; }
+        public Dictionary<long, List<InspectionResultModel>> InspectionHistoryPerAsset { get; set; } = new();
 
         /// <summary>
         /// Ordered page routes of an inspection; the routes up to a saved page are joined to rebuild
