@@ -50,7 +50,8 @@ public partial class HeaderActionButton : Button
         typeof(string),
         typeof(HeaderActionButton),
         null,
-        BindingMode.TwoWay,
+        // One way: a value pushed back to the header's icon would outlive the trigger that set it.
+        BindingMode.OneWay,
         null,
         (bindable, oldValue, newValue) =>
         {

@@ -1,7 +1,10 @@
 // Stands in for the Android device under MAUI's Essentials: files, preferences and secure storage (a JSON file) in
 // the run's folder, app info from the app's manifest, device info, connectivity (online), a position from a setting,
-// a media picker that picks the file given, the browser, launcher and share (intents the host prints), and the main thread.
+// a media picker that picks the file given, the browser, launcher and share (intents the host prints), the main thread,
+// and runtime permissions (granted).
 using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Xml.Linq;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
@@ -167,7 +170,7 @@ sealed class FixedGeolocation(Location? position) : IGeolocation
 // Picking or capturing returns the file given to the host; without one the user cancels (null).
 sealed class FileMediaPicker(string? file) : IMediaPicker
 {
-    FileResult? Pick() => file is null ? null : new FileResult(Path.GetFullPath(file));
+    FileResult? Pick() => file is null ? null : (FileResult)Activator.CreateInstance(ReadableFileResult.Type, Path.GetFullPath(file))!;
     public bool IsCaptureSupported => true;
     public Task<FileResult?> PickPhotoAsync(MediaPickerOptions? options = null) => Task.FromResult(Pick());
     public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions? options = null) => Task.FromResult(Pick() is { } f ? new List<FileResult> { f } : []);
@@ -175,6 +178,36 @@ sealed class FileMediaPicker(string? file) : IMediaPicker
     public Task<FileResult?> PickVideoAsync(MediaPickerOptions? options = null) => Task.FromResult(Pick());
     public Task<List<FileResult>> PickVideosAsync(MediaPickerOptions? options = null) => PickPhotosAsync(options);
     public Task<FileResult?> CaptureVideoAsync(MediaPickerOptions? options = null) => Task.FromResult(Pick());
+}
+
+// A FileResult that reads its file as Android's does: MAUI reads through FileBase's platform part, internal to MAUI
+// Essentials and missing on plain net10.0, so the type that supplies it is made at run time in an assembly let see it.
+public static class ReadableFileResult
+{
+    public static readonly Type Type = Make();
+
+    public static Task<Stream> Open(string path) => Task.FromResult<Stream>(File.OpenRead(path));
+
+    static Type Make()
+    {
+        var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("AndroidHost.Files"), AssemblyBuilderAccess.Run);
+        assembly.SetCustomAttribute(new CustomAttributeBuilder(typeof(IgnoresAccessChecksToAttribute).GetConstructor([typeof(string)])!, [typeof(FileBase).Assembly.GetName().Name!]));
+        var type = assembly.DefineDynamicModule("AndroidHost.Files").DefineType("ReadableFileResult", TypeAttributes.Public | TypeAttributes.Sealed, typeof(FileResult));
+        var il = type.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, [typeof(string)]).GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0);
+        il.Emit(OpCodes.Ldarg_1);
+        il.Emit(OpCodes.Call, typeof(FileResult).GetConstructor([typeof(string)])!);
+        il.Emit(OpCodes.Ret);
+        var platformRead = typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.Instance | BindingFlags.NonPublic)!;
+        var read = type.DefineMethod(platformRead.Name, MethodAttributes.Assembly | MethodAttributes.Virtual | MethodAttributes.HideBySig, typeof(Task<Stream>), Type.EmptyTypes);
+        il = read.GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0);
+        il.Emit(OpCodes.Call, typeof(FileBase).GetProperty(nameof(FileBase.FullPath))!.GetMethod!);
+        il.Emit(OpCodes.Call, typeof(ReadableFileResult).GetMethod(nameof(Open))!);
+        il.Emit(OpCodes.Ret);
+        type.DefineMethodOverride(read, platformRead);
+        return type.CreateType();
+    }
 }
 
 // What the app hands to other apps (browser, launched apps, share sheet) goes to the host's output.
@@ -190,6 +223,17 @@ sealed class Intents : IBrowser, ILauncher, IShare
     public Task RequestAsync(ShareTextRequest request) => Open($"share: {request.Title} {request.Text} {request.Uri}");
     public Task RequestAsync(ShareFileRequest request) => Open($"share: {request.Title} {request.File?.FullPath}");
     public Task RequestAsync(ShareMultipleFilesRequest request) => Open($"share: {request.Title} {string.Join(", ", request.Files?.Select(f => f.FullPath) ?? [])}");
+}
+
+// The user has granted the app's runtime permissions (camera, location, storage), so none is ever refused.
+sealed class GrantedPermissions : ValroLio.Mobile.Core.Services.Interfaces.IPermissionService
+{
+    public event EventHandler<Type>? PromptUserToEnableSettings { add { } remove { } }
+    public event EventHandler<Type>? ShowRationaleInfo { add { } remove { } }
+    public Task<PermissionStatus> CheckAndRequestLocationPermission() => Task.FromResult(PermissionStatus.Granted);
+    public Task<PermissionStatus> CheckAndRequestCameraPermission() => Task.FromResult(PermissionStatus.Granted);
+    public Task<PermissionStatus> CheckAndRequestStoragePermission() => Task.FromResult(PermissionStatus.Granted);
+    public int GetDenialCount<TPermission>() => 0;
 }
 
 sealed class NoVibration : IVibration

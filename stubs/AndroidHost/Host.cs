@@ -1,6 +1,7 @@
 // Stands in for Android starting the inspection app: the device stand-in, the app's addresses pointed at the servers
 // stand-in, MainApplication (which builds the app), the sign-in stand-in, then MainActivity created and resumed on
-// the main thread; back presses and deep links reach the activity as Android delivers them.
+// the main thread; back presses and deep links reach the activity as Android delivers them, and the QR scanner's camera
+// reads the code written in a file.
 using System.Reflection;
 using Android.Content;
 using Android.Runtime;
@@ -9,12 +10,15 @@ using Microsoft.Maui.Devices.Sensors;
 using ValroLio.Config.Constants;
 using ValroLio.Mobile.Authentication;
 using ValroLio.Mobile.Authentication.Interfaces;
+using ValroLio.Mobile.Core.Services.Interfaces;
+using ValroLio.VehicleInspection.Mobile.Services.Interfaces;
 using ValroLio.VehicleInspection.Mobile;
 
 namespace AndroidHost;
 
 // Each setting is "--name value" on the command line, else the environment variable ANDROIDHOST_NAME.
-public sealed record HostSettings(string Folder, string Server, string? Driver, string? DriverName, Location? Position, string? PickFile)
+// ScanFile (--scan) holds the text of the QR code the scanner's camera reads; without the file the driver closes the scanner.
+public sealed record HostSettings(string Folder, string Server, string? Driver, string? DriverName, Location? Position, string? PickFile, string? ScanFile = null)
 {
     public static HostSettings From(string[] args)
     {
@@ -25,7 +29,7 @@ public sealed record HostSettings(string Folder, string Server, string? Driver, 
         }
         var position = Get("position")?.Split(',').Select(p => double.Parse(p, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         return new(Path.GetFullPath(Get("folder") ?? "android"), Get("server") ?? "http://127.0.0.1:5080", Get("driver"), Get("driver-name"),
-            position is [var lat, var lon] ? new Location(lat, lon) : null, Get("pick"));
+            position is [var lat, var lon] ? new Location(lat, lon) : null, Get("pick"), Get("scan"));
     }
 }
 
@@ -40,6 +44,9 @@ public sealed class Host : IAsyncDisposable
     public IServiceProvider Services => IPlatformApplication.Current!.Services;
     public bool Finished => Activity.IsFinishing;
 
+    // The file whose text the QR scanner's camera reads (the setting, or changed while the app runs).
+    public string? ScanFile { get; set; }
+
     // The page as last shown: commands refer to its numbers.
     public Snapshot Shown { get; private set; } = new("", [], null);
 
@@ -52,6 +59,8 @@ public sealed class Host : IAsyncDisposable
         Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", server);
         ConfigConstants.ValidationUrls = [server + "heartbeat"];
         Context.IntentSent += (_, intent) => Intents.Print($"{intent.Action} {intent.Data}");
+        host.ScanFile = settings.ScanFile;
+        Xamarin.Google.MLKit.Vision.CodeScanner.GmsBarcodeScanning.Camera = () => host.ScanFile is { } file && File.Exists(file) ? File.ReadAllText(file).Trim() : null;
         await host.Ui.Invoke(() =>
         {
             var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -59,6 +68,10 @@ public sealed class Host : IAsyncDisposable
             // The app was built with B2CAuthenticationService; the sign-in stand-in takes its place in the authentication manager.
             typeof(AuthenticationManagerBase).GetField("_service", BindingFlags.NonPublic | BindingFlags.Instance)!
                 .SetValue(application.Services.GetRequiredService<IAuthenticationManager>(), new SignInStandIn(settings.Driver, settings.DriverName));
+            // MAUI's Permissions have no platform here: the device's answers take the place of PermissionService in the services handed it.
+            foreach (var holder in new[] { typeof(IMediaService), typeof(IGeolocationService), typeof(IMobileMediaService), typeof(IMobileGeolocationService) }.Select(application.Services.GetRequiredService))
+                foreach (var field in holder.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(IPermissionService)))
+                    field.SetValue(holder, new GrantedPermissions());
             host.Activity = new MainActivity { Intent = new Intent("android.intent.action.MAIN") };
             var context = new MauiContext(application.Services);
             ((IElement)application.Application).Handler = new Handler(context, host.Activity.Finish);
@@ -93,7 +106,7 @@ public sealed class Host : IAsyncDisposable
         return last;
     }
 
-    // tap N | type N text | back | open URI: null when done, else why not.
+    // tap N | type N text (no text clears it) | back | open URI: null when done, else why not.
     public Task<string?> RunAsync(string command)
     {
         var parts = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -101,7 +114,7 @@ public sealed class Host : IAsyncDisposable
         Action? action = parts.FirstOrDefault() switch
         {
             "tap" when item?.Tap != null => item.Tap,
-            "type" when item?.Type != null && parts.Length > 2 => () => item.Type(parts[2]),
+            "type" when item?.Type != null => () => item.Type(parts.Length > 2 ? parts[2] : ""),
             "back" => Activity.OnBackPressedDispatcher.OnBackPressed,
             "open" when parts.Length > 1 => () => Activity.PerformNewIntent(new Intent(Intent.ActionView, Android.Net.Uri.Parse(command.Trim()[5..].Trim()))),
             _ => null

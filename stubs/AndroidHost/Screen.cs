@@ -1,9 +1,13 @@
 // Stands in for the phone's screen: no pixels; the page on top is read as text (its title, then each visible label,
-// entry, button and list row, numbered), and a numbered item is tapped or typed into as a finger would.
+// entry, picker, button, drawing pad and list row, numbered), and a numbered item is tapped or typed into as a finger would.
 using System.Collections;
+using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using CommunityToolkit.Maui.Core;
+using CommunityToolkit.Maui.Views;
 
 namespace AndroidHost;
 
@@ -64,6 +68,11 @@ public static class Screen
             case CheckBox check:
                 items.Add(new($"[{(check.IsChecked ? "x" : " ")}]", () => check.IsChecked = !check.IsChecked, null));
                 return;
+            case Picker picker:
+                // Shows the choice and the choices; typing one of them picks it, as the platform's list dialog would.
+                items.Add(new($"[{picker.Title}▾ {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")} ({string.Join(", ", picker.Items)})]", null,
+                    t => { if (picker.Items.IndexOf(t) is >= 0 and var i) picker.SelectedIndex = i; }));
+                return;
             case Switch toggle:
                 items.Add(new($"[{(toggle.IsToggled ? "on" : "off")}]", () => toggle.IsToggled = !toggle.IsToggled, null));
                 return;
@@ -73,11 +82,17 @@ public static class Screen
             case ItemsView list:
                 Rows(list, items);
                 return;
+            // A finger draws a stroke: tapped, a short line; typed, a line through the points given ("x,y x,y ...").
+            case DrawingView pad:
+                items.Add(new($"[drawing: {pad.Lines.Count} lines]", () => pad.OnDrawingLineCompleted(new Stroke("10,10 60,40")), t => pad.OnDrawingLineCompleted(new Stroke(t))));
+                return;
         }
         if (element is View view && Tapper(view) is { } tap)
         {
             var inner = Texts(view);
             items.Add(new(inner.Count > 0 ? string.Join(" | ", inner) : "(tap)", tap, null));
+            // Outside list rows, a button inside a tappable view takes its own taps, as a finger on it would.
+            if (reading == 0) items.AddRange(Inner(view).Where(i => i.Tap != null && i.Type == null && i.Text.StartsWith('[')));
             return;
         }
         foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Walk(child, items);
@@ -102,7 +117,9 @@ public static class Screen
                 row.Parent = list;
                 return row;
             });
-            items.Add(new($"- {string.Join(" | ", Texts(view))}", TapIn(view) ?? Select(list, item), null));
+            // A row whose tap is switched off reads so, as a disabled button does.
+            var rowTap = TapIn(view) ?? Select(list, item);
+            items.Add(new($"- {string.Join(" | ", Texts(view))}{(rowTap is null && TapOff(view) ? " (disabled)" : "")}", rowTap, null));
         }
     }
 
@@ -113,15 +130,31 @@ public static class Screen
         _ => null
     };
 
-    static List<string> Texts(Element element)
+    static List<string> Texts(Element element) => Inner(element).Select(i => i.Text).Where(t => t != "(icon)").ToList();
+
+    // Read on the main thread only; above zero while the items inside a view are read for its text.
+    static int reading;
+
+    static List<Item> Inner(Element element)
     {
         var items = new List<Item>();
-        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Walk(child, items);
-        return items.Select(i => i.Text).Where(t => t != "(icon)").ToList();
+        reading++;
+        try { foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Walk(child, items); }
+        finally { reading--; }
+        return items;
+    }
+
+    sealed class Stroke(string points) : IDrawingLine
+    {
+        public ObservableCollection<PointF> Points { get; } = new(points.Split(' ', StringSplitOptions.RemoveEmptyEntries)
+            .Select(p => p.Split(',')).Select(p => new PointF(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))));
     }
 
     static Action? TapIn(Element element) => element is View v && Tapper(v) is { } tap ? tap
         : ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Select(TapIn).FirstOrDefault(t => t != null);
+
+    static bool TapOff(Element element) => element is View { IsEnabled: false } v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
+        || ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Any(TapOff);
 
     static Action? Tapper(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap && view.IsEnabled
         ? () => SendTapped.Invoke(tap, [view, null])

@@ -90,13 +90,17 @@ namespace Xamarin.Google.MLKit.Vision.CodeScanner
     {
         public static IGmsBarcodeScanner GetClient(Context context, GmsBarcodeScannerOptions options) => new Scanner();
 
-        // The scanner's camera screen cannot open on this host: each scan ends as if the user closed it.
+        // What the scanner's camera reads, as the host sets it: the code's text, or null when the user closes the scanner.
+        public static Func<string?>? Camera { get; set; }
+
+        // The scanner's camera screen cannot open on this host: a scan reads the camera above, else ends as if the user closed it.
         sealed class Scanner : Java.Lang.Object, IGmsBarcodeScanner
         {
             public Task StartScan()
             {
                 var task = new Task();
-                task.Complete(null, null, canceled: true);
+                var code = Camera?.Invoke();
+                task.Complete(code is null ? null : new global::Xamarin.Google.MLKit.Vision.Barcode.Common.Barcode(code), null, canceled: code is null);
                 return task;
             }
         }

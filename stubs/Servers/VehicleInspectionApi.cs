@@ -174,10 +174,14 @@ public static class VehicleInspectionApi
         {
             lock (g) return d.OpenIssues.Where(o => o.OrganisationId == orgId && o.AssetId == assetId && o.Status != OpenIssueStatus.Resolved).ToList();
         });
+        // A test can have approvals and declines refused (409 Conflict) while it tries the app's error path.
+        var refuseDecisions = false;
+        app.MapPut("stand-in/refuse-decisions/{refuse:bool}", (bool refuse) => refuseDecisions = refuse);
         IResult Decide(OpenIssueDto body, OpenIssueStatus status)
         {
             lock (g)
             {
+                if (refuseDecisions) return Results.Conflict();
                 var issue = d.OpenIssues.FirstOrDefault(o => o.OpenIssueId == body.OpenIssueId && o.OrganisationId == body.OrganisationId);
                 if (issue is null) return Results.NotFound();
                 issue.Status = status;

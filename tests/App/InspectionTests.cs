@@ -81,7 +81,8 @@ public class InspectionTests
             new() { StepLibraryId = 2, StepLibraryType = InspectionSection.General, SortOrder = 2 },
             new() { StepLibraryId = 3, StepLibraryType = InspectionSection.General, SortOrder = 1 }] });
         var (navigation, navigated) = Fake<INavigationService>.Create();
-        InspectionViewModel Checklist() => new(NullLogger<InspectionViewModel>.Instance, null, Language, inspections, navigation, host.Preferences, Steps(host, account), account, MainThread());
+        InspectionViewModel Checklist() => new(NullLogger<InspectionViewModel>.Instance, null, Language, inspections, navigation, host.Preferences, Steps(host, account), account, MainThread(),
+            new MaintenanceSettingsService(NullLogger<MaintenanceSettingsService>.Instance, null, host.Preferences));
         var checklist = Checklist();
 
         await checklist.InitializeAsync();

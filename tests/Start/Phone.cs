@@ -41,6 +41,8 @@ public sealed class Phone : IAsyncDisposable
         var accounts = AccountManager.Get(null);
         foreach (var account in accounts.GetAccountsByType("jaldeno.sollazo"))
             foreach (var key in new[] { "GlobalSignedIn", "CurrentAccountId", "CurrentOrgId" }) accounts.SetUserData(account, key, null);
+        // A new process starts on the dashboard's Home tab; this one is shared by the run's phones.
+        ValroLio.VehicleInspection.Mobile.Constants.TabViewNavigationState.IsHistoryPageVisible = false;
         phone.Host = await Host.StartAsync(new HostSettings(phone.Folder, phone.Url, Driver, "Alex Sample", null, pickFile));
         return phone;
     }
@@ -86,6 +88,8 @@ public sealed class Phone : IAsyncDisposable
     public async ValueTask DisposeAsync()
     {
         if (Host != null) await Host.DisposeAsync();
+        // As the app's process ending would: its sync service and pages hear no more messages.
+        CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Reset();
         Api?.Dispose();
         _servers.Kill(true);
         _servers.Dispose();

@@ -25,7 +25,7 @@ public class CheckListItem : ContentView
         var response = new Label();
         response.SetDynamicResource(StyleProperty, "H6");
         response.SetBinding(Label.TextProperty, nameof(CheckListItemModel.TextResponse));
-        response.SetBinding(IsVisibleProperty, nameof(CheckListItemModel.IsTextResponseSet));
+        response.SetBinding(IsVisibleProperty, nameof(CheckListItemModel.IsTextStep));
 
         var marks = new CommentAndPhotoItem();
         marks.SetBinding(CommentAndPhotoItem.IsCommentSetProperty, nameof(CheckListItemModel.IsCommentSet));

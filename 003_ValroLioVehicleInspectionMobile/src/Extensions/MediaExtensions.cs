@@ -22,13 +22,13 @@ internal static class MediaExtensions
     }
 
     /// <summary>
-    /// Files live under AppDataDirectory/InspectionAssets; a missing or unreadable file is logged
-    /// and yields null, so callers must handle null.
+    /// Files live at the top of AppDataDirectory, where the media service saves them; a missing or
+    /// unreadable file is logged and yields null, so callers must handle null.
     /// </summary>
     private static byte[]? GetImageByteArray(string fileName)
     {
         var logger = ServiceLocator.Get<ILogger<IMediaService>>();
-        var localPath = Path.Combine(FileSystem.AppDataDirectory, "InspectionAssets", fileName);
+        var localPath = Path.Combine(FileSystem.AppDataDirectory, fileName);
 
         try
         {

@@ -38,7 +38,7 @@ public class HistoryView : ContentView
         item.SetBinding(BindingContextProperty, nameof(HistoryAssetModel.ImageListItem));
         var select = new TapGestureRecognizer();
         select.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.SelectHistoryAssetCommand", source: this));
-        select.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+        select.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding(".", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(HistoryAssetModel))));
         item.GestureRecognizers.Add(select);
 
         var none = new Label { Text = "No inspection history".Translate() };

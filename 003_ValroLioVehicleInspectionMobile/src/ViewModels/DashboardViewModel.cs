@@ -96,6 +96,8 @@ public partial class DashboardViewModel : BaseViewModel
         WeakReferenceMessenger.Default.Register<RefreshSelectedAssetsMessage>(this, (r, m) => _ = LoadSelectedAssets());
         WeakReferenceMessenger.Default.Register<ResetCurrentInspectionMessage>(this, (r, m) => _ = LoadSelectedAssets());
         WeakReferenceMessenger.Default.Register<ClearCurrentOrgDataSelectedMessage>(this, (r, m) => _ = LoadSelectedAssets());
+        // The start-up downloads run unawaited: the selection is read again once they are stored.
+        WeakReferenceMessenger.Default.Register<VehicleRefreshCompleteMessage>(this, (r, m) => _ = LoadSelectedAssets());
 
         await LoadSelectedAssets();
     }

@@ -82,11 +82,11 @@ public class NetworkBoundResponse<TResult, TSource, TDataSet> : INetworkBoundRes
                 return default;
             }).ContinueWith(x =>
             {
-                // Only a positive id is queued, so a failed save never enters the sync queue.
+                // Only a positive id is queued, so a failed save never enters the sync queue; it is queued before the send marks it.
                 if (response.SyncHelper != null && x.Result > 0)
                 {
                     OnLoggingRaised($"Queueing {typeof(TDataSet).Name}:{x.Result} for sync");
-                    _ = Task.Run(() => response.SyncHelper.Queue(typeof(TDataSet).Name, x.Result));
+                    response.SyncHelper.Queue(typeof(TDataSet).Name, x.Result).Wait();
                 }
 
                 return x.Result;
@@ -113,39 +113,35 @@ public class NetworkBoundResponse<TResult, TSource, TDataSet> : INetworkBoundRes
             return;
         }
 
-        try
+        // Steps run in order: mark in progress, call the API, then mark success; a failed call is marked failed.
+        _ = Task.Run(async () =>
         {
-            // Steps run in order: mark in progress, call the API, then mark success.
-            _ = Task.Run(() =>
+            try
             {
                 if (response.SyncHelper != null)
                 {
                     OnLoggingRaised($"Updating status for {typeof(TDataSet).Name}:{Id} to In Progress");
-                    response.SyncHelper.InProgress(typeof(TDataSet).Name, Id);
+                    await response.SyncHelper.InProgress(typeof(TDataSet).Name, Id);
                 }
-            }).ContinueWith(
-                    x =>
-                    {
-                        OnLoggingRaised("API " + response.ApiEndPoint.Method.Name + " called", LogLevel.Debug);
-                        response.ApiEndPoint(data);
-                    }).ContinueWith(
-                            x =>
-                            {
-                                if (response.SyncHelper != null)
-                                {
-                                    OnLoggingRaised($"Updating status for {typeof(TDataSet).Name}:{Id} as successful");
-                                    response.SyncHelper.Success(typeof(TDataSet).Name, Id);
-                                }
-                            });
-        }
-        catch (Exception ex)
-        {
-            if (response.SyncHelper != null)
-            {
-                OnLoggingRaised($"Updating status for {typeof(TDataSet).Name}:{Id} as failed", LogLevel.Warning);
-                _ = Task.Run(() => response.SyncHelper.Fail(typeof(TDataSet).Name, Id, ex.Message));
+
+                OnLoggingRaised("API " + response.ApiEndPoint.Method.Name + " called", LogLevel.Debug);
+                await response.ApiEndPoint(data);
+
+                if (response.SyncHelper != null)
+                {
+                    OnLoggingRaised($"Updating status for {typeof(TDataSet).Name}:{Id} as successful");
+                    await response.SyncHelper.Success(typeof(TDataSet).Name, Id);
+                }
             }
-            OnExceptionRaised(ex);
-        }
+            catch (Exception ex)
+            {
+                if (response.SyncHelper != null)
+                {
+                    OnLoggingRaised($"Updating status for {typeof(TDataSet).Name}:{Id} as failed", LogLevel.Warning);
+                    await response.SyncHelper.Fail(typeof(TDataSet).Name, Id, ex.Message);
+                }
+                OnExceptionRaised(ex);
+            }
+        });
     }
 }

@@ -60,10 +60,10 @@ namespace ValroLio.VehicleInspection.Mobile.Services.Network
             }
             catch (Exception e)
             {
+                // Rethrown after logging, as for inspections, so the sync queue marks the submission failed.
                 _logger.LogError(e, e.Message);
+                throw;
             }
-            // Null means the submission failed in any step; the error is logged and not rethrown.
-            return null;
         }
         /// <summary>
         /// Method declines open issue asynchronously
@@ -85,8 +85,8 @@ namespace ValroLio.VehicleInspection.Mobile.Services.Network
             catch (Exception e)
             {
                 _logger.LogError(e, e.Message);
+                throw;
             }
-            return null;
         }
         /// <summary>
         /// Method saves open issue to database asynchronously

@@ -268,6 +268,11 @@ namespace ValroLio.VehicleInspection.Mobile.Services.Network
                 {
                     // Trailers are saved with the same extra true that the template save uses.
                     return await database.Trailers.SaveAsync(data, true);
+                },
+
+                RefreshData = (data) =>
+                {
+                    WeakReferenceMessenger.Default.Send(new RefreshSelectedAssetsMessage());
                 }
             };
 

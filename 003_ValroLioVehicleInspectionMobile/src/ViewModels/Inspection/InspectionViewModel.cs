@@ -29,6 +29,7 @@ public partial class InspectionViewModel : InspectionBaseViewModel
     private readonly IStepLibraryService _stepLibraryService;
     private readonly IUserAccountInfo _userAccountInfo;
     private readonly IMainThreadService _mainThreadService;
+    private readonly IMaintenanceSettingsService _maintenanceSettingsService;
 
     private List<StepLibraryModel> _stepLibrary = new();
     private List<CheckListItemModel> _checklist = new();
@@ -40,13 +41,14 @@ public partial class InspectionViewModel : InspectionBaseViewModel
 
     public InspectionViewModel(ILogger<InspectionViewModel> logger, IAssetSelectionService assetSelectionService, ILanguageService languageService,
         IInspectionService inspectionService, INavigationService navigationService, IPreferences preferences,
-        IStepLibraryService stepLibraryService, IUserAccountInfo userAccountInfo, IMainThreadService mainThreadService)
+        IStepLibraryService stepLibraryService, IUserAccountInfo userAccountInfo, IMainThreadService mainThreadService, IMaintenanceSettingsService maintenanceSettingsService)
         : base(assetSelectionService, languageService, inspectionService, navigationService, preferences)
     {
         _logger = logger;
         _stepLibraryService = stepLibraryService;
         _userAccountInfo = userAccountInfo;
         _mainThreadService = mainThreadService;
+        _maintenanceSettingsService = maintenanceSettingsService;
         // Sent when the step editor closes: its edits are counted and saved.
         WeakReferenceMessenger.Default.Register<InspectionViewModel, EvaluateChecklistStateMessage>(this, (r, _) => r.EvaluateChecklist());
     }
@@ -224,7 +226,8 @@ public partial class InspectionViewModel : InspectionBaseViewModel
     /// <summary>
     /// Checks the steps of the shown tab (all steps on the last tab) and moves to the next tab; from
     /// the last tab it goes to the readings page when the template asks for readings, else to the
-    /// summary. An incomplete step shows its banner and its tab.
+    /// summary. An incomplete step shows its banner and its tab. Where the organisation requires a
+    /// signature, the driver signs first (the signature page returns here).
     /// </summary>
     [RelayCommand]
     private async Task Next()
@@ -244,6 +247,13 @@ public partial class InspectionViewModel : InspectionBaseViewModel
         if (!isLastTab)
         {
             SelectedTabIndex++;
+            return;
+        }
+
+        if (_maintenanceSettingsService.GetMaintenanceSettings(_inspectionService.CurrentInspection.OrganisationId).RequireSignature
+            && string.IsNullOrEmpty(_inspectionService.CurrentInspection.SignaturePath))
+        {
+            await _navigationService.GoToAsync("SignaturePage");
             return;
         }
 
