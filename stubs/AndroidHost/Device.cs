@@ -24,6 +24,8 @@ public static class Device
         var data = Path.Combine(settings.Folder, "data", "data", app.PackageName);
         var store = new JsonStore(Path.Combine(data, "shared_prefs", "essentials.json"));
         Set(typeof(FileSystem), new RunFileSystem(Path.Combine(data, "files"), Path.Combine(data, "cache")));
+        // On Android .NET's local application data folder is the app's files folder (on Linux it follows XDG_DATA_HOME).
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(data, "files"));
         Set(typeof(Preferences), store);
         Set(typeof(SecureStorage), store);
         Set(typeof(AppInfo), app);

@@ -18,14 +18,14 @@ public static class Screen
     static readonly MethodInfo SendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!;
     static readonly ConditionalWeakTable<ItemsView, ConditionalWeakTable<object, View>> rows = new();
 
-    // The page the user sees: the top modal, else the shell's (or navigation/tab page's) current page. As the platform's
+    // The page the user sees: the top popup, else the top modal, else the shell's (or navigation/tab page's) current page. As the platform's
     // shell renderer does, a shell content not shown before gets its page made from its template.
     public static Page? CurrentPage
     {
         get
         {
             var page = Application.Current?.Windows.FirstOrDefault()?.Page;
-            page = page?.Navigation.ModalStack.LastOrDefault() ?? page;
+            page = Mopups.Services.MopupService.Instance.PopupStack.LastOrDefault() ?? page?.Navigation.ModalStack.LastOrDefault() ?? page;
             while (true)
             {
                 var inner = page switch { Shell s => s.CurrentPage ?? (s.CurrentItem?.CurrentItem?.CurrentItem as IShellContentController)?.GetOrCreateContent(), NavigationPage n => n.CurrentPage, TabbedPage t => t.CurrentPage, FlyoutPage f => f.Detail, _ => null };

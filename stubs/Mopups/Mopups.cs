@@ -1,4 +1,4 @@
-// Stands in for Mopups: PopupPage, MopupService.Instance (popups shown as modals on the current window) and ConfigureMopups.
+// Stands in for Mopups: PopupPage, MopupService.Instance (popups drawn over the current window) and ConfigureMopups.
 using Mopups.Interfaces;
 using Mopups.Pages;
 using Mopups.Services;
@@ -44,25 +44,23 @@ namespace Mopups.Services
 
         public IReadOnlyList<PopupPage> PopupStack => _stack;
 
-        static INavigation Navigation
-            => Application.Current?.Windows.FirstOrDefault()?.Page?.Navigation ?? throw new InvalidOperationException("No window to show a popup on");
-
-        public async Task PushAsync(PopupPage page, bool animate = true)
+        // As on Android, a popup is drawn over the window: the page below it stays shown (no disappearing or appearing).
+        public Task PushAsync(PopupPage page, bool animate = true)
         {
             if (_stack.Contains(page)) throw new InvalidOperationException("The page has been pushed already");
+            page.Parent = Application.Current?.Windows.FirstOrDefault() ?? throw new InvalidOperationException("No window to show a popup on");
             _stack.Add(page);
-            try { await Navigation.PushModalAsync(page, animate); }
-            catch { _stack.Remove(page); throw; }
+            return Task.CompletedTask;
         }
 
         public Task PopAsync(bool animate = true)
             => _stack.Count == 0 ? throw new InvalidOperationException("No popup to pop") : RemovePageAsync(_stack[^1], animate);
 
-        public async Task RemovePageAsync(PopupPage page, bool animate = true)
+        public Task RemovePageAsync(PopupPage page, bool animate = true)
         {
             if (!_stack.Remove(page)) throw new InvalidOperationException("The page has not been pushed yet or has been removed already");
-            var navigation = Navigation;
-            if (navigation.ModalStack.LastOrDefault() == page) await navigation.PopModalAsync(animate);
+            page.Parent = null;
+            return Task.CompletedTask;
         }
     }
 }
@@ -71,7 +69,7 @@ namespace Mopups.Hosting
 {
     public static class AppHostBuilderExtensions
     {
-        /// <summary>Popups go through MAUI's own modal navigation here, so there is nothing to register.</summary>
+        /// <summary>Popups need no handler here, so there is nothing to register.</summary>
         public static MauiAppBuilder ConfigureMopups(this MauiAppBuilder builder) => builder;
     }
 }
