@@ -372,6 +372,7 @@ internal static class BuilderExtensions
     {
         builder.Services
             .AddTransient<IMediaResponse, MediaResponse>()
+            .AddTransient<IMediaRequest, MediaRequest>()
             .AddTransient<IInspectionResponse, InspectionResponse>()
             .AddTransient<ICommentRequest, CommentRequest>()
             .AddTransient<IOpenIssueResponse, OpenIssueResponse>()
