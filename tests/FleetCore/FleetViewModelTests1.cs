@@ -94,16 +94,18 @@ public sealed class FleetApiProcess : IAsyncLifetime
     }
 }
 
-/// <summary>App on the platform stand-ins against the fleet API stand-in: each area's view model reached through navigation, its commands run.</summary>
-[Collection("FleetData")]
-public sealed class FleetViewModelTests1(FleetApiProcess api) : IClassFixture<FleetApiProcess>, IAsyncLifetime
+/// <summary>
+/// The fleet app on the platform stand-ins against the fleet API stand-in: App initialised and started as a host does,
+/// the screen following navigation; whatever screens a test left open are closed after it.
+/// </summary>
+public abstract class FleetAppTests(FleetApiProcess api) : IAsyncLifetime
 {
     private readonly string _folder = Directory.CreateTempSubdirectory("fleetvm-").FullName;
     private readonly StringWriter _shown = new();
-    private IMvxNavigationService _nav;
-    private Screen _screen;
+    protected IMvxNavigationService _nav;
+    protected Screen _screen;
 
-    public async Task InitializeAsync()
+    public virtual async Task InitializeAsync()
     {
         Environment.SetEnvironmentVariable("TALSATIX_SERVER_LIST_URL", api.Url);
         await BlobCache.InMemory.InvalidateAll();
@@ -113,7 +115,6 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : IClassFixture<Fl
         _nav = Mvx.Resolve<IMvxNavigationService>();
         _screen = new Screen(_nav);
         await app.Start();
-        await _screen.SettleAsync();
     }
 
     public Task DisposeAsync()
@@ -122,15 +123,26 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : IClassFixture<Fl
         return Task.CompletedTask;
     }
 
-    private string Shown => _shown.ToString();
+    protected string Shown => _shown.ToString();
+    protected static Task Until(Func<bool> condition) => FleetDataHost.WaitUntil(() => Task.FromResult(condition()));
+}
+
+/// <summary>App on the platform stand-ins against the fleet API stand-in: each area's view model reached through navigation, its commands run.</summary>
+[Collection("FleetData")]
+public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(api), IClassFixture<FleetApiProcess>
+{
+    public override async Task InitializeAsync()
+    {
+        await base.InitializeAsync();
+        await _screen.SettleAsync();
+    }
+
     private Task SignInAsync() => _screen.SignInAsync("admin@kestrel.example", "Fleet#2025", null);
     private T Top<T>() => Assert.IsType<T>(_screen.Top);
     private Task Run(ICommand command) => _screen.DoAsync(() => ((IMvxAsyncCommand)command).ExecuteAsync());
     private Task Run<T>(ICommand command, T parameter) => _screen.DoAsync(() => ((IMvxAsyncCommand<T>)command).ExecuteAsync(parameter));
     private Task Open<TViewModel, TParameter>(TParameter parameter) where TViewModel : IMvxViewModel<TParameter>
         => _screen.DoAsync(() => _nav.Navigate<TViewModel, TParameter>(parameter));
-
-    private static Task Until(Func<bool> condition) => FleetDataHost.WaitUntil(() => Task.FromResult(condition()));
 
     // ---- Sign in and forgot password ----
 

@@ -39,36 +39,11 @@ namespace Tests.FleetCore;
 /// <summary>App on the platform stand-ins, signed in to the fleet API stand-in: each area's view model opened through navigation
 /// (Prepare/Initialize run), its commands awaited as the view runs them, then what the view would show and what the API stored.</summary>
 [Collection("FleetData")]
-public sealed class FleetViewModelTests2(FleetApiProcess api) : IClassFixture<FleetApiProcess>, IAsyncLifetime
+public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(api), IClassFixture<FleetApiProcess>
 {
-    private readonly string _folder = Directory.CreateTempSubdirectory("fleetvm2-").FullName;
-    private readonly StringWriter _shown = new();
-    private IMvxNavigationService _nav;
-    private Screen _screen;
-
-    public async Task InitializeAsync()
-    {
-        Environment.SetEnvironmentVariable("TALSATIX_SERVER_LIST_URL", api.Url);
-        await BlobCache.InMemory.InvalidateAll();
-        new PlatformSettings { Folder = _folder, Output = _shown }.RegisterPlatformServices();
-        var app = new TalsaTix.Fleet.Core.App();
-        app.Initialize(new MvxLogProvider(NullLoggerFactory.Instance));
-        _nav = Mvx.Resolve<IMvxNavigationService>();
-        _screen = new Screen(_nav);
-        await app.Start();
-    }
-
-    public Task DisposeAsync()
-    {
-        foreach (var vm in _screen.Screens.Reverse()) _nav.Close(vm);
-        return Task.CompletedTask;
-    }
-
-    private string Shown => _shown.ToString();
     private Task SignInAsync(string user = "admin@kestrel.example") => _screen.SignInAsync(user, "Fleet#2025", null);
     private static Task Run(ICommand command) => ((IMvxAsyncCommand)command).ExecuteAsync();
     private static Task Run<T>(ICommand command, T parameter) => ((IMvxAsyncCommand<T>)command).ExecuteAsync(parameter);
-    private static Task Until(Func<bool> condition) => FleetDataHost.WaitUntil(() => Task.FromResult(condition()));
 
     // The screen a command opened (navigation shows it once its Initialize has run).
     private async Task<T> Opened<T>() where T : class, IMvxViewModel
