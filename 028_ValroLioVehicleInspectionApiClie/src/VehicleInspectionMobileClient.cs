@@ -54,13 +54,14 @@ namespace ValroLio.VehicleInspection.Api.Client
             {
                 // Each repository receives the same base URL and shared HTTP pieces and differs
                 // only in its own route prefix, so a change to one argument list usually belongs
-                // in all ten.
+                // in all eleven.
                 AssetRepo = new AssetRepository(Logger.CreateLogger<AssetRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 TemplateRepo = new TemplateRepository(Logger.CreateLogger<TemplateRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 InspectionRepo = new InspectionRepository(Logger.CreateLogger<InspectionRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 StepLibraryRepo = new StepLibraryRepository(Logger.CreateLogger<StepLibraryRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 StepRecordRepo = new StepRecordRepository(Logger.CreateLogger<StepRecordRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 CommentRepo = new CommentRepository(Logger.CreateLogger<CommentRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
+                FullRepo = new FullRepository(Logger.CreateLogger<FullRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 MaintenanceSettingsRepo = new MaintenanceSettingsRepository(Logger.CreateLogger<MaintenanceSettingsRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 MediaRepo = new MediaRepository(Logger.CreateLogger<MediaRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);
                 OpenIssueRepo = new OpenIssueRepository(Logger.CreateLogger<OpenIssueRepository>(), apiUrl!, Options.ApplicationName, Options.ApiConfig.Serializer, HttpClient, HttpRetries);

@@ -44,6 +44,11 @@ public class ClientsTests
         Assert.Equal("Bearer id-token", request.Headers["Authorization"]);
         Assert.Equal("EU", request.Headers["TargetDataCentre"]);
         Assert.Equal("Vehicle Check", request.Headers["X-Forwarded-Service"]);
+
+        server.Reply("GET /full/fullinspectionhistory/orgId/9/assetId/5/inspectionLimit/3", """[{"InspectionId":61,"AssetId":5},{"InspectionId":60,"AssetId":5}]""");
+        var history = await client.FullRepo.GetFullInspectionHistoryAsync(9, 5, 3);
+        Assert.Equal([61L, 60L], history.Select(i => i.InspectionId));
+        Assert.Equal("GET /full/fullinspectionhistory/orgId/9/assetId/5/inspectionLimit/3", server.Lines[^1]);
     }
 
     [Fact]
