@@ -38,6 +38,13 @@ public static partial class Handlers
         return (page, from, to, r);
     }
 
+    // Entries listed newest first that come after the one with the given id (the last the app holds), or all when it is not among them.
+    static List<JObject> After(IEnumerable<JObject> newestFirst, long? lastId)
+    {
+        var list = newestFirst.ToList();
+        return list.Skip(lastId is { } id ? list.FindIndex(x => Same(x["Id"], id)) + 1 : 0).ToList();
+    }
+
     static object Trail(Call c, string key)
     {
         var r = c.Req<DtoReqEntityAvlPositions>();
@@ -155,16 +162,18 @@ public static partial class Handlers
                     TripCollection = L<DtoTrip>(p.Trips), EventItemCollection = L<DtoEventItem>(EventsOf(key, p.Req.AssetOrDriverId, p.From, p.To, p.Req.EventIds)),
                 };
             });
+        // An asset's timeline holds its costs and fuel purchases as well (after the last of each the app holds); a driver's holds trips only.
         foreach (var (route, key) in new[] { (TripRoutes.GetCombinedTripInforCollectionByAssetIdRoute, "AssetId"), (TripRoutes.GetCombinedTripInforEventCollectionByDriverIdRoute, "DriverId") })
             On(route, c =>
             {
                 var p = TripPage(c, key);
                 var who = p.Req.AssetOrDriverId;
+                var asset = key == "AssetId";
                 return new DtoCombinedTripInfoCollection
                 {
                     TripCollection = L<DtoTrip>(p.Trips), EventItemCollection = L<DtoEventItem>(EventsOf(key, who, p.From, p.To, p.Req.EventIds)),
-                    CostEntryCollection = L<DtoCostEntry>(Between("CostEntries", "Date", key, who, p.From, p.To).Reverse()),
-                    FuelPurchaseEntryCollection = L<DtoFuelPurchaseEntry>(Between("FuelPurchases", "Date", key, who, p.From, p.To).Reverse()),
+                    CostEntryCollection = asset ? L<DtoCostEntry>(After(Between("CostEntries", "Date", key, who, p.From, p.To).Reverse(), p.Req.LastCostEntryId)) : [],
+                    FuelPurchaseEntryCollection = asset ? L<DtoFuelPurchaseEntry>(After(Between("FuelPurchases", "Date", key, who, p.From, p.To).Reverse(), p.Req.LastFuelEntryId)) : [],
                 };
             });
         On(TripRoutes.GetSubTripCollectionByTripInfoRoute, c =>

@@ -274,7 +274,7 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         await Run(overview.FavouriteSelectedCommand, overview.AllList.Single(f => f.Name.StartsWith("Van 01")));
         var asset = Top<FavouriteDetailViewModel>();
         await Until(() => asset.Trips?.Count > 0 && !asset.IsLoading && asset.AssociatedNameLabel != null);
-
+        await Run(asset.ShowMoreCommand);
         Assert.Equal(new[] { "T7008", "T7007", "T7002", "C6001", "T7001", "F6101" }, asset.Trips.Select(Key));
         Assert.Equal(("Alex Marsh", "1 (E1001)"), (asset.AssociatedNameLabel, asset.AssociatedName));
 
@@ -283,7 +283,7 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         Assert.NotSame(asset, driver);
         await Until(() => driver.Trips?.Count > 0 && !driver.IsLoading && driver.AssociatedNameLabel != null);
         Assert.True(driver.Favourite.IsDriver);
-        Assert.Equal(new[] { "T7008", "T7007", "T7002", "C6001", "T7001", "F6101" }, driver.Trips.Select(Key));
+        Assert.Equal(new[] { "T7008", "T7007", "T7002", "T7001" }, driver.Trips.Select(Key));
         Assert.False(driver.CanNavigateToAsset);
     }
 
