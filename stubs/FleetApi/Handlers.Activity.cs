@@ -195,6 +195,7 @@ public static partial class Handlers
             if (Lng(u["Id"]) == 0) u["Id"] = Id(c);
             if (S.Find("Trips", u["Id"], "TripId") is not { } trip) return Reply.NotFound;
             if (Str(u["Notes"]) is { } notes) trip["Notes"] = notes;
+            if (u["Classification"] is JObject kind && Lng(kind["Id"]) != 0) trip["Classification"] = kind;
             S.Put("TripUpdates", u);
             return "true";
         });

@@ -34,8 +34,8 @@ using Screen = FleetHost.Screen;
 
 namespace Tests.FleetCore;
 
-/// <summary>The fleet web API stand-in (FleetApi.dll) on a free 127.0.0.1 port for one test class, on its own seed: trip 7001 classified, and its harsh
-/// braking with a recorded video (two camera links on a clip server, the in-cab clip missing).</summary>
+/// <summary>The fleet web API stand-in (FleetApi.dll) on a free 127.0.0.1 port for one test class, on its own seed: trip 7001's harsh braking
+/// with a recorded video (two camera links on a clip server, the in-cab clip missing).</summary>
 public sealed class FleetApiProcess : IAsyncLifetime
 {
     private readonly string _folder = Directory.CreateTempSubdirectory("fleetapi-").FullName;
@@ -66,7 +66,6 @@ public sealed class FleetApiProcess : IAsyncLifetime
 
         using var reader = new JsonTextReader(new StreamReader(Path.Combine(AppContext.BaseDirectory, "seed.json"))) { DateParseHandling = DateParseHandling.None };
         var seed = JObject.Load(reader);
-        seed["Trips"]!.First(t => (string)t["TripId"] == "7001")["Classification"] = JObject.FromObject(new { Id = 1, Name = "Business" });
         var braking = seed["EventItems"]!.First(e => (string)e["EventId"] == "11" && (long)e["AssetId"] == 2001);
         braking["VideoId"] = "v-7001";
         braking["ProviderType"] = (int)CoreConstants.ProviderType.Cathexis;
@@ -335,7 +334,7 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         Assert.Equal(("Private", "Site visit"), (Trip(detail, 7001).Classification?.Name, Trip(detail, 7001).Comments));
 
         await _screen.DoAsync(() => ((IMvxAsyncCommand)detail.RefreshCommand).ExecuteAsync());
-        Assert.Equal("Site visit", Trip(detail, 7001).Comments);
+        Assert.Equal(("Private", "Site visit"), (Trip(detail, 7001).Classification?.Name, Trip(detail, 7001).Comments));
     }
 
     // ---- Maps ----
