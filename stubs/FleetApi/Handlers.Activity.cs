@@ -60,10 +60,11 @@ public static partial class Handlers
         };
     }
 
-    static List<JObject> Notifications(Call c, DateTime? after)
+    // The user's notifications newest first; for more, those older than the oldest the app holds.
+    static List<JObject> Notifications(Call c, DateTime? before)
     {
         var orgs = UserOrgs(c.Session.UserId).Select(o => Lng(o["Id"])).ToList();
-        return A("Notifications").Where(n => orgs.Contains(Lng(n["OrgId"])) && (after == null || (DateTime)n["CreatedUtcTime"] > after))
+        return A("Notifications").Where(n => orgs.Contains(Lng(n["OrgId"])) && (before == null || (DateTime)n["CreatedUtcTime"] < before))
             .OrderByDescending(n => (DateTime)n["CreatedUtcTime"]).ToList();
     }
 
