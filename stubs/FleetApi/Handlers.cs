@@ -210,8 +210,8 @@ public static partial class Handlers
         On(AssetRoutes.GetAssetImageByIdRoute, c => S.Find("AssetImages", Id(c)));
         On(AssetRoutes.SaveAssetImageRoute, c => SaveImage(c, "AssetImages", "Assets", _ => AssetRoutes.GetAssetImageUrlByIdAsyncRoute, "assetId"));
         On(AssetRoutes.GetAssetImageUrlByIdAsyncRoute, c => Image("AssetImages", c.Request.RouteValues["assetId"]));
-        On(AssetRoutes.GetAssetVinDetailsByVinNumberRoute, c =>
-            S.Find("VinDetails", c.Body["ExtraString"], "VinNumber") ?? (object)new DtoAssetVinDetails { VinNumber = Str(c.Body["ExtraString"]) });
+        // An unknown VIN has no details: no data, which the app takes as "VIN not found".
+        On(AssetRoutes.GetAssetVinDetailsByVinNumberRoute, c => S.Find("VinDetails", c.Body["ExtraString"], "VinNumber"));
         On(AssetRoutes.UpdateAssetOdometerRoute, c => "true");
 
         // Asset devices: commissioning takes a self-install credit from an active subscription, decommissioning gives it back.
