@@ -92,12 +92,15 @@ public static partial class Handlers
         return url ?? B(has);
     }
 
-    static object Image(string area, object id)
+    static object Image(string area, object id, string key = "Id")
     {
-        var i = S.Find(area, id);
+        var i = S.Find(area, id, key);
         var data = i?["Data"] is JValue { Value: byte[] b } ? b : Str(i?["DataString"]) is { } s ? Convert.FromBase64String(s) : null;
         return data == null ? Reply.NotFound : new Raw(data, Str(i["ContentType"]) ?? "image/jpeg");
     }
+
+    // An event's video clip, kept with the relative link the event names it by.
+    public static object Clip(string url) => Image("Videos", url, "Url");
 
     static Reply SessionReply(Session s, byte platform, string environment, bool mustChooseOrg) => new(new DtoSystemUserSession
     {
@@ -121,9 +124,11 @@ public static partial class Handlers
 
     static void Core()
     {
+        // Each server is this host; the app takes a server's friendly name as the host of its relative media links.
         On(ExternalRoutes.GetServerEnvironmentCollectionRoute, c => L<DtoServerEnvironment>(A("Servers")).Select(s =>
         {
             s.URI = new Dictionary<string, string> { ["FleetMobileApi"] = c.BaseUrl };
+            s.FriendlyName = c.Request.Host.Value;
             return s;
         }).ToList());
 

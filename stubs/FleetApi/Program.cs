@@ -31,6 +31,19 @@ foreach (var route in RoutesOf(typeof(FleetWebApiRoutes)).DistinctBy(r => (r.Uri
                  || route.Uri.StartsWith(FleetWebApiRoutes.UtilityRoutes.ControllerName + "/");
     app.MapMethods("/" + route.Uri, [route.HttpMethod.ToString().ToUpperInvariant()], ctx => Serve(ctx, route, isOpen));
 }
+// Event video clips at the path of their relative link (the app fetches such a link from its server, named by its address).
+app.MapGet("/{**clip}", async ctx =>
+{
+    object clip;
+    lock (store.Gate) clip = Handlers.Clip(ctx.Request.Path.Value?.TrimStart('/'));
+    if (clip is not Raw raw)
+    {
+        ctx.Response.StatusCode = 404;
+        return;
+    }
+    ctx.Response.ContentType = raw.ContentType;
+    await ctx.Response.Body.WriteAsync(raw.Data);
+});
 app.Run();
 
 async Task Serve(HttpContext ctx, WebRouteDefinition route, bool isOpen)

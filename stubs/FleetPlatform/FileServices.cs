@@ -1,5 +1,7 @@
 // Stands in for the platform's camera, photo library, barcode scanner, file access and device storage (IPictureChooser, IBarcodeScanner, IFileHelper, AbstractStorageUtil): files named by the settings.
 using Akavache;
+using MvvmCross;
+using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Utilities.Platform.Files;
 using TalsaTix.Fleet.Utilities.Platform.PictureChooser;
 using TalsaTix.Fleet.Utilities.Platform.Scanner;
@@ -34,7 +36,7 @@ namespace FleetPlatform
         {
             try
             {
-                var data = await Http.GetByteArrayAsync(url);
+                var data = await Http.GetByteArrayAsync(OnServer(url));
                 var dir = Path.Combine(_downloads, folder ?? "");
                 Directory.CreateDirectory(dir);
                 var path = Path.Combine(dir, fileName);
@@ -42,6 +44,15 @@ namespace FleetPlatform
                 return path;
             }
             catch (HttpRequestException) { return null; }
+        }
+
+        // The app asks for its server's media at https://{server's friendly name}/...: a server reached over plain http (the
+        // fleet API stand-in) is asked at its own address.
+        static string OnServer(string url)
+        {
+            var server = Mvx.Resolve<IUserSettings>().CurrentServer;
+            var named = $"https://{server?.FriendlyName}/";
+            return server?.PeregrineUrl is { } api && api.StartsWith("http://") && url.StartsWith(named) ? $"{api.TrimEnd('/')}/{url[named.Length..]}" : url;
         }
 
         // No video decoder here: no preview is made.
