@@ -53,10 +53,10 @@ public static partial class Handlers
         };
     }
 
-    static List<JObject> Notifications(Call c, DateTime? after)
+    static List<JObject> Notifications(Call c, DateTime? before)
     {
         var orgs = UserOrgs(c.Session.UserId).Select(o => Lng(o["Id"])).ToList();
-        return A("Notifications").Where(n => orgs.Contains(Lng(n["OrgId"])) && (after == null || (DateTime)n["CreatedUtcTime"] > after))
+        return A("Notifications").Where(n => orgs.Contains(Lng(n["OrgId"])) && (before == null || (DateTime)n["CreatedUtcTime"] < before))
             .OrderByDescending(n => (DateTime)n["CreatedUtcTime"]).ToList();
     }
 
