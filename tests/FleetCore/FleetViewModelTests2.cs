@@ -65,8 +65,12 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         await Until(() => vm.NotificationList != null && !vm.IsLoading);
 
         Assert.IsType<NotificationHeaderViewModel>(vm.NotificationList[0]);
-        Assert.Equal(new[] { "Harsh braking", "Excessive idle", "Over revving" }, vm.NotificationList.OfType<NotificationViewModel>().Select(n => n.EventName));
+        var firstPage = new[] { "Harsh braking", "Excessive idle", "Over revving" };
+        Assert.Equal(firstPage, vm.NotificationList.OfType<NotificationViewModel>().Select(n => n.EventName));
         Assert.Equal(2, vm.SharedContext.NotificationCount);
+        // More is what is older than the oldest shown (none here): appended after the shown page, which stays.
+        await Run(vm.LoadMoreCommand);
+        Assert.Equal(firstPage, vm.NotificationList.OfType<NotificationViewModel>().Select(n => n.EventName));
         vm.ReadFilter = NotificationRead.Unread;
         Assert.Equal(2, vm.NotificationList.OfType<NotificationViewModel>().Count());
 

@@ -84,7 +84,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Notifications
             {
                 SharedContext.MustFetchNotifications = false;
                 var models = await _notificationManager.FetchMoreNotifications(forceRefresh) ?? new List<ModelNotification>();
-                _notifications = models.Select(ToViewModel).ToList();
+                var page = models.Select(ToViewModel);
+                _notifications = (forceRefresh ? page : _notifications.Concat(page)).ToList();
                 SharedContext.UnListedNotificationCount = 0;
                 UpdateList();
             }
