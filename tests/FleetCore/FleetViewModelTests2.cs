@@ -202,6 +202,18 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         Assert.True(await Mvx.Resolve<ITalsaTixFleetMobileApiClient>().IsAssetDeviceCommissionedAsync(assetId));
         await _nav.Close(vm);
         await creating;
+
+        // A commissioned asset whose only change is its config group: Save runs and the unit gets the picked group.
+        var editing = _nav.Navigate<CreateAssetViewModel, (long, bool), AssetViewModel>((2001, false));
+        vm = await Opened<CreateAssetViewModel>();
+        picking = Run(vm.ConfigGroupCommand);
+        var groups = await Opened<ConfigGroupViewModel>();
+        groups.SelectedItem = groups.FilteredList.Single(g => g.Name == "HighFrequency");
+        await picking;
+        await Until(() => _screen.Top == vm && vm.Asset.ConfigGroup?.Id == "2");
+        await Run(vm.SaveCommand);
+        Assert.Equal(2, (await Mvx.Resolve<ITalsaTixFleetMobileApiClient>().GetAssetDeviceDetailByIdAsync(2001)).ConfigGroupId);
+        await editing;
     }
 
     // ---- Dashboard widgets ----

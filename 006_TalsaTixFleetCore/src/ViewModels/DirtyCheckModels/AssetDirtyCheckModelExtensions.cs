@@ -43,7 +43,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.DirtyCheckModels
             {
                 Imei = asset.Imei,
                 MobileDeviceId = asset.UnitType?.MobileDeviceId,
-                ConfigGroupId = asset.UnitType?.ConfigGroupId,
+                ConfigGroupId = asset.ConfigGroup?.Id,
                 OdometerValue = asset.OdometerValue,
                 Overspeeding = asset.Overspeeding,
                 HarshBraking = asset.HarshBraking,
@@ -83,7 +83,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.DirtyCheckModels
         {
             public string Imei { get; set; }
             public long? MobileDeviceId { get; set; }
-            public long? ConfigGroupId { get; set; }
+            public string ConfigGroupId { get; set; }
             public string OdometerValue { get; set; }
             public string Overspeeding { get; set; }
             public string HarshBraking { get; set; }

@@ -1572,7 +1572,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Assets
                 Id = Asset.AssetId,
                 ImeiNumber = Asset.Imei,
                 MobileDeviceId = Asset.UnitType.MobileDeviceId,
-                ConfigGroupId = Asset.UnitType.ConfigGroupId,
+                ConfigGroupId = long.Parse(Asset.ConfigGroup.Id),
                 Odometer = Asset.Odometer
             };
             // Custom thresholds are only sent for units that support them. Otherwise the unit uses
