@@ -65,8 +65,12 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         await Until(() => vm.NotificationList != null && !vm.IsLoading);
 
         Assert.IsType<NotificationHeaderViewModel>(vm.NotificationList[0]);
-        Assert.Equal(new[] { "Harsh braking", "Excessive idle", "Over revving" }, vm.NotificationList.OfType<NotificationViewModel>().Select(n => n.EventName));
+        var firstPage = new[] { "Harsh braking", "Excessive idle", "Over revving" };
+        Assert.Equal(firstPage, vm.NotificationList.OfType<NotificationViewModel>().Select(n => n.EventName));
         Assert.Equal(2, vm.SharedContext.NotificationCount);
+        // More is what is older than the oldest shown (none here): appended after the shown page, which stays.
+        await Run(vm.LoadMoreCommand);
+        Assert.Equal(firstPage, vm.NotificationList.OfType<NotificationViewModel>().Select(n => n.EventName));
         vm.ReadFilter = NotificationRead.Unread;
         Assert.Equal(2, vm.NotificationList.OfType<NotificationViewModel>().Count());
 
@@ -198,6 +202,18 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         Assert.True(await Mvx.Resolve<ITalsaTixFleetMobileApiClient>().IsAssetDeviceCommissionedAsync(assetId));
         await _nav.Close(vm);
         await creating;
+
+        // A commissioned asset whose only change is its config group: Save runs and the unit gets the picked group.
+        var editing = _nav.Navigate<CreateAssetViewModel, (long, bool), AssetViewModel>((2001, false));
+        vm = await Opened<CreateAssetViewModel>();
+        picking = Run(vm.ConfigGroupCommand);
+        var groups = await Opened<ConfigGroupViewModel>();
+        groups.SelectedItem = groups.FilteredList.Single(g => g.Name == "HighFrequency");
+        await picking;
+        await Until(() => _screen.Top == vm && vm.Asset.ConfigGroup?.Id == "2");
+        await Run(vm.SaveCommand);
+        Assert.Equal(2, (await Mvx.Resolve<ITalsaTixFleetMobileApiClient>().GetAssetDeviceDetailByIdAsync(2001)).ConfigGroupId);
+        await editing;
     }
 
     // ---- Dashboard widgets ----

@@ -1572,7 +1572,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Assets
                 Id = Asset.AssetId,
                 ImeiNumber = Asset.Imei,
                 MobileDeviceId = Asset.UnitType.MobileDeviceId,
-                ConfigGroupId = Asset.UnitType.ConfigGroupId,
+                ConfigGroupId = Asset.ConfigGroup != null ? long.Parse(Asset.ConfigGroup.Id) : Asset.UnitType.ConfigGroupId,
                 Odometer = Asset.Odometer
             };
             // Custom thresholds are only sent for units that support them. Otherwise the unit uses
