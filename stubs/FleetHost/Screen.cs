@@ -1,6 +1,8 @@
-// Stands in for the fleet app's screens: the view model on top of the navigation stand-in's stack, shown as text, with its commands run by number.
+// Stands in for the fleet app's screens: the view model on top of the navigation stand-in's stack, shown as text, with its commands run by number, its
+// list rows picked, and the loads its page makes when it appears.
 using System.Collections;
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using System.Windows.Input;
@@ -11,7 +13,12 @@ using TalsaTix.Fleet.Core;
 using TalsaTix.Fleet.Core.Routers;
 using TalsaTix.Fleet.Core.ViewModels;
 using TalsaTix.Fleet.Core.ViewModels.Auth;
+using TalsaTix.Fleet.Core.ViewModels.Dashboard;
+using TalsaTix.Fleet.Core.ViewModels.Favourites;
+using TalsaTix.Fleet.Core.ViewModels.Menu;
 using TalsaTix.Fleet.Core.ViewModels.Navigation;
+using TalsaTix.Fleet.Utilities.Platform.System;
+using MenuItem = TalsaTix.Fleet.Common.MenuItem;
 
 namespace FleetHost
 {
@@ -21,7 +28,10 @@ namespace FleetHost
         static readonly string[] LabelNames = ["Name", "Label", "Title", "Text"];
         readonly IMvxNavigationService _navigation;
         readonly HashSet<object> _tabbed = new();
+        readonly HashSet<object> _widgetsSetUp = new();
         object _target;
+        IMvxViewModel _shown;
+        Task _load = Task.CompletedTask;
 
         public Screen(IMvxNavigationService navigation) => _navigation = navigation;
 
@@ -63,15 +73,45 @@ namespace FleetHost
                     if ((watched = top as INotifyPropertyChanged) != null) watched.PropertyChanged += changed;
                     lastChange = Environment.TickCount64;
                 }
+                // A screen that comes on top (again) appears, and its page makes its load.
+                if (top != null && !ReferenceEquals(top, _shown) && _load.IsCompleted)
+                    _load = LoadAsync(_shown = top);
                 // The first-login screen shows progress and moves on by itself.
                 if ((running == null || running.IsCompleted || !ReferenceEquals(top, start)) && !(top is BaseViewModel { IsLoading: true } or FirstLoginViewModel)
-                    && Environment.TickCount64 - lastChange > quietMs)
+                    && _load.IsCompleted && Environment.TickCount64 - lastChange > quietMs)
                     break;
             }
             if (watched != null) watched.PropertyChanged -= changed;
+            // The overview's rows each fetch their position when shown.
+            if (Top is FleetOverviewViewModel { FilteredList: { } rows })
+                await Task.WhenAll(rows.Select(row => row.FetchPosition()));
             // The tab bar's view shows the first tab once the navigation screen is up.
             if (Top is NavigationViewModel navigation && _tabbed.Add(navigation))
                 await DoAsync(() => navigation.TabsRouter.NavigateForFirstTabCommand.ExecuteAsync());
+        }
+
+        // The loads the fleet app's pages make when their view model appears; the dashboard's widget views set up their graphs first.
+        async Task LoadAsync(IMvxViewModel viewModel)
+        {
+            try
+            {
+                switch (viewModel)
+                {
+                    case SubTripsViewModel subTrips: await subTrips.FetchSubTrips(); break;
+                    case TripEventsViewModel events: await events.FetchTripEvents(); break;
+                    case EventVideosViewModel videos: await videos.LoadEventVideos(); break;
+                    case DashboardViewModel dashboard:
+                        if (_widgetsSetUp.Add(dashboard))
+                            foreach (dynamic item in dashboard.DashboardItems)
+                            {
+                                item.MainWidget.SetupWidget();
+                                item.DetailsWidget.SetupWidget();
+                            }
+                        await dashboard.LoadGraphData();
+                        break;
+                }
+            }
+            catch (Exception e) { Console.Error.WriteLine($"[failed] {viewModel.GetType().Name} load: {e.Message}"); }
         }
 
         public async Task<string> TabAsync(string name)
@@ -115,11 +155,12 @@ namespace FleetHost
                 text.Append(string.Concat(items.Take(15).Select((item, i) => $"    {i + 1}. {Label(item)}\n")));
             }
             if (Frame is { } frame && frame != top)
-                text.Append($"  menu: {string.Join(" | ", frame.OverflowMenuItems.Select((m, i) => $"{i + 1}. {m.MenuItem}"))} (list OverflowMenuItems N)\n");
+                text.Append($"  menu: {string.Join(" | ", frame.OverflowMenuItems.Select((m, i) => $"{i + 1}. {m.MenuItem}"
+                    + string.Concat(m.SubMenuItems.Select((s, j) => $" ({i + 1}.{j + 1}. {s.MenuItem})"))))} (list OverflowMenuItems N[.M])\n");
             return text.ToString().TrimEnd();
         }
 
-        // With a list name and number, lists that row's commands; the next run runs one of them.
+        // With a list name and number, lists that row's commands; the next run runs one of them. N.M is item M of row N's own list (a menu item's sub-items).
         public string ListCommands(string list = null, string row = null)
         {
             _target = null;
@@ -127,8 +168,12 @@ namespace FleetHost
             {
                 var owner = Top?.GetType().GetProperty(list) != null ? Top : Frame;
                 var items = (Read(owner, owner?.GetType().GetProperty(list)) as IEnumerable)?.Cast<object>().ToList();
-                if (items == null || !int.TryParse(row, out var n) || n < 1 || n > items.Count) return "no such row";
-                _target = items[n - 1];
+                foreach (var number in (row ?? "").Split('.'))
+                {
+                    if (_target != null) items = Lists(_target).FirstOrDefault(l => l != null);
+                    if (items == null || !int.TryParse(number, out var n) || n < 1 || n > items.Count) { _target = null; return "no such row"; }
+                    _target = items[n - 1];
+                }
             }
             return string.Join("\n", Commands(_target ?? Top).Select((c, i) =>
                 $"  {i + 1}. {c.Property.Name}{(ParameterType(c.Command) is { } t ? $" ({t.Name})" : "")}"));
@@ -137,7 +182,8 @@ namespace FleetHost
         public async Task<string> RunAsync(int number, string argument)
         {
             var start = Top;
-            var commands = Commands(_target ?? start);
+            var target = _target ?? start;
+            var commands = Commands(target);
             _target = null;
             if (number < 1 || number > commands.Count) return "no such command";
             var command = commands[number - 1].Command;
@@ -149,12 +195,28 @@ namespace FleetHost
             {
                 var executeAsync = command.GetType().GetMethods().FirstOrDefault(m => m.Name == "ExecuteAsync" && m.GetParameters().Length == 1
                     && (type == null || m.GetParameters()[0].ParameterType == type));
-                if (executeAsync != null) running = (Task)executeAsync.Invoke(command, [parameter]);
+                // The menu's view logs out through the navigation screen; the Logout item has nowhere to navigate to.
+                if (target is OverflowMenuItemViewModel { MenuItem: MenuItem.Logout } item && command == item.ItemSelectedCommand && Frame is { } frame)
+                    frame.LogoutFromMenu();
+                else if (executeAsync != null) running = (Task)executeAsync.Invoke(command, [parameter]);
                 else command.Execute(parameter);
             }
             catch (Exception e) { return $"[failed] {(e.InnerException ?? e).Message}"; }
             await SettleAsync(running, start);
             return running.IsFaulted ? $"[failed] {running.Exception!.InnerException!.Message}\n{Describe()}" : Describe();
+        }
+
+        // As a page's list does when a row is tapped: the top view model's Selected… property that takes the row is set to it.
+        public async Task<string> PickAsync(string list, string row)
+        {
+            var top = Top;
+            var items = (Read(top, top?.GetType().GetProperty(list)) as IEnumerable)?.Cast<object>().ToList();
+            if (items == null || !int.TryParse(row, out var n) || n < 1 || n > items.Count) return "no such row";
+            var selected = top.GetType().GetProperties().FirstOrDefault(p => p.Name.StartsWith("Selected") && p.GetSetMethod() != null && p.PropertyType.IsInstanceOfType(items[n - 1]));
+            if (selected == null) return "nothing to pick on this screen";
+            selected.SetValue(top, items[n - 1]);
+            await SettleAsync();
+            return Describe();
         }
 
         public async Task<string> SetAsync(string name, string value)
@@ -183,6 +245,10 @@ namespace FleetHost
             && !p.DeclaringType!.Name.StartsWith("BaseViewModel") && p.DeclaringType.Namespace?.StartsWith("MvvmCross") != true
             && !typeof(ICommand).IsAssignableFrom(p.PropertyType));
 
+        // The lists a view model (or a row) shows, in order.
+        static IEnumerable<List<object>> Lists(object vm) => OwnProperties(vm).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+            .Select(p => (Read(vm, p) as IEnumerable)?.Cast<object>().ToList());
+
         static bool IsSimple(Type t)
         {
             t = Nullable.GetUnderlyingType(t) ?? t;
@@ -192,13 +258,13 @@ namespace FleetHost
         static Type ParameterType(ICommand command) => command.GetType().GetInterfaces()
             .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IMvxCommand<>))?.GetGenericArguments()[0];
 
-        // A simple parameter is parsed from the text; any other is item N of the first list on screen holding that kind.
+        // A simple parameter is parsed from the text, a map point from "lat,lon"; any other is item N of the first list on screen holding that kind.
         object Parameter(Type type, string argument)
         {
             if (IsSimple(type)) return Convert(type, argument);
-            var top = Top;
-            var list = OwnProperties(top).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
-                .Select(p => (Read(top, p) as IEnumerable)?.Cast<object>().ToList()).FirstOrDefault(l => l != null && l.Any(type.IsInstanceOfType));
+            if (type == typeof(Coordinate))
+                return argument.Split(',') is [var lat, var lon] ? new Coordinate(double.Parse(lat, CultureInfo.InvariantCulture), double.Parse(lon, CultureInfo.InvariantCulture)) : null;
+            var list = Lists(Top).FirstOrDefault(l => l != null && l.Any(type.IsInstanceOfType));
             return int.TryParse(argument, out var n) && list != null && n >= 1 && n <= list.Count ? list[n - 1] : null;
         }
 
