@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -6,11 +7,12 @@ using System.ComponentModel;
 namespace TalsaTix.Fleet.Core.Helpers.Dictionary
 {
     /// <summary>
-    /// A dictionary that tells bound views about every change (as a reset, with Count and the indexer).
+    /// A dictionary that tells bound views about every change (as a reset, with Count and the indexer). View models fill it
+    /// from loads that run side by side (a detail's permissions and its trips), so it takes writes from several threads.
     /// </summary>
     public class ObservableDictionary<TKey, TValue> : IDictionary<TKey, TValue>, INotifyCollectionChanged, INotifyPropertyChanged
     {
-        readonly Dictionary<TKey, TValue> _items = new Dictionary<TKey, TValue>();
+        readonly ConcurrentDictionary<TKey, TValue> _items = new ConcurrentDictionary<TKey, TValue>();
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
         public event PropertyChangedEventHandler PropertyChanged;
@@ -26,8 +28,8 @@ namespace TalsaTix.Fleet.Core.Helpers.Dictionary
         public int Count => _items.Count;
         public bool IsReadOnly => false;
 
-        public void Add(TKey key, TValue value) { _items.Add(key, value); Changed(); }
-        public bool Remove(TKey key) => _items.Remove(key) && Changed();
+        public void Add(TKey key, TValue value) { ((IDictionary<TKey, TValue>)_items).Add(key, value); Changed(); }
+        public bool Remove(TKey key) => _items.TryRemove(key, out _) && Changed();
         public void Clear() { _items.Clear(); Changed(); }
         public bool ContainsKey(TKey key) => _items.ContainsKey(key);
         public bool TryGetValue(TKey key, out TValue value) => _items.TryGetValue(key, out value);
