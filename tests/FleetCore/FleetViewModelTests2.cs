@@ -178,6 +178,11 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         await picking;
         await Run(vm.TrackingIconCommand);
         await Run((await Opened<TrackingIconViewModel>()).SaveCommand);
+        // A config group picked for a new asset goes with the asset, not its unit (it has none yet).
+        picking = Run(vm.ConfigGroupCommand);
+        var groups = await Opened<ConfigGroupViewModel>();
+        groups.SelectedItem = groups.FilteredList.Single(g => g.Name == "HighFrequency");
+        await picking;
         vm.Name = "Van 03";
         vm.RegistrationNo = "KL21 ABC";
         await Run(vm.SaveCommand);
@@ -189,7 +194,7 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         Assert.True(vm.EditMode);
         Assert.False(vm.IsAssetDetailsSelected);
         var assetId = vm.Asset.AssetId;
-        Assert.Contains(await Mvx.Resolve<IAssetManager>().FetchAssets(true, 0), a => a.Id == assetId && a.Name == "Van 03" && a.RegistrationNo == "KL25 NEW");
+        Assert.Contains(await Mvx.Resolve<IAssetManager>().FetchAssets(true, 0), a => a.Id == assetId && a.Name == "Van 03" && a.RegistrationNo == "KL25 NEW" && a.ConfigGroup.Id == "2");
 
         vm.Imei = "356938035642008";
         vm.Asset.OdometerValue = "1200";
@@ -207,7 +212,7 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         var editing = _nav.Navigate<CreateAssetViewModel, (long, bool), AssetViewModel>((2001, false));
         vm = await Opened<CreateAssetViewModel>();
         picking = Run(vm.ConfigGroupCommand);
-        var groups = await Opened<ConfigGroupViewModel>();
+        groups = await Opened<ConfigGroupViewModel>();
         groups.SelectedItem = groups.FilteredList.Single(g => g.Name == "HighFrequency");
         await picking;
         await Until(() => _screen.Top == vm && vm.Asset.ConfigGroup?.Id == "2");

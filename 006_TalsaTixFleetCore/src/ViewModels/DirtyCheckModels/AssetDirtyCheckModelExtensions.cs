@@ -43,7 +43,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.DirtyCheckModels
             {
                 Imei = asset.Imei,
                 MobileDeviceId = asset.UnitType?.MobileDeviceId,
-                ConfigGroupId = asset.ConfigGroup?.Id,
+                ConfigGroupId = asset.UnitType != null ? asset.ConfigGroup?.Id : null,
                 OdometerValue = asset.OdometerValue,
                 Overspeeding = asset.Overspeeding,
                 HarshBraking = asset.HarshBraking,
