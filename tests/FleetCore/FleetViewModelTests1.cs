@@ -210,6 +210,7 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         var assets = Top<AssetsViewModel>();
         await Until(() => assets.AssetList?.Count == 5 && !assets.IsLoading);
         assets.SelectedCommand.Execute(assets.AssetList.Single(a => a.Name == "Truck 01"));
+        Assert.EndsWith(" 3", assets.SelectedCount);
         await Run(assets.SaveCommand);
         Assert.Same(hub, _screen.Top);
         Assert.Equal(3, await organisations.GetSelectedAssetCount());
@@ -217,6 +218,7 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         await Run(hub.ItemSelectedCommand, Option(SelectionOptionViewModel.OptionType.Driver));
         var drivers = Top<DriversViewModel>();
         drivers.SelectedCommand.Execute(drivers.DriverList.Single(d => d.Name == "Dana Reyes"));
+        Assert.EndsWith(" 3", drivers.SelectedCount);
         await Run(drivers.SaveCommand);
         Assert.Equal(3, await organisations.GetSelectedDriverCount());
 

@@ -26,12 +26,4 @@ public class LanguageResolverTests
         LanguageResolver.Culture = new CultureInfo("nl");
         Assert.Equal("App name talsatix mobile", LanguageResolver.AppName);
     }
-
-    [Fact]
-    public void FormattedCountTextsShowTheCount()
-    {
-        LanguageResolver.Culture = new CultureInfo("en-GB");
-        Assert.Contains("7", string.Format(LanguageResolver.SelectedVehicleCount, 7));
-        Assert.Contains("7", string.Format(LanguageResolver.SelectedUserCount, 7));
-    }
 }
