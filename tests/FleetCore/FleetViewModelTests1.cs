@@ -309,14 +309,12 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         Trip(detail, 7007).ShowSubTripsCommand.Execute(null);
         await _screen.SettleAsync();
         var subTrips = Top<SubTripsViewModel>();
-        await subTrips.FetchSubTrips();
         Assert.Equal(new[] { 70071, 70072 }, subTrips.SubTripList.Select(t => t.SubTripId));
         await _screen.BackAsync();
 
         var trip = Trip(detail, 7001);
         await Run(trip.ShowEventsCommand);
         var events = Top<TripEventsViewModel>();
-        await events.FetchTripEvents();
         Assert.Equal("Harsh braking", Assert.Single(events.TripEventList).Description);
         await _screen.BackAsync();
 
@@ -398,13 +396,11 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         var trip = Trip(detail, 7001);
         await Run(trip.ShowEventsCommand);
         var events = Top<TripEventsViewModel>();
-        await events.FetchTripEvents();
         var braking = Assert.Single(events.TripEventList);
         Assert.True(braking.HasVideo);
         await Run(braking.ShowMediaCommand);
         await _screen.SettleAsync();
         var videos = Top<EventVideosViewModel>();
-        await videos.LoadEventVideos();
         Assert.Equal(new[] { LanguageResolver.Road, LanguageResolver.InCab }, videos.VideosList.Select(v => v.CameraType));
         var road = videos.VideosList[0];
         Assert.Equal($"{api.ClipsUrl}cathexis.com/road.mp4", road.Url);
