@@ -89,6 +89,12 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
 
         await Run(vm.RefreshCommand);
         Assert.Equal(new[] { true, false }, vm.NotificationList.OfType<NotificationViewModel>().Select(n => n.IsRead));
+
+        // Opened again (as a tab selection does), the screen lists what was fetched before.
+        await _nav.Navigate<NotificationsViewModel>();
+        await Until(() => _screen.Top is NotificationsViewModel { NotificationList: not null, IsLoading: false } shown && shown != vm);
+        var again = (NotificationsViewModel)_screen.Top;
+        Assert.Equal(new[] { "Harsh braking", "Excessive idle" }, again.NotificationList.OfType<NotificationViewModel>().Select(n => n.EventName));
     }
 
     [Fact]

@@ -83,6 +83,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Notifications
             try
             {
                 SharedContext.MustFetchNotifications = false;
+                // A new screen starts from what was fetched before; the next page comes after it.
+                if (!forceRefresh && _notifications.Count == 0)
+                    _notifications = (await _notificationManager.GetNotificationsFromCache() ?? new List<ModelNotification>()).Select(ToViewModel).ToList();
                 var models = await _notificationManager.FetchMoreNotifications(forceRefresh) ?? new List<ModelNotification>();
                 var page = models.Select(ToViewModel);
                 _notifications = (forceRefresh ? page : _notifications.Concat(page)).ToList();
