@@ -237,7 +237,12 @@ public static partial class Handlers
                 sub["SelfInstallSubscriptionAvailableQuantity"] = Lng(sub["SelfInstallSubscriptionAvailableQuantity"]) - 1;
             }
             S.Put("AssetDevices", dto);
-            if (S.Find("Assets", id) is { } a) a["IsCommissioned"] = true;
+            if (S.Find("Assets", id) is { } a)
+            {
+                a["IsCommissioned"] = true;
+                // The unit's config group is its asset's.
+                if (A("ConfigGroups").FirstOrDefault(g => Same(g["Id"], dto["ConfigGroupId"])) is { } group) a["ConfigGroup"] = group.DeepClone();
+            }
             return ((byte)MobileDeviceRegistrationStatus.Successful).ToString();
         };
         On(AssetDeviceRoutes.SaveAssetDeviceDetailRoute, saveDevice);
