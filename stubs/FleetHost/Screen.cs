@@ -1,5 +1,5 @@
 // Stands in for the fleet app's screens: the view model on top of the navigation stand-in's stack, shown as text, with its commands run by number, its
-// list rows picked, and the loads its page makes when it appears.
+// list rows picked, its interactions and validation messages shown, and the loads its page makes when it appears.
 using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
@@ -29,6 +29,7 @@ namespace FleetHost
         readonly IMvxNavigationService _navigation;
         readonly HashSet<object> _tabbed = new();
         readonly HashSet<object> _widgetsSetUp = new();
+        readonly HashSet<MvxInteraction> _bound = new();
         object _target;
         IMvxViewModel _shown;
         Task _load = Task.CompletedTask;
@@ -91,8 +92,12 @@ namespace FleetHost
         }
 
         // The loads the fleet app's pages make when their view model appears; the dashboard's widget views set up their graphs first.
+        // As the pages bind them, each interaction the view model raises is shown.
         async Task LoadAsync(IMvxViewModel viewModel)
         {
+            foreach (var p in viewModel.GetType().GetProperties().Where(p => typeof(MvxInteraction).IsAssignableFrom(p.PropertyType)))
+                if (Read(viewModel, p) is MvxInteraction interaction && _bound.Add(interaction))
+                    interaction.Requested += (_, _) => Console.WriteLine($"[{p.Name}] raised");
             try
             {
                 switch (viewModel)
@@ -100,6 +105,7 @@ namespace FleetHost
                     case SubTripsViewModel subTrips: await subTrips.FetchSubTrips(); break;
                     case TripEventsViewModel events: await events.FetchTripEvents(); break;
                     case EventVideosViewModel videos: await videos.LoadEventVideos(); break;
+                    case FleetOverviewViewModel overview: await overview.FetchFavouritesAsync(); break;
                     case DashboardViewModel dashboard:
                         if (_widgetsSetUp.Add(dashboard))
                             foreach (dynamic item in dashboard.DashboardItems)
@@ -154,6 +160,8 @@ namespace FleetHost
                 text.Append($"  {p.Name} ({items.Count})\n");
                 text.Append(string.Concat(items.Take(15).Select((item, i) => $"    {i + 1}. {Label(item)}\n")));
             }
+            if (top is BaseViewModel { Errors.Count: > 0 } refused)
+                text.Append($"  errors: {string.Join(" | ", refused.Errors.Select(e => $"{e.Key}: {e.Value?.Message}"))}\n");
             if (Frame is { } frame && frame != top)
                 text.Append($"  menu: {string.Join(" | ", frame.OverflowMenuItems.Select((m, i) => $"{i + 1}. {m.MenuItem}"
                     + string.Concat(m.SubMenuItems.Select((s, j) => $" ({i + 1}.{j + 1}. {s.MenuItem})"))))} (list OverflowMenuItems N[.M])\n");
