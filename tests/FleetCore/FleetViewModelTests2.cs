@@ -108,6 +108,9 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
 
         var adding = Run(rules.AddRuleCommand);
         var rule = await Opened<NotificationRuleViewModel>();
+        // The rule type picker lists each type once, though some have several names.
+        Assert.Equal(new[] { NotificationRuleType.Assets, NotificationRuleType.Drivers, NotificationRuleType.Assetwithdrivers, NotificationRuleType.DurationWithinLocation },
+            rule.RuleItems.Select(r => r.RuleType));
         var picking = Run(rule.SelectAssetsCommand);
         var assets = await Opened<NotificationAssetSelectionViewModel>();
         assets.SelectedCommand.Execute(assets.AssetList.Single(a => a.Name == "Car 01"));

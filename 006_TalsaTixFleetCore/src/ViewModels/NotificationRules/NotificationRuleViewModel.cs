@@ -1254,7 +1254,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
                 if (_ruleItems == null)
                 {
                     _ruleItems = new List<Rule>();
-                    foreach (CoreEnums.NotificationRuleType ruleType in Enum.GetValues(typeof(CoreEnums.NotificationRuleType)))
+                    foreach (var ruleType in Enum.GetValues(typeof(CoreEnums.NotificationRuleType)).Cast<CoreEnums.NotificationRuleType>().Distinct())
                     {
                         _ruleItems.Add(new Rule(ruleType));
                     }
