@@ -80,7 +80,7 @@ public static partial class Handlers
         return Between(area, "Date", "AssetId", r.Id, r.FromDate?.DateTime ?? DateTime.MinValue, r.ToDate?.DateTime ?? DateTime.MaxValue).Reverse().ToList();
     }
 
-    // The dashboard's entities (assets, or drivers) on the chosen sites, their names, and the chosen period.
+    // The dashboard's entities (assets, or drivers) on the chosen sites, their names, and the chosen period (a details request's whole days).
     sealed record Board(DtoReqDashboardGetCollection Req, string Key, Dictionary<long, string> Names, DateTime From, DateTime To)
     {
         public IEnumerable<JObject> Of(string area, string time) =>
@@ -96,7 +96,7 @@ public static partial class Handlers
             .ToDictionary(e => Lng(e["Id"]), e => Str(e["Name"]));
         var today = DateTime.Today;
         var monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
-        var (from, to) = ownDates && r.StartDate != null ? (r.StartDate.DateTime, r.EndDate?.DateTime ?? DateTime.MaxValue) : r.SelectedDate switch
+        var (from, to) = ownDates && r.StartDate != null ? (r.StartDate.DateTime.Date, (r.EndDate ?? r.StartDate).DateTime.Date.AddDays(1)) : r.SelectedDate switch
         {
             SelectedDateType.Today => (today, today.AddDays(1)),
             SelectedDateType.Yesterday => (today.AddDays(-1), today),
@@ -126,8 +126,15 @@ public static partial class Handlers
     static DtoDateTimeParts Parts(DateTime d) => new() { Day = d.Day, Month = d.ToString("MMM", CultureInfo.InvariantCulture), Year = d.Year };
     static DtoTimeParts Clock(double minutes) => new() { Hours = (int)(minutes / 60), Minutes = (int)Math.Round(minutes % 60) };
 
-    static List<(long Id, double Value, int Rank)> Ranked(Board b, Func<JObject, double> value) => b.Of("Trips", "StartTime")
-        .GroupBy(t => Lng(t[b.Key])).Select(g => (g.Key, g.Sum(value))).OrderByDescending(x => x.Item2).Select((x, i) => (x.Key, x.Item2, i + 1)).ToList();
+    // Each row twice, as the details widgets read them: "b" ranked from the most, "t" ranked from the least.
+    static List<(T Row, int Rank, string Indicator)> Ranked<T>(IEnumerable<T> rows, Func<T, double> value)
+    {
+        var most = rows.OrderByDescending(value).ToList();
+        return most.Select((x, i) => (x, i + 1, "b")).Concat(Enumerable.Reverse(most).Select((x, i) => (x, i + 1, "t"))).ToList();
+    }
+
+    static List<((long Id, double Value) Row, int Rank, string Indicator)> Ranked(Board b, Func<JObject, double> value) =>
+        Ranked(b.Of("Trips", "StartTime").GroupBy(t => Lng(t[b.Key])).Select(g => (Id: g.Key, Value: g.Sum(value))), x => x.Value);
 
     static void Activity()
     {
@@ -249,12 +256,12 @@ public static partial class Handlers
             var type = b.Req.EventTypeId;
             return new DtoDashboardDrivingEventTypeDetailCollection
             {
-                ItemCollection = b.Of("EventItems", "StartTime").GroupBy(e => Lng(e[b.Key]))
-                    .Select(g => (Id: g.Key, Count: g.Count(e => Lng(e["EventId"]) == type), All: g.Count())).Where(x => x.Count > 0).OrderByDescending(x => x.Count)
+                ItemCollection = Ranked(b.Of("EventItems", "StartTime").GroupBy(e => Lng(e[b.Key]))
+                    .Select(g => (Id: g.Key, Count: g.Count(e => Lng(e["EventId"]) == type), All: g.Count())).Where(x => x.Count > 0), x => x.Count)
                     .Select((x, i) => new DtoDashboardDrivingEventTypeDetail
                     {
-                        EntityId = x.Id, EntityDescription = b.Names[x.Id], EventId = type, EventCount = x.Count, TotalEventCount = x.All,
-                        OtherEventCount = x.All - x.Count, Rank = i + 1, Order = i,
+                        EntityId = x.Row.Id, EntityDescription = b.Names[x.Row.Id], EventId = type, EventCount = x.Row.Count, TotalEventCount = x.Row.All,
+                        OtherEventCount = x.Row.All - x.Row.Count, Rank = x.Rank, RankIndicator = x.Indicator, Order = i,
                     }).ToList(),
             };
         });
@@ -298,10 +305,10 @@ public static partial class Handlers
             {
                 Organisation = Str(S.Find("Organisations", c.OrgId)?["Name"]),
                 SiteNameCollection = A("Sites").Where(s => b.Req.SiteIdCollection?.Contains(Lng(s["Id"])) == true).Select(s => Str(s["Name"])).ToList(),
-                ItemCollection = Ranked(b, Distance).Select(x => new DtoDashboardTripDistanceDetail
+                ItemCollection = Ranked(b, Distance).Select((x, i) => new DtoDashboardTripDistanceDetail
                 {
-                    EntityId = x.Id, EntityDescription = b.Names[x.Id], TotalDistance = new DtoDistance(Math.Round(x.Value, 2), DistanceUnit),
-                    StartDate = b.Req.StartDate, EndDate = b.Req.EndDate, Rank = (short)x.Rank, Order = x.Rank - 1,
+                    EntityId = x.Row.Id, EntityDescription = b.Names[x.Row.Id], TotalDistance = new DtoDistance(Math.Round(x.Row.Value, 2), DistanceUnit),
+                    StartDate = b.Req.StartDate, EndDate = b.Req.EndDate, Rank = (short)x.Rank, RankIndicator = x.Indicator, Order = i,
                 }).ToList(),
             };
         });
@@ -310,10 +317,10 @@ public static partial class Handlers
             var b = Dashboard(c, true);
             return new DtoDashboardTripDurationDetailCollection
             {
-                ItemCollection = Ranked(b, Minutes).Select(x => new DtoDashboardTripDurationDetail
+                ItemCollection = Ranked(b, Minutes).Select((x, i) => new DtoDashboardTripDurationDetail
                 {
-                    EntityId = x.Id, EntityDescription = b.Names[x.Id], TotalDuration = x.Value, TotalDurationDisplay = Clock(x.Value),
-                    StartDate = b.Req.StartDate, EndDate = b.Req.EndDate, Rank = (short)x.Rank, Order = x.Rank - 1,
+                    EntityId = x.Row.Id, EntityDescription = b.Names[x.Row.Id], TotalDuration = x.Row.Value, TotalDurationDisplay = Clock(x.Row.Value),
+                    StartDate = b.Req.StartDate, EndDate = b.Req.EndDate, Rank = (short)x.Rank, RankIndicator = x.Indicator, Order = i,
                 }).ToList(),
             };
         });
