@@ -1,6 +1,6 @@
 // Stands in for the fleet app's start and views: the platform setup, App, sign-in with the configured account, then the
 // view model on top printed as text after each typed command (list [List N], run N [arg], pick List N, set Name value,
-// tab Name, back, quit). As on the phone, all of it runs on a main thread with a synchronization context.
+// tab Name, bar N M (a dashboard bar tap), back, quit). As on the phone, all of it runs on a main thread with a synchronization context.
 using System.Diagnostics;
 using System.Globalization;
 using FleetHost;
@@ -37,9 +37,10 @@ AsyncContext.Run(async () =>
             "pick" when parts.Length > 2 => await screen.PickAsync(parts[1], parts[2]),
             "set" when parts.Length > 2 => await screen.SetAsync(parts[1], parts[2]),
             "tab" => await screen.TabAsync(parts.ElementAtOrDefault(1)),
+            "bar" when parts.Length > 2 => await screen.BarAsync(parts[1], parts[2]),
             "back" => await screen.BackAsync(),
             null => null,
-            _ => "commands: list [List N[.M]] | run N [arg] | pick List N | set Name value | tab Name | back | quit",
+            _ => "commands: list [List N[.M]] | run N [arg] | pick List N | set Name value | tab Name | bar N M | back | quit",
         };
         if (output != null) Console.WriteLine(output);
     }

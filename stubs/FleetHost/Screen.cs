@@ -22,7 +22,7 @@ using MenuItem = TalsaTix.Fleet.Common.MenuItem;
 
 namespace FleetHost
 {
-    public sealed class Screen
+    public sealed partial class Screen
     {
         static readonly FieldInfo Stack = typeof(MvxNavigationService).GetField("_stack", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly string[] LabelNames = ["Name", "Label", "Title", "Text"];
@@ -112,6 +112,7 @@ namespace FleetHost
                             {
                                 item.MainWidget.SetupWidget();
                                 item.DetailsWidget.SetupWidget();
+                                ReturnOnBack(item);
                             }
                         await dashboard.LoadGraphData();
                         break;
@@ -160,6 +161,7 @@ namespace FleetHost
                 text.Append($"  {p.Name} ({items.Count})\n");
                 text.Append(string.Concat(items.Take(15).Select((item, i) => $"    {i + 1}. {Label(item)}\n")));
             }
+            if (top is DashboardViewModel dashboard) text.Append(Widgets(dashboard));
             if (top is BaseViewModel { Errors.Count: > 0 } refused)
                 text.Append($"  errors: {string.Join(" | ", refused.Errors.Select(e => $"{e.Key}: {e.Value?.Message}"))}\n");
             if (Frame is { } frame && frame != top)
@@ -178,9 +180,9 @@ namespace FleetHost
                 var items = (Read(owner, owner?.GetType().GetProperty(list)) as IEnumerable)?.Cast<object>().ToList();
                 foreach (var number in (row ?? "").Split('.'))
                 {
-                    if (_target != null) items = Lists(_target).FirstOrDefault(l => l != null);
+                    if (_target != null) items = RowsOf(_target);
                     if (items == null || !int.TryParse(number, out var n) || n < 1 || n > items.Count) { _target = null; return "no such row"; }
-                    _target = items[n - 1];
+                    _target = Shown(items[n - 1]);
                 }
             }
             return string.Join("\n", Commands(_target ?? Top).Select((c, i) =>
