@@ -1,6 +1,7 @@
 using MvvmCross;
 using MvvmCross.Commands;
 using TalsaTix.Fleet.Common;
+using TalsaTix.Fleet.Common.Enums;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Utilities;
@@ -150,6 +151,7 @@ namespace TalsaTix.Fleet.Core
 						TimeStampUtcIsoDTStr = FullTimeStamp.UtcIsoDateTimeString
 					};
 					shareInfo.MapContentType = MapContentType.ActiveTrails;
+					shareInfo.MapShareType = MapShareType.CurrentPosition;
 					ParentMapViewModel.ShareInteraction.Raise();
 				});
 				return _shareCommand;
