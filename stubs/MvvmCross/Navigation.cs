@@ -69,11 +69,24 @@ namespace MvvmCross.Navigation
 
         static TViewModel Create<TViewModel>() => (TViewModel)Mvx.IoCConstruct(typeof(TViewModel));
 
-        async Task Show(IMvxViewModel viewModel, Action prepare = null)
+        // A view model that a page holds itself (a phone screen's map view) is built, prepared and initialised as for a navigation, off the stack.
+        public async Task<TViewModel> LoadViewModel<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>
+        {
+            var viewModel = Create<TViewModel>();
+            await Load(viewModel, () => viewModel.Prepare(param));
+            return viewModel;
+        }
+
+        static async Task Load(IMvxViewModel viewModel, Action prepare)
         {
             viewModel.Prepare();
             prepare?.Invoke();
             await viewModel.Initialize();
+        }
+
+        async Task Show(IMvxViewModel viewModel, Action prepare = null)
+        {
+            await Load(viewModel, prepare);
             IMvxViewModel covered;
             lock (_stack)
             {
