@@ -22,7 +22,7 @@ using MenuItem = TalsaTix.Fleet.Common.MenuItem;
 
 namespace FleetHost
 {
-    public sealed class Screen
+    public sealed partial class Screen
     {
         static readonly FieldInfo Stack = typeof(MvxNavigationService).GetField("_stack", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly string[] LabelNames = ["Name", "Label", "Title", "Text"];
@@ -79,7 +79,7 @@ namespace FleetHost
                     _load = LoadAsync(_shown = top);
                 // The first-login screen shows progress and moves on by itself.
                 if ((running == null || running.IsCompleted || !ReferenceEquals(top, start)) && !(top is BaseViewModel { IsLoading: true } or FirstLoginViewModel)
-                    && _load.IsCompleted && Environment.TickCount64 - lastChange > quietMs)
+                    && _load.IsCompleted && Environment.TickCount64 - lastChange > quietMs && MapQuiet(quietMs))
                     break;
             }
             if (watched != null) watched.PropertyChanged -= changed;
@@ -100,6 +100,7 @@ namespace FleetHost
                     interaction.Requested += (_, _) => Console.WriteLine($"[{p.Name}] raised");
             try
             {
+                await ShowMapWithAsync(viewModel);
                 switch (viewModel)
                 {
                     case SubTripsViewModel subTrips: await subTrips.FetchSubTrips(); break;
@@ -160,6 +161,7 @@ namespace FleetHost
                 text.Append($"  {p.Name} ({items.Count})\n");
                 text.Append(string.Concat(items.Take(15).Select((item, i) => $"    {i + 1}. {Label(item)}\n")));
             }
+            text.Append(DescribeMap(top));
             if (top is BaseViewModel { Errors.Count: > 0 } refused)
                 text.Append($"  errors: {string.Join(" | ", refused.Errors.Select(e => $"{e.Key}: {e.Value?.Message}"))}\n");
             if (Frame is { } frame && frame != top)
@@ -175,7 +177,7 @@ namespace FleetHost
             if (list != null)
             {
                 var owner = Top?.GetType().GetProperty(list) != null ? Top : Frame;
-                var items = (Read(owner, owner?.GetType().GetProperty(list)) as IEnumerable)?.Cast<object>().ToList();
+                var items = (Read(owner, owner?.GetType().GetProperty(list)) as IEnumerable)?.Cast<object>().ToList() ?? MapRows(list);
                 foreach (var number in (row ?? "").Split('.'))
                 {
                     if (_target != null) items = Lists(_target).FirstOrDefault(l => l != null);
@@ -270,6 +272,7 @@ namespace FleetHost
         object Parameter(Type type, string argument)
         {
             if (IsSimple(type)) return Convert(type, argument);
+            if (MapArgument(type, argument) is { } onMap) return onMap;
             if (type == typeof(Coordinate))
                 return argument.Split(',') is [var lat, var lon] ? new Coordinate(double.Parse(lat, CultureInfo.InvariantCulture), double.Parse(lon, CultureInfo.InvariantCulture)) : null;
             var list = Lists(Top).FirstOrDefault(l => l != null && l.Any(type.IsInstanceOfType));

@@ -356,7 +356,9 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         var map = Top<MapViewModel>();
         await Until(() => map.ContextViewModel?.MapSource?.Count > 0);
         Assert.IsType<FavouritesMapViewModel>(map.ContextViewModel);
-        Assert.Contains("Van 01 (KL21 ABC)", map.ContextViewModel.MapSource.OfType<FavouriteViewModel>().Select(f => f.Name));
+        // Van 01 shares its place with Van 02: the map page's overlap report puts both in one cluster.
+        var pins = map.ContextViewModel.MapSource;
+        Assert.Contains("Van 01 (KL21 ABC)", pins.OfType<FavouriteViewModel>().Concat(pins.OfType<ClusterViewModel>().SelectMany(c => c.ClusteredAnnotations)).Select(f => f.Name));
 
         // A trip's "show on map" publishes its map (a phone's map tab takes it); off phones it opens the map screen with it.
         await _screen.DoAsync(() => tabs.SelectTabWithNavigationCommand.ExecuteAsync(TalsaTix.Fleet.Core.Routers.TabRoute.FleetOverview));
