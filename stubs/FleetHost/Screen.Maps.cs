@@ -6,7 +6,9 @@ using MvvmCross.ViewModels;
 using FleetPlatform;
 using TalsaTix.Fleet.Common;
 using TalsaTix.Fleet.Core;
+using TalsaTix.Fleet.Core.ViewModels.Auth;
 using TalsaTix.Fleet.Core.ViewModels.Maps;
+using TalsaTix.Fleet.Core.ViewModels.Navigation;
 using TMapViews.Models;
 
 namespace FleetHost
@@ -40,7 +42,8 @@ namespace FleetHost
                 own.SubscribeTokens();
                 MapPage(own);
             }
-            else if (Frame is { } frame && viewModel != frame)
+            // The screens above the navigation screen have a map, not a sign-in shown over it after a logout.
+            else if (Screens.LastOrDefault(s => s is NavigationViewModel or LoginViewModel) is NavigationViewModel frame && viewModel != frame)
             {
                 if (!_maps.TryGetValue(viewModel, out var map))
                 {
