@@ -106,6 +106,7 @@ namespace FleetHost
                     case TripEventsViewModel events: await events.FetchTripEvents(); break;
                     case EventVideosViewModel videos: await videos.LoadEventVideos(); break;
                     case FleetOverviewViewModel overview: await overview.FetchFavouritesAsync(); break;
+                    case FavouriteDetailViewModel { ForceRefreshTripData: true } detail: detail.RefreshTripData(); break;
                     case DashboardViewModel dashboard:
                         if (_widgetsSetUp.Add(dashboard))
                             foreach (dynamic item in dashboard.DashboardItems)
