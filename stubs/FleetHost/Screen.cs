@@ -25,7 +25,7 @@ namespace FleetHost
     public sealed class Screen
     {
         static readonly FieldInfo Stack = typeof(MvxNavigationService).GetField("_stack", BindingFlags.NonPublic | BindingFlags.Instance);
-        static readonly string[] LabelNames = ["Name", "Label", "Title", "Text"];
+        static readonly string[] LabelNames = ["Name", "Label", "Title", "Text", "Caption"];
         readonly IMvxNavigationService _navigation;
         readonly HashSet<object> _tabbed = new();
         readonly HashSet<object> _widgetsSetUp = new();
@@ -155,6 +155,10 @@ namespace FleetHost
             var text = new StringBuilder($"== {top.GetType().Name}: {Read(top, top.GetType().GetProperty("NavbarTitle"))}\n");
             foreach (var p in OwnProperties(top).Where(p => IsSimple(p.PropertyType)))
                 text.Append($"  {p.Name} = {Read(top, p)}\n");
+            // A property holding a row (a chosen unit, a rule's type) shows by the row's label, as in a list.
+            foreach (var p in OwnProperties(top).Where(p => !IsSimple(p.PropertyType) && !typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
+                if (Read(top, p) is { } row && row != top && Label(row) is var label && label != row.GetType().Name)
+                    text.Append($"  {p.Name} = {label}\n");
             foreach (var p in OwnProperties(top).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
             {
                 var items = (Read(top, p) as IEnumerable)?.Cast<object>().ToList() ?? [];
