@@ -258,8 +258,9 @@ namespace FleetHost
             && !p.DeclaringType!.Name.StartsWith("BaseViewModel") && p.DeclaringType.Namespace?.StartsWith("MvvmCross") != true
             && !typeof(ICommand).IsAssignableFrom(p.PropertyType));
 
-        // The lists a view model (or a row) shows, in order.
+        // The lists a view model (or a row) shows, in order; a filtered one (what a search leaves on screen) first.
         static IEnumerable<List<object>> Lists(object vm) => OwnProperties(vm).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+            .OrderBy(p => !p.Name.StartsWith("Filtered"))
             .Select(p => (Read(vm, p) as IEnumerable)?.Cast<object>().ToList());
 
         static bool IsSimple(Type t)
@@ -271,7 +272,7 @@ namespace FleetHost
         static Type ParameterType(ICommand command) => command.GetType().GetInterfaces()
             .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IMvxCommand<>))?.GetGenericArguments()[0];
 
-        // A simple parameter is parsed from the text, a map point from "lat,lon"; any other is item N of the first list on screen holding that kind.
+        // A simple parameter is parsed from the text, a map point from "lat,lon"; any other is item N of the first list on screen holding that kind (a filtered one first).
         object Parameter(Type type, string argument)
         {
             if (IsSimple(type)) return Convert(type, argument);
