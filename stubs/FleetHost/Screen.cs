@@ -25,7 +25,7 @@ namespace FleetHost
     public sealed partial class Screen
     {
         static readonly FieldInfo Stack = typeof(MvxNavigationService).GetField("_stack", BindingFlags.NonPublic | BindingFlags.Instance);
-        static readonly string[] LabelNames = ["Name", "Label", "Title", "Text"];
+        static readonly string[] LabelNames = ["Name", "Label", "Title", "Text", "Caption"];
         readonly IMvxNavigationService _navigation;
         readonly HashSet<object> _tabbed = new();
         readonly HashSet<object> _widgetsSetUp = new();
@@ -107,6 +107,7 @@ namespace FleetHost
                     case TripEventsViewModel events: await events.FetchTripEvents(); break;
                     case EventVideosViewModel videos: await videos.LoadEventVideos(); break;
                     case FleetOverviewViewModel overview: await overview.FetchFavouritesAsync(); break;
+                    case FavouriteDetailViewModel { ForceRefreshTripData: true } detail: detail.RefreshTripData(); break;
                     case DashboardViewModel dashboard:
                         if (_widgetsSetUp.Add(dashboard))
                             foreach (dynamic item in dashboard.DashboardItems)
@@ -156,6 +157,10 @@ namespace FleetHost
             var text = new StringBuilder($"== {top.GetType().Name}: {Read(top, top.GetType().GetProperty("NavbarTitle"))}\n");
             foreach (var p in OwnProperties(top).Where(p => IsSimple(p.PropertyType)))
                 text.Append($"  {p.Name} = {Read(top, p)}\n");
+            // A property holding a row (a chosen unit, a rule's type) shows by the row's label, as in a list.
+            foreach (var p in OwnProperties(top).Where(p => !IsSimple(p.PropertyType) && !typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
+                if (Read(top, p) is { } row && row != top && Label(row) is var label && label != row.GetType().Name)
+                    text.Append($"  {p.Name} = {label}\n");
             foreach (var p in OwnProperties(top).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
             {
                 var items = (Read(top, p) as IEnumerable)?.Cast<object>().ToList() ?? [];
@@ -257,8 +262,9 @@ namespace FleetHost
             && !p.DeclaringType!.Name.StartsWith("BaseViewModel") && p.DeclaringType.Namespace?.StartsWith("MvvmCross") != true
             && !typeof(ICommand).IsAssignableFrom(p.PropertyType));
 
-        // The lists a view model (or a row) shows, in order.
+        // The lists a view model (or a row) shows, in order; a filtered one (what a search leaves on screen) first.
         static IEnumerable<List<object>> Lists(object vm) => OwnProperties(vm).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+            .OrderBy(p => !p.Name.StartsWith("Filtered"))
             .Select(p => (Read(vm, p) as IEnumerable)?.Cast<object>().ToList());
 
         static bool IsSimple(Type t)
@@ -270,7 +276,7 @@ namespace FleetHost
         static Type ParameterType(ICommand command) => command.GetType().GetInterfaces()
             .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IMvxCommand<>))?.GetGenericArguments()[0];
 
-        // A simple parameter is parsed from the text, a map point from "lat,lon"; any other is item N of the first list on screen holding that kind.
+        // A simple parameter is parsed from the text, a map point from "lat,lon"; any other is item N of the first list on screen holding that kind (a filtered one first).
         object Parameter(Type type, string argument)
         {
             if (IsSimple(type)) return Convert(type, argument);
