@@ -99,8 +99,8 @@ public static partial class Handlers
         return data == null ? Reply.NotFound : new Raw(data, Str(i["ContentType"]) ?? "image/jpeg");
     }
 
-    // An event's video clip, kept with the relative link the event names it by.
-    public static object Clip(string url) => Image("Videos", url, "Url");
+    // An event's video clip or photo, kept with the relative link the event names it by.
+    public static object Clip(string url) => Image("Videos", url, "Url") is Raw clip ? clip : Image("Photos", url, "Url");
 
     static Reply SessionReply(Session s, byte platform, string environment, bool mustChooseOrg) => new(new DtoSystemUserSession
     {

@@ -31,7 +31,7 @@ foreach (var route in RoutesOf(typeof(FleetWebApiRoutes)).DistinctBy(r => (r.Uri
                  || route.Uri.StartsWith(FleetWebApiRoutes.UtilityRoutes.ControllerName + "/");
     app.MapMethods("/" + route.Uri, [route.HttpMethod.ToString().ToUpperInvariant()], ctx => Serve(ctx, route, isOpen));
 }
-// Event video clips at the path of their relative link (the app fetches such a link from its server, named by its address).
+// Event video clips and photos at the path of their relative link (the app fetches such a link from its server, named by its address).
 app.MapGet("/{**clip}", async ctx =>
 {
     object clip;

@@ -13,7 +13,7 @@ public sealed class Store
 {
     public static readonly JsonSerializer Json = JsonSerializer.Create(TalsaTixJsonSettings.GetSerializerSettings());
 
-    // Area of seed.json -> the DTO each of its items is read through; areas not named here (Logins, Videos) are kept as written.
+    // Area of seed.json -> the DTO each of its items is read through; areas not named here (Logins, Videos, Photos) are kept as written.
     static readonly Dictionary<string, Type> Types = new(StringComparer.OrdinalIgnoreCase)
     {
         ["Servers"] = typeof(DtoServerEnvironment), ["SystemUsers"] = typeof(DtoSystemUser), ["Organisations"] = typeof(DtoOrganisationDetail),
