@@ -205,7 +205,13 @@ public static partial class Handlers
         }).ToList();
         static string Plate(JToken t) => Str(t)?.Replace(" ", "").ToUpperInvariant();
         On(AssetRoutes.GetAssetDetailByIdRoute, c => Found(S.Find("Assets", Id(c))));
-        On(AssetRoutes.SaveAssetRoute, c => Save(c, "Assets"));
+        On(AssetRoutes.SaveAssetRoute, c =>
+        {
+            // The asset's driver name is its driver's.
+            var asset = S.Find("Assets", Save(c, "Assets"));
+            asset["DriverName"] = Str(S.Find("Drivers", asset["DriverId"])?["Name"]);
+            return Str(asset["Id"]);
+        });
         On(AssetRoutes.DeleteAssetRoute, c => B(S.Remove("Assets", Id(c))));
         On(AssetRoutes.GetAssetCollectionByOrgIdRoute, c => Assets(Org("Assets", c.OrgId)));
         On(AssetRoutes.GetAssetCollectionBySiteIdListRoute, c => Assets(A("Assets").Where(a => Ids(c).Contains(Lng(a["SiteId"])))));
