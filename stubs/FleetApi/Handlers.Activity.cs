@@ -221,8 +221,11 @@ public static partial class Handlers
         });
         On(NotificationRoutes.DeleteNotificationCollectionRoute, c => DeleteAll(c, "Notifications"));
         On(NotificationRoutes.SaveNotificationRuleRoute, c => S.Find("NotificationRules", Save(c, "NotificationRules", "NotificationId"), "NotificationId"));
-        On(NotificationRoutes.GetNotificationRuleCollectionByOrgIdRoute, c => A("NotificationRules"));
-        On(NotificationRoutes.GetNotificationRuleCollectionByOrgAndUserIdRoute, c => A("NotificationRules"));
+        // An organisation's rules are those naming its assets or drivers.
+        static List<JObject> Rules(long org) => A("NotificationRules").Where(r => (r["AssetIds"] as JArray)?.Any(a => Same(S.Find("Assets", a)?["OrgId"], org)) == true
+                                                                                  || (r["DriverIds"] as JArray)?.Any(d => Same(S.Find("Drivers", d)?["OrgId"], org)) == true).ToList();
+        On(NotificationRoutes.GetNotificationRuleCollectionByOrgIdRoute, c => Rules(c.OrgId));
+        On(NotificationRoutes.GetNotificationRuleCollectionByOrgAndUserIdRoute, c => Rules(c.OrgId));
         On(NotificationRoutes.DeleteNotificationRuleCollectionRoute, c => DeleteAll(c, "NotificationRules"));
 
         // Logbook: costs and fuel purchases of an asset.
