@@ -99,8 +99,8 @@ public static partial class Handlers
         return data == null ? Reply.NotFound : new Raw(data, Str(i["ContentType"]) ?? "image/jpeg");
     }
 
-    // An event's video clip, kept with the relative link the event names it by.
-    public static object Clip(string url) => Image("Videos", url, "Url");
+    // An event's video clip or photo, kept with the relative link the event names it by.
+    public static object Clip(string url) => Image("Videos", url, "Url") is Raw clip ? clip : Image("Photos", url, "Url");
 
     static Reply SessionReply(Session s, byte platform, string environment, bool mustChooseOrg) => new(new DtoSystemUserSession
     {
@@ -205,7 +205,13 @@ public static partial class Handlers
         }).ToList();
         static string Plate(JToken t) => Str(t)?.Replace(" ", "").ToUpperInvariant();
         On(AssetRoutes.GetAssetDetailByIdRoute, c => Found(S.Find("Assets", Id(c))));
-        On(AssetRoutes.SaveAssetRoute, c => Save(c, "Assets"));
+        On(AssetRoutes.SaveAssetRoute, c =>
+        {
+            // The asset's driver name is its driver's.
+            var asset = S.Find("Assets", Save(c, "Assets"));
+            asset["DriverName"] = Str(S.Find("Drivers", asset["DriverId"])?["Name"]);
+            return Str(asset["Id"]);
+        });
         On(AssetRoutes.DeleteAssetRoute, c => B(S.Remove("Assets", Id(c))));
         On(AssetRoutes.GetAssetCollectionByOrgIdRoute, c => Assets(Org("Assets", c.OrgId)));
         On(AssetRoutes.GetAssetCollectionBySiteIdListRoute, c => Assets(A("Assets").Where(a => Ids(c).Contains(Lng(a["SiteId"])))));
