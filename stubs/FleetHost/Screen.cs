@@ -157,10 +157,11 @@ namespace FleetHost
             var text = new StringBuilder($"== {top.GetType().Name}: {Read(top, top.GetType().GetProperty("NavbarTitle"))}\n");
             foreach (var p in OwnProperties(top).Where(p => IsSimple(p.PropertyType)))
                 text.Append($"  {p.Name} = {Read(top, p)}\n");
-            // A property holding a row (a chosen unit, a rule's type) shows by the row's label, as in a list.
+            // A property holding a row (a chosen unit, a rule's type) shows by the row's label, as in a list; one holding a view model (the asset an edit
+            // screen fills) also with the texts its page shows.
             foreach (var p in OwnProperties(top).Where(p => !IsSimple(p.PropertyType) && !typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
                 if (Read(top, p) is { } row && row != top && Label(row) is var label && label != row.GetType().Name)
-                    text.Append($"  {p.Name} = {label}\n");
+                    text.Append($"  {p.Name} = {label}{(row is INotifyPropertyChanged ? $" ({Texts(row, label)})" : "")}\n");
             foreach (var p in OwnProperties(top).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType)))
             {
                 var items = (Read(top, p) as IEnumerable)?.Cast<object>().ToList() ?? [];
@@ -266,6 +267,9 @@ namespace FleetHost
         static IEnumerable<List<object>> Lists(object vm) => OwnProperties(vm).Where(p => p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
             .OrderBy(p => !p.Name.StartsWith("Filtered"))
             .Select(p => (Read(vm, p) as IEnumerable)?.Cast<object>().ToList());
+
+        static string Texts(object row, string label) => string.Join(", ", OwnProperties(row).Where(f => f.PropertyType == typeof(string) && f.CanWrite)
+            .Select(f => (f.Name, Value: Read(row, f) as string)).Where(f => !string.IsNullOrEmpty(f.Value) && f.Value != label).Select(f => $"{f.Name}: {f.Value}"));
 
         static bool IsSimple(Type t)
         {
