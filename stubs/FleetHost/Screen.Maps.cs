@@ -141,8 +141,8 @@ namespace FleetHost
         // A map's command takes a pin of the shown map by number, or a map point "lat,lon".
         object MapArgument(Type type, string argument)
         {
-            if (type == typeof(Binding2DLocation) && argument.Split(',') is [var lat, var lon])
-                return new Binding2DLocation { Latitude = double.Parse(lat, CultureInfo.InvariantCulture), Longitude = double.Parse(lon, CultureInfo.InvariantCulture) };
+            if (type == typeof(Binding2DLocation) && LatLon(argument) is [var lat, var lon])
+                return new Binding2DLocation { Latitude = lat, Longitude = lon };
             return type == typeof(IMapAnnotationViewModel) && MapRows("MapSource") is { } pins && int.TryParse(argument, out var n) && n >= 1 && n <= pins.Count ? pins[n - 1] : null;
         }
     }

@@ -286,10 +286,14 @@ namespace FleetHost
             if (IsSimple(type)) return Convert(type, argument);
             if (MapArgument(type, argument) is { } onMap) return onMap;
             if (type == typeof(Coordinate))
-                return argument.Split(',') is [var lat, var lon] ? new Coordinate(double.Parse(lat, CultureInfo.InvariantCulture), double.Parse(lon, CultureInfo.InvariantCulture)) : null;
+                return LatLon(argument) is [var lat, var lon] ? new Coordinate(lat, lon) : null;
             var list = Lists(Top).FirstOrDefault(l => l != null && l.Any(type.IsInstanceOfType));
             return int.TryParse(argument, out var n) && list != null && n >= 1 && n <= list.Count ? list[n - 1] : null;
         }
+
+        // A map point typed as "lat,lon".
+        static double[] LatLon(string argument) => argument.Split(',') is [var lat, var lon]
+            ? [double.Parse(lat, CultureInfo.InvariantCulture), double.Parse(lon, CultureInfo.InvariantCulture)] : null;
 
         static object Convert(Type type, string text)
         {
