@@ -763,7 +763,7 @@ namespace TalsaTix.Fleet.Core
 
             // NavigateForMap receives the messenger and the app configuration in addition to the
             // parameter.
-            await NavigationService.NavigateForMap(Messenger, _appConfigService, p).ConfigureAwait(false);
+            await NavigationService.NavigateForMap(Messenger, _appConfigService, p, true).ConfigureAwait(false);
         }
         #endregion
         #region Display Sub Trip Start On Map
@@ -785,7 +785,7 @@ namespace TalsaTix.Fleet.Core
                 HasEvents = HasEvents,
                 AssociatedName = Description
             };
-            await NavigationService.NavigateForMap(Messenger, _appConfigService, p).ConfigureAwait(false);
+            await NavigationService.NavigateForMap(Messenger, _appConfigService, p, true).ConfigureAwait(false);
         }
 
 
@@ -811,7 +811,7 @@ namespace TalsaTix.Fleet.Core
                 AssociatedName = Description
 
             };
-            await NavigationService.NavigateForMap(Messenger, _appConfigService, p).ConfigureAwait(false);
+            await NavigationService.NavigateForMap(Messenger, _appConfigService, p, true).ConfigureAwait(false);
         }
 
         #endregion

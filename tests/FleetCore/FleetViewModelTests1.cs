@@ -337,6 +337,22 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         Assert.Equal(("Private", "Site visit"), (Trip(detail, 7001).Classification?.Name, Trip(detail, 7001).Comments));
     }
 
+    [Fact]
+    public async Task SubTripsShownOneAfterTheOtherOnOneMapShowOnlyTheirOwnStartAndEnd()
+    {
+        var detail = await OpenVan01Async();
+        Trip(detail, 7007).ShowSubTripsCommand.Execute(null);
+        await _screen.SettleAsync();
+        var subTrips = Top<SubTripsViewModel>().SubTripList;
+        MapParameter shown = null;
+        using (Mvx.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Subscribe<MapRefreshMessage>(m => shown = m.Sender as MapParameter))
+            await Run(subTrips[0].ShowDetailsCommand);
+        var map = await MapAsync(shown);
+        await Run(subTrips[1].ShowDetailsCommand);
+        await _screen.SettleAsync();
+        Assert.Equal(new[] { 52.552, 52.56 }, map.ContextViewModel.MapSource.OfType<PositionViewModel>().Select(p => p.Location.Latitude));
+    }
+
     // ---- Maps ----
 
     private async Task<MapViewModel> MapAsync(MapParameter parameter)
