@@ -121,10 +121,14 @@ public static partial class Handlers
     }
 
     static double Distance(JObject trip) => (double?)trip["Distance"]?["Value"] ?? 0;
-    static double Minutes(JObject trip) => (When(trip["EndTime"]) - When(trip["StartTime"]))?.TotalMinutes ?? 0;
+    static double Hours(JObject trip) => (When(trip["EndTime"]) - When(trip["StartTime"]))?.TotalHours ?? 0;
     static string DistanceUnit => Str(A("Trips").FirstOrDefault()?["Distance"]?["Unit"]) ?? "km";
     static DtoDateTimeParts Parts(DateTime d) => new() { Day = d.Day, Month = d.ToString("MMM", CultureInfo.InvariantCulture), Year = d.Year };
-    static DtoTimeParts Clock(double minutes) => new() { Hours = (int)(minutes / 60), Minutes = (int)Math.Round(minutes % 60) };
+    static DtoTimeParts Clock(double hours)
+    {
+        var minutes = (int)Math.Round(hours * 60);
+        return new() { Hours = minutes / 60, Minutes = minutes % 60 };
+    }
 
     // Each row twice, as the details widgets read them: "b" ranked from the most, "t" ranked from the least.
     static List<(T Row, int Rank, string Indicator)> Ranked<T>(IEnumerable<T> rows, Func<T, double> value)
@@ -291,10 +295,10 @@ public static partial class Handlers
                 DateRangeStart = Parts(b.From), DateRangeEnd = Parts(b.To.AddDays(-1)),
                 ItemCollection = Days(b).Select((d, i) =>
                 {
-                    var average = d.Trips.Count == 0 ? 0 : Math.Round(d.Trips.Average(Minutes), 2);
+                    var average = d.Trips.Count == 0 ? 0 : d.Trips.Average(Hours);
                     return new DtoDashboardTripDuration
                     {
-                        AverageDuration = average, AverageDurationDisplay = Clock(average), TotalDuration = d.Trips.Sum(Minutes),
+                        AverageDuration = Math.Round(average, 2), AverageDurationDisplay = Clock(average), TotalDuration = Math.Round(d.Trips.Sum(Hours), 2),
                         StartDate = Zoned(d.Day), EndDate = Zoned(d.Day.AddDays(1).AddSeconds(-1)),
                         DayOfWeek = d.Day.DayOfWeek.ToString(), DayOfWeekDisplay = Parts(d.Day), Order = i,
                     };
@@ -320,9 +324,9 @@ public static partial class Handlers
             var b = Dashboard(c, true);
             return new DtoDashboardTripDurationDetailCollection
             {
-                ItemCollection = Ranked(b, Minutes).Select((x, i) => new DtoDashboardTripDurationDetail
+                ItemCollection = Ranked(b, Hours).Select((x, i) => new DtoDashboardTripDurationDetail
                 {
-                    EntityId = x.Row.Id, EntityDescription = b.Names[x.Row.Id], TotalDuration = x.Row.Value, TotalDurationDisplay = Clock(x.Row.Value),
+                    EntityId = x.Row.Id, EntityDescription = b.Names[x.Row.Id], TotalDuration = Math.Round(x.Row.Value, 2), TotalDurationDisplay = Clock(x.Row.Value),
                     StartDate = b.Req.StartDate, EndDate = b.Req.EndDate, Rank = (short)x.Rank, RankIndicator = x.Indicator, Order = i,
                 }).ToList(),
             };
