@@ -125,8 +125,8 @@ namespace FleetHost
                     + string.Concat(pins.Select((pin, i) => $"    {i + 1}. {Pin(pin)} {Point(pin.Location)}\n"))
                     + (trail.Count > 0 ? $"  trail ({trail.Count}): {string.Join(" ", trail.Select(p => Point(p.Location)))}\n" : "");
             }
-            // The map's context fills its lists off the main thread.
-            catch (Exception e) when (e is InvalidOperationException or ArgumentException) { return "  map: (changing)\n"; }
+            // The map's context fills its lists off the main thread, so a copy taken meanwhile may hold an empty slot.
+            catch (Exception e) when (e is InvalidOperationException or ArgumentException or NullReferenceException) { return "  map: (changing)\n"; }
         }
 
         static string Pin(IMapAnnotationViewModel pin) => (pin is ClusterViewModel cluster ? $"cluster [{string.Join(", ", cluster.ClusteredAnnotations.Select(Pin))}]" : Label(pin))
