@@ -116,17 +116,20 @@ namespace FleetHost
         // Each pin's label, latitude, longitude and state (a cluster with its members' labels), then the trail's points.
         static string MapText(MapViewModel map)
         {
+            const string changing = "  map: (changing)\n";
             if (map?.ContextViewModel is not { } context) return "";
             try
             {
                 var pins = context.MapSource.ToList();
+                // A copy taken while the context adds a pin may hold an empty slot.
+                if (pins.Contains(null)) return changing;
                 var trail = context.OverlaySource.OfType<TrailOverlay>().SelectMany(t => t.Points?.ToList() ?? []).ToList();
                 return $"  map {context.GetType().Name}: MapSource ({pins.Count}) (list Map 1 | list MapSource N)\n"
                     + string.Concat(pins.Select((pin, i) => $"    {i + 1}. {Pin(pin)} {Point(pin.Location)}\n"))
                     + (trail.Count > 0 ? $"  trail ({trail.Count}): {string.Join(" ", trail.Select(p => Point(p.Location)))}\n" : "");
             }
-            // The map's context fills its lists off the main thread, so a copy taken meanwhile may hold an empty slot.
-            catch (Exception e) when (e is InvalidOperationException or ArgumentException or NullReferenceException) { return "  map: (changing)\n"; }
+            // The map's context fills its lists off the main thread.
+            catch (Exception e) when (e is InvalidOperationException or ArgumentException) { return changing; }
         }
 
         static string Pin(IMapAnnotationViewModel pin) => (pin is ClusterViewModel cluster ? $"cluster [{string.Join(", ", cluster.ClusteredAnnotations.Select(Pin))}]" : Label(pin))
