@@ -55,7 +55,7 @@ namespace TalsaTix.Fleet.Language
                 // culture such as "fr", the parent is the invariant culture, whose name is empty.
                 // That yields "AppResources_", which matches no class, so lookup moves on to the
                 // root class.
-                urlpart = LanguageResolver.Culture.Parent.Name;
+                urlpart = forceEnglishDefault ? "en" : LanguageResolver.Culture.Parent.Name;
                 urlpart = urlpart.Replace("-", "_");
                 resroot = STRINGS_ROOT + "_" + urlpart;
                 t = System.Type.GetType(resroot);
@@ -71,7 +71,8 @@ namespace TalsaTix.Fleet.Language
                 // retry. If the name in play is already "en", null is returned.
                 if (t == null)
                 {
-                    // At this point urlpart holds the parent culture's name, not the original one.
+                    // At this point urlpart holds the parent culture's name, or "en" on the forced
+                    // pass, not the original one.
                     // The comparison is case-insensitive, so "EN" also counts as English and stops
                     // the recursion.
                     if (urlpart.ToLowerInvariant() != "en")
