@@ -39,6 +39,7 @@ public partial class CheckListItemModel : ObservableObject
 
     public CheckListItemModel()
     {
+        _imageCollection = new List<ImageCollectionModel>();
     }
 
     public CheckListItemModel(StepLibraryModel stepLibrary, ICommand checkListItemCommand = null, ICommand passCommand = null, ICommand failCommand = null, ICommand selectTextCheckCommand = null)
