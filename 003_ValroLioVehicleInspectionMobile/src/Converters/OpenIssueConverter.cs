@@ -184,6 +184,11 @@ namespace ValroLio.VehicleInspection.Mobile.Converters
             }
             foreach (var openIssue in openIssueList)
             {
+                if (openIssue is null)
+                {
+                    continue;
+                }
+
                 // currentOpenIssueList must be non-null and free of null entries here, or this
                 // lookup throws.
                 var currentOpenIssue = currentOpenIssueList.FirstOrDefault(x => x.OpenIssueId == openIssue.OpenIssueId);
