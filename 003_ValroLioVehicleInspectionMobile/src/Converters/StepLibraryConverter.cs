@@ -278,13 +278,13 @@ internal static class StepLibraryConverter
         }
 
         StepLibraryModel stepLibraryEntry = stepLibrary.FirstOrDefault(x => x.StepLibraryId == checkListItem.StepLibraryId);
-        TemplateStepLibraryModel templateStepEntry = steps.FirstOrDefault(x => x.StepLibraryId == stepLibraryEntry.StepLibraryId);
+        TemplateStepLibraryModel templateStepEntry = steps.FirstOrDefault(x => x.StepLibraryId == checkListItem.StepLibraryId);
 
         var model = new StepResultModel
         {
             DateTimeCompleted = checkListItem?.StepUpdated ?? default(DateTime),
             DateTimeCreated = stepLibraryEntry?.DateTimeCreated ?? default(DateTime),
-            ResultType = ToStepResultType(stepLibraryEntry.StepType, checkListItem.Status, checkListItem.TextResponse),
+            ResultType = ToStepResultType(stepLibraryEntry?.StepType ?? StepType.PassFail, checkListItem.Status, checkListItem.TextResponse),
             StepLibraryId = checkListItem.StepLibraryId,
             InspectionSection = checkListItem?.InspectionSection ?? InspectionSection.General,
             Criticality = stepLibraryEntry?.Criticality ?? Criticality.Critical,
