@@ -15,9 +15,9 @@ public static class StoreHelper
     {
         var assetIdsInData = data.Select(v => v.AssetId).ToList();
         logger.LogDebug("Assets count: {count}", assetIdsInData.Count);
-		// Unlike the trailer query, this select does not exclude locally created vehicles, so they
-		// count as candidates; the delete below is what spares them.
-		var unlinkedAssets = await store.SelectAsync<VehicleData>(x => !assetIdsInData.Contains(x.AssetId));
+		// Like the trailer query, this select excludes locally created vehicles, so they are never
+		// candidates.
+		var unlinkedAssets = await store.SelectAsync<VehicleData>(x => !assetIdsInData.Contains(x.AssetId) && x.IsLocallyCreated == false);
 		var assetsToDelete = unlinkedAssets.Select(v => v.AssetId).ToList();
 		logger.LogDebug("Assets to be removed count: {count}", assetsToDelete.Count);
 
@@ -33,8 +33,8 @@ public static class StoreHelper
 
         try
         {
-            // Locally created vehicles are kept even when their AssetId is in the delete list, yet
-            // RemoveData still clears that asset's inspections and issues.
+            // Locally created vehicles are kept; they are not in the delete list, so RemoveData
+            // leaves their inspections and issues.
             var removeCount = await store.DeleteAsync<VehicleData>(x => assetsToDelete.Contains(x.AssetId) && x.IsLocallyCreated == false);
             logger.LogDebug("Remove vehicles count: {count}", removeCount);
 
