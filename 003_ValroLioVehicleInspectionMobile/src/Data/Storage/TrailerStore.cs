@@ -61,7 +61,7 @@ public class TrailerStore : ITrailerStore
         var existingTrailersDict = existingTrailers.ToDictionary(x => x.AssetId, x => x);
 
         // Remove duplicates in the incoming data
-        data = data.GroupBy(x => x.AssetId).Select(g => g.Last()).ToList();
+        data = data.GroupBy(x => x.AssetId).SelectMany(g => g.Key == 0 ? g : g.TakeLast(1)).ToList();
 
         // Preserved values if found as data would reset them back to default during SaveAsync if null
         foreach (var trailer in data)
