@@ -34,8 +34,12 @@ namespace ValroLio.VehicleInspection.Mobile
                 if (Shell.Current != null && Shell.Current.Navigation != null)
                 {
                     // Back pops while a modal is open or any page other than the dashboard is on
-                    // top. Only PopAsync is called, so an open modal is not popped by this branch.
-                    if (Shell.Current.Navigation.ModalStack.Count() > 0 || Shell.Current.Navigation.NavigationStack.Last() is not DashboardPage)
+                    // top. An open modal is popped before the navigation stack.
+                    if (Shell.Current.Navigation.ModalStack.Count() > 0)
+                    {
+                        Shell.Current.Navigation.PopModalAsync();
+                    }
+                    else if (Shell.Current.Navigation.NavigationStack.Last() is not DashboardPage)
                     {
                         Shell.Current.Navigation.PopAsync();
                     }
