@@ -31,7 +31,7 @@ namespace ValroLio.VehicleInspection.Mobile.Pages.Assets
             ItemList.ItemsSource = ViewModel?.AssetDisplayList;
             ItemList.LoadMoreCommand = ViewModel?.LoadMoreAssetsCommand;
             BackButton.Command = ViewModel?.ClosePageCommand;
-            BackButton.CanExecute = !(ViewModel?.CanClose ?? false);
+            BackButton.CanExecute = ViewModel?.CanClose ?? true;
             SaveButton.Command = ViewModel?.SavePageCommand;
             SaveButton.CanExecute = ViewModel?.CanSave ?? false;
             LoadingLine.IsVisible = ViewModel?.IsBusy ?? false;
