@@ -42,6 +42,7 @@ internal class AssetSelectionService : IAssetSelectionService
         // Removing the single key clears the trailers and both sort types along with the vehicle,
         // and raises no change events.
         _preferences.Remove("SelectedAsset"); // Clear Vehicle Preference
+        _selectedAssets = new SelectedAssets();
     }
 
     /// <summary>
