@@ -73,9 +73,10 @@ public class SettingsService : SettingsServiceBase
                                         _languageService.Translate("Continue"),
                                                      _languageService.Translate("Back"),
                                                      true);
-            // Returns after the warning without clearing data, even when the user chooses
-            // Continue. Only the path with no unsynced records reaches the clearing below.
-            return userChoice == ConfirmationResult.Yes;
+            // Returns after the warning without clearing data when the user chooses Back.
+            // Continue falls through to the clearing below.
+            if (userChoice != ConfirmationResult.Yes)
+                return false;
         }
 
         // reset the notification message so it can be triggered again 
