@@ -75,7 +75,10 @@ public class TemplateService : ITemplateService
         inspectionTemplateModel ??= (await GetSystemTemplatesBasedOnAssetType(assetType)).FirstOrDefault();
 
         // Only set when no list exists yet. An existing list, even an empty one, is kept.
-        CurrentInspectionTemplates ??= [inspectionTemplateModel];
+        if (inspectionTemplateModel != null)
+        {
+            CurrentInspectionTemplates ??= [inspectionTemplateModel];
+        }
 
         return inspectionTemplateModel;
     }
@@ -108,7 +111,10 @@ public class TemplateService : ITemplateService
         var requestedInspectionType = (InspectionType)(assetModel.RequestedInspectionType ?? 0);
         
         // Get templates related to the organisation
-        var templates = (await GetAssetDefaultTemplatesByOrgIdAsync(assetModel.OrganisationId))
+        var templates = (await _store.Templates.GetTemplatesByOrgIdAsync(assetModel.OrganisationId))
+            .Where(x => assetType == AssetType.Trailer ? x.IsDefaultTrailer : x.IsDefaultVehicle)
+            .ToList()
+            .ToUIModelCollection()
             ?.Where(x => x.TemplateType == requestedInspectionType).ToList();
         
         // If no templates found on the organisation, get the next templates
