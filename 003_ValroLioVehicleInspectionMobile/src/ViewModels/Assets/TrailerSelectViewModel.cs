@@ -103,7 +103,7 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels.Assets
         /// <summary>
         /// This is 0 when no account or driver profile is selected.
         /// </summary>
-        long OrgId => _userAccountInfo?.SelectedAccount?.DriverProfile.OrganisationId ?? 0;
+        long OrgId => _userAccountInfo?.SelectedAccount?.DriverProfile?.OrganisationId ?? 0;
 
         public override Task FilterAndSortData(int pageSize, int pageIndex)
         {
@@ -213,7 +213,7 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels.Assets
             }
             CurrentTrailerCount = _trailerSelectionIds.Count;
 
-            var driverSiteId = _userAccountInfo.SelectedAccount?.DriverProfile.SiteId;
+            var driverSiteId = _userAccountInfo.SelectedAccount?.DriverProfile?.SiteId;
             _assetService.Trailers.GetTrailers(
                 OrgId,
                 driverSiteId,
@@ -228,8 +228,8 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels.Assets
             {
                 return;
             }
-            // Post-increment passes the current page and then moves to the next.
-            FilterAndSortData(_pageSize, _pageIndex++);
+            // Pre-increment moves to the next page and then passes it.
+            FilterAndSortData(_pageSize, ++_pageIndex);
         }
 
         public override void SetSelectedSortType(AssetSortType value)
@@ -361,7 +361,7 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels.Assets
             var response = await ShowAddTrailerPrompt();
             if (!string.IsNullOrWhiteSpace(response))
             {
-                var result = await _trailerService.CreateUnmanagedTrailer(response, _userAccountInfo.SelectedAccount?.DriverProfile.OrganisationId ?? 0);
+                var result = await _trailerService.CreateUnmanagedTrailer(response, _userAccountInfo.SelectedAccount?.DriverProfile?.OrganisationId ?? 0);
                 var trailer = result.Trailer;
 
                 if (!result.AlreadyExists)
