@@ -115,6 +115,7 @@ namespace ValroLio.VehicleInspection.Mobile.ViewModels
                 WeakReferenceMessenger.Default.Unregister<VehicleRefreshCompleteMessage>(this);
                 WeakReferenceMessenger.Default.Register<VehicleRefreshCompleteMessage>(this, async (r, e) =>
                 {
+                    WeakReferenceMessenger.Default.Unregister<VehicleRefreshCompleteMessage>(r);
                     await StartLinkAsync();
                 });
             }
