@@ -172,6 +172,7 @@ public partial class CompleteInspectionViewModel : InspectionBaseViewModel
         ShowOdometer = _inspectionService.CurrentInspectionType.MustTakeOdometerReading;
         ShowHourmeter = _inspectionService.CurrentInspectionType.MustTakeHourMeterReading;
         ShowHubodometer = _inspectionService.CurrentInspectionType.MustTakeHubometerReading;
+        SubmitCommand.NotifyCanExecuteChanged();
         AssetModel selectedVehicle = _inspectionService.CurrentInspectionAsset;
         // With no registration the header is only the description; otherwise it reads as
         // "description - registration".
