@@ -169,7 +169,7 @@ namespace TalsaTix.Core.Batching
 
                 if (IsStopped)
                 {
-                    yield break;
+                    break;
                 }
             }
 
