@@ -62,7 +62,7 @@ public sealed class DuplicateCache : IDuplicateCache
 
     public bool IsDuplicate(long uniqueId)
     {
-        bool isset = _previous.ContainsKey(uniqueId);
+        bool isset = !_previous.TryAdd(uniqueId, GetAbsoluteExpiration());
 
         // The expiry is refreshed even for a duplicate, so an id that keeps arriving stays cached
         // past its first window.
