@@ -359,7 +359,13 @@ public sealed class ObjectMemoryCacheSlim<K, T> : IEnumerable<(K Key, T Value)>,
                 }
             }
         }
-        _expirationTimer.Change(_expirationInterval, Timeout.InfiniteTimeSpan);
+        try
+        {
+            _expirationTimer.Change(_expirationInterval, Timeout.InfiniteTimeSpan);
+        }
+        catch (ObjectDisposedException)
+        {
+        }
     }
 
     private int GetAbsoluteExpiration() 
