@@ -43,6 +43,7 @@ public sealed class GzipContent : HttpContent
         return originalContent.CopyToAsync(compressedStream).ContinueWith(task =>
         {
             compressedStream.Dispose();
+            task.GetAwaiter().GetResult();
         });
     }
 }
