@@ -133,7 +133,18 @@ public class HttpRetries
             try
             {
                 return await retry.ExecuteActionAsync(
-                    () => ExecuteHttp<T>(requestFunc, cancelationToken),
+                    async () =>
+                    {
+                        try
+                        {
+                            return await ExecuteHttp<T>(requestFunc, cancelationToken).ConfigureAwait(false);
+                        }
+                        catch (HttpRequestException ex) when (ex is BadRequestException or UnauthorizedException
+                            or ForbiddenException or NotfoundException or ConflictException)
+                        {
+                            throw ToInvalidRequest(ex);
+                        }
+                    },
                     cancelationToken,
                     callerMemberName: callerMemberName,
                     callerFilePath: callerFilePath,
@@ -213,7 +224,18 @@ public class HttpRetries
             try
             {
                 await retry.ExecuteActionAsync(
-                   () => ExecuteHttp(requestFunc, cancelationToken),
+                   async () =>
+                   {
+                       try
+                       {
+                           await ExecuteHttp(requestFunc, cancelationToken).ConfigureAwait(false);
+                       }
+                       catch (HttpRequestException ex) when (ex is BadRequestException or UnauthorizedException
+                           or ForbiddenException or NotfoundException or ConflictException)
+                       {
+                           throw ToInvalidRequest(ex);
+                       }
+                   },
                    cancelationToken,
                    callerMemberName: callerMemberName,
                    callerFilePath: callerFilePath,
@@ -287,7 +309,18 @@ public class HttpRetries
             try
             {
                 return await retry.ExecuteActionAsync(
-                    () => ExecuteHttpWithSuccess(requestFunc, cancelationToken),
+                    async () =>
+                    {
+                        try
+                        {
+                            return await ExecuteHttpWithSuccess(requestFunc, cancelationToken).ConfigureAwait(false);
+                        }
+                        catch (HttpRequestException ex) when (ex is BadRequestException or UnauthorizedException
+                            or ForbiddenException or ConflictException)
+                        {
+                            throw ToInvalidRequest(ex);
+                        }
+                    },
                     cancelationToken,
                     callerMemberName: callerMemberName,
                     callerFilePath: callerFilePath,
@@ -479,6 +512,21 @@ public class HttpRetries
     {
         return await _httpClient.SendAsync(request, cancelationToken).ConfigureAwait(false);
     }
+
+    private static HttpRequestException ToInvalidRequest(HttpRequestException ex) => ex switch
+    {
+        BadRequestException => new HttpInvalidRequestException(
+            $"Response status code does not indicate success: {400} ({ex.Message}).", HttpStatusCode.BadRequest),
+        UnauthorizedException => new HttpInvalidRequestException(
+            $"Response status code does not indicate success: {401} ({ex.Message}).", HttpStatusCode.Unauthorized),
+        ForbiddenException => new HttpInvalidRequestException(
+            $"Response status code does not indicate success: {403} ({ex.Message}).", HttpStatusCode.Forbidden),
+        NotfoundException => new HttpInvalidRequestException(
+            $"Response status code does not indicate success: {404} ({ex.Message}).", HttpStatusCode.NotFound),
+        ConflictException => new HttpInvalidRequestException(
+            $"Response status code does not indicate success: {409} ({ex.Message}).", HttpStatusCode.Conflict),
+        _ => ex
+    };
 
     private static async Task EnsureSuccessStatusCode(HttpResponseMessage response)
     {
