@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Runtime.CompilerServices;
@@ -37,7 +38,7 @@ namespace TalsaTix.Core.Clients {
 				// The numbers travel in a POST body, not the query string, so long lists do not
 				// run into URL length limits. The date has no separators, so 5 March 2024 14:07:09
 				// becomes "since/20240305140709".
-				var request = new HttpRequestMessage(HttpMethod.Post, GetDeleteApiUrl + "since/" + since.ToString("yyyyMMddHHmmss")) {
+				var request = new HttpRequestMessage(HttpMethod.Post, GetDeleteApiUrl + "since/" + since.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)) {
 					Content = new ByteArrayContent(byteArray)
 				};
 				// The body carries the serializer's media type, so the service can read the list
@@ -70,7 +71,7 @@ namespace TalsaTix.Core.Clients {
 				// Both ends use the same fourteen-digit format, for example
 				// "range/20240101000000/20240131235959". DateTime.Kind is not sent, so local and
 				// UTC values give the same text.
-				var request = new HttpRequestMessage(HttpMethod.Post, $"{GetDeleteApiUrl}range/{from:yyyyMMddHHmmss}/{to:yyyyMMddHHmmss}") {
+				var request = new HttpRequestMessage(HttpMethod.Post, FormattableString.Invariant($"{GetDeleteApiUrl}range/{from:yyyyMMddHHmmss}/{to:yyyyMMddHHmmss}")) {
 					Content = new ByteArrayContent(byteArray)
 				};
 				request.Content.Headers.ContentType = MediaTypeHeaderValue;
