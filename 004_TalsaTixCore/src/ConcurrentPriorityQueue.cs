@@ -118,9 +118,8 @@ namespace TalsaTix.Core
                 }
 
                 item = _minHeap.Remove();
-                // A stored default value is removed but reported as false, so default items cannot
-                // be told apart from an empty queue.
-                return !EqualityComparer<T>.Default.Equals(item, default);
+                // A stored default value is removed and reported as true like any other item.
+                return true;
             }
         }
 
@@ -142,7 +141,7 @@ namespace TalsaTix.Core
                 item = _minHeap.Peak();
                 // condition is called while the lock is held, so it must not touch this queue
                 // again.
-                if (!EqualityComparer<T>.Default.Equals(item, default) && condition.Invoke(item))
+                if (_minHeap.Count > 0 && condition.Invoke(item))
                 {
                     item = _minHeap.Remove();
                     return true;
@@ -168,12 +167,11 @@ namespace TalsaTix.Core
         /// </summary>
         public IEnumerator<T> GetEnumerator()
         {
-            // Enumerating removes items, yielding them in ascending order; the first default value
-            // ends it early and is lost.
+            // Enumerating removes items, yielding them in ascending order until the queue is
+            // empty.
             while (true)
             {
-                var item = Dequeue();
-                if (EqualityComparer<T>.Default.Equals(item, default))
+                if (!TryDequeue(out var item))
                 {
                     yield break;
                 }
