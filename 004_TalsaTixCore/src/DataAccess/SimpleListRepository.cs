@@ -39,8 +39,8 @@ namespace TalsaTix.Core.DataAccess
             // A null description is stored under the literal text "null", so null and "null"
             // resolve to the same key.
             if (description == null) description = "null";
-            // The two public methods lock different maps, yet both write to both maps, so a lookup
-            // by key and a lookup by description can run at the same time.
+            // Both public methods lock the same map, because both write to both maps, so a lookup
+            // by key and a lookup by description cannot run at the same time.
             lock (DescriptionKeyDictionary)
             {
                 if (DescriptionKeyDictionary.TryGetValue(description, out var key)) return key;
@@ -53,7 +53,7 @@ namespace TalsaTix.Core.DataAccess
 
         public virtual string GetDescriptionForKey(T key)
         {
-            lock (KeyDescriptionDictionary)
+            lock (DescriptionKeyDictionary)
             {
                 if (KeyDescriptionDictionary.TryGetValue(key, out var description)) return description;
                 description = GetOrAdd(key) ?? "null";
