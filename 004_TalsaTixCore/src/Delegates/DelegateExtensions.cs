@@ -79,7 +79,7 @@ namespace TalsaTix.Core.Delegates
                        .GetMethod("GetDelegateForVoidMethodHelper2", BindingFlags.NonPublic | BindingFlags.Static)
                        .MakeGenericMethod(typeof(TTarget), param1Type, param2Type);
 
-                   method = MakeGenericMethodIfNecessary(method, param1Type, param2Type);
+                   method = MakeGenericMethodIfNecessary(method, param1Type, param2Type, null);
 
                    return (Action<TTarget, object, object>)helperMethod.Invoke(null, new object[] { method });
                });
@@ -154,7 +154,7 @@ namespace TalsaTix.Core.Delegates
                         .GetMethod("GetDelegateForStaticVoidMethodHelper2", BindingFlags.NonPublic | BindingFlags.Static)
                         .MakeGenericMethod(param1Type, param2Type);
 
-                    method = MakeGenericMethodIfNecessary(method, param1Type, param2Type);
+                    method = MakeGenericMethodIfNecessary(method, param1Type, param2Type, null);
 
                     return (Action<object, object>)helperMethod.Invoke(null, new object[] { method });
                 });
@@ -321,11 +321,9 @@ namespace TalsaTix.Core.Delegates
         #region private implementation
 
         /// <summary>
-        /// The key uses the short Name of the target type and the method name, with no parameter
-        /// list. Two overloads of the same name with the same requested types map to one key, so
-        /// the first delegate created is reused for both. For example, a Customer method Find
-        /// taking an int and returning a string gives
-        /// "Customer.Find(System.Int32)=&gt;System.String".
+        /// The key uses the assembly-qualified names of the target type and the declaring type and
+        /// the full method signature, so overloads map to different keys. The requested types
+        /// follow, for example "(System.Int32)=&gt;System.String".
         /// </summary>
         private static string MethodKey(
             MethodInfo method,
@@ -338,9 +336,11 @@ namespace TalsaTix.Core.Delegates
             if (targetType == null) throw new ArgumentNullException(nameof(targetType));
 
             var methodKey = new StringBuilder();
-            methodKey.Append(targetType.Name);
+            methodKey.Append(targetType.AssemblyQualifiedName);
             methodKey.Append(".");
-            methodKey.Append(method.Name);
+            methodKey.Append(method.DeclaringType?.AssemblyQualifiedName);
+            methodKey.Append(".");
+            methodKey.Append(method.ToString());
             methodKey.Append("(");
             // When param2Type is given but param1Type is null, the key starts with "(," which
             // still differs from the key with only param1Type set.
@@ -372,10 +372,11 @@ namespace TalsaTix.Core.Delegates
             var parameters = method.GetParameters();
             var typeParameters = new List<Type>();
 
-            // If the return type and a parameter are the same generic parameter, the type is added
-            // twice and MakeGenericMethod throws because the argument count is wrong.
+            // If the return type and the parameter are the same generic parameter, the type is
+            // added only once.
             if (returnType != null && method.ReturnType.IsGenericParameter) typeParameters.Add(returnType);
-            if (parameters[0].ParameterType.IsGenericParameter) typeParameters.Add(param1Type);
+            if (parameters[0].ParameterType.IsGenericParameter
+                && !(returnType != null && parameters[0].ParameterType == method.ReturnType)) typeParameters.Add(param1Type);
             return method.MakeGenericMethod(typeParameters.ToArray());
         }
 
@@ -387,13 +388,15 @@ namespace TalsaTix.Core.Delegates
             var parameters     = method.GetParameters();
             var typeParameters = new List<Type>();
             if (returnType != null && method.ReturnType.IsGenericParameter) typeParameters.Add(returnType);
-            if (parameters[0].ParameterType.IsGenericParameter) typeParameters.Add(param1Type);
-            if (parameters[1].ParameterType.IsGenericParameter) typeParameters.Add(param2Type);
+            if (parameters[0].ParameterType.IsGenericParameter
+                && !(returnType != null && parameters[0].ParameterType == method.ReturnType)) typeParameters.Add(param1Type);
+            if (parameters[1].ParameterType.IsGenericParameter && parameters[1].ParameterType != parameters[0].ParameterType
+                && !(returnType != null && parameters[1].ParameterType == method.ReturnType)) typeParameters.Add(param2Type);
             return method.MakeGenericMethod(typeParameters.ToArray());
         }
 
         /// <summary>
-        /// Reads happen without the lock, while writes happen inside it.
+        /// Reads and writes both happen inside the lock.
         /// </summary>
         private static class Cache
         {
@@ -401,16 +404,15 @@ namespace TalsaTix.Core.Delegates
 
             public static T GetOrAdd<T>(string key, Func<T> createFunction)
             {
-                if (_cache.TryGetValue(key, out var value))
-                {
-                    return (T)value;
-                }
-
+                key = typeof(T).AssemblyQualifiedName + "|" + key;
                 lock (_cache)
                 {
-                    // The factory runs inside the lock even when another thread has already added
-                    // the key, so a concurrent miss builds the delegate again and replaces the
-                    // stored one.
+                    if (_cache.TryGetValue(key, out var value))
+                    {
+                        return (T)value;
+                    }
+
+                    // The factory runs inside the lock, only when the key is not yet stored.
                     value = createFunction();
                     if (!_cache.ContainsKey(key))
                     {
