@@ -72,7 +72,14 @@ public sealed class EpochTimestamp : IDisposable
     {
         // Disarm first so only the re-arm at the end schedules the next tick, and ticks never
         // overlap.
-        this._timestampTimer.Change(-1, -1);
+        try
+        {
+            this._timestampTimer.Change(-1, -1);
+        }
+        catch (ObjectDisposedException)
+        {
+            return;
+        }
 
         int start, end;
         // Retry if another writer changed the count between the read and the compare-exchange.
@@ -89,7 +96,13 @@ public sealed class EpochTimestamp : IDisposable
         } while (start != Interlocked.CompareExchange(ref _currentTimestamp, end, start));
 #pragma warning restore CS0420 // A reference to a volatile field will not be treated as volatile
 
-        this._timestampTimer.Change(EpochTimestamp.TimestampTimerInterval, -1);
+        try
+        {
+            this._timestampTimer.Change(EpochTimestamp.TimestampTimerInterval, -1);
+        }
+        catch (ObjectDisposedException)
+        {
+        }
     }
 
     /// <summary>
