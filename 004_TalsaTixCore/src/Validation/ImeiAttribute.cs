@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace TalsaTix.Core.Validation
 {
@@ -36,9 +37,9 @@ namespace TalsaTix.Core.Validation
             }
             
             long l;
-            // long.TryParse allows a leading sign or surrounding whitespace, so such text passes
-            // here and then int.Parse throws on that character.
-            if (!long.TryParse(value, out l)) {
+            // NumberStyles.None rejects a leading sign or surrounding whitespace, so only digits
+            // reach int.Parse below.
+            if (!long.TryParse(value, NumberStyles.None, CultureInfo.InvariantCulture, out l)) {
                 return false;
             }
           
