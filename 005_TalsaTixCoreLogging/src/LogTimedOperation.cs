@@ -52,8 +52,7 @@ public sealed class LogTimedOperation : IDisposable
         // Elapsed time runs from construction to disposal, so a using block times exactly its
         // body.
         var elapsed = StopwatchSlim.GetElapsedMilliseconds(this._startTicks);
-        // The third argument lands in the correlation id position, so entries carry "Dispose" as
-        // their correlation id and the member is Dispose's caller in Logger.
-        Logger.Log(this._loggingLevel, string.Format(this._format, this._memberName, elapsed.ToString(CultureInfo.InvariantCulture)), nameof(Dispose));
+        // The timed member is passed in place of Logger's caller member name.
+        Logger.Log(this._loggingLevel, string.Format(this._format, this._memberName, elapsed.ToString(CultureInfo.InvariantCulture)), this._memberName);
     }
 }
