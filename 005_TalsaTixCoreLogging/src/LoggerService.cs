@@ -31,9 +31,9 @@ public class LoggerService : ILoggerService
     /// <param name="memberName">Name of the member.</param>
     public void Log(string loggingLevel, string text, [CallerMemberName] string memberName = "", [CallerFilePath] string filePath = "")
     {
-        // The member name is passed as the correlation id position of this overload, so it is
-        // stored as CorrelationId and the Member is this method's name.
-        Logger.Log(loggingLevel, text, GetMemberName(memberName, filePath));
+        // The resolved name is passed by name as the memberName argument; the correlation id
+        // comes from the trace activity id.
+        Logger.Log(loggingLevel, text, memberName: GetMemberName(memberName, filePath));
     }
 
     /// <summary>
