@@ -225,8 +225,9 @@ public abstract class QueuedLoggerBase
             // queue will ever hit this max amount so we'll manage the queue size below.
             var maxSize = Math.Min(this.Queue.Count, MaxLength);
             // The batch is sized from a count taken before dequeuing; if another writer drains
-            // entries first, the remaining slots stay null.
+            // entries first, the array is trimmed to the entries actually taken.
             logEntries = new LogEntry[maxSize];
+            var count = 0;
 
             // Now fill batch array
             for (var i = 0; i < maxSize; i++)
@@ -234,8 +235,18 @@ public abstract class QueuedLoggerBase
                 // Entries enqueued after the count was taken wait for the next flush.
                 if (this.Queue.TryDequeue(out var logEntry))
                 {
-                    logEntries[i] = logEntry;
+                    logEntries[count++] = logEntry;
                 }
+            }
+
+            if (count < maxSize)
+            {
+                Array.Resize(ref logEntries, count);
+            }
+
+            if (count == 0)
+            {
+                return;
             }
 
             // Retry strategies are pooled so each flush reuses one instead of creating a new one
