@@ -117,6 +117,7 @@ namespace TalsaTix.Fleet.Core
                 {
                     Site = site.Name ?? string.Empty;
                     BreadCrumb = site.BreadCrumb ?? string.Empty;
+                    HasBreadCrumb = !string.IsNullOrEmpty(BreadCrumb);
                     RaisePropertyChanged(() => HasBreadCrumb);
                     // The has-flags are raised again once the site arrives so bound views read
                     // them again.
