@@ -83,8 +83,8 @@ namespace TalsaTix.Fleet.Core
             else
             {
                 userInteraction.ToastErrorAlert("No supported video provider type available", 4000);
-                // With an unsupported provider CameraTypeNames stays null, so LoadEventVideos will
-                // throw when it sets camera names.
+                // With an unsupported provider CameraTypeNames stays null, so LoadEventVideos
+                // leaves the camera names empty.
                 return;
             }
         }
@@ -92,6 +92,8 @@ namespace TalsaTix.Fleet.Core
         public async Task LoadEventVideos()
         {
             IsLoading = true;
+            try
+            {
             // VideoUrls holds a JSON array of EventVideoLink; a null or empty string makes data
             // null and Map throw.
             var data = JsonConvert.DeserializeObject<List<EventVideoLink>>(VideoData.VideoUrls, new JsonSerializerSettings
@@ -106,11 +108,11 @@ namespace TalsaTix.Fleet.Core
             {
                 // VideoIndex must be between 0 and 3, the size of both name arrays, or this
                 // throws.
-                video.CameraType = CameraTypeNames[video.VideoIndex];
+                video.CameraType = CameraTypeNames?[video.VideoIndex];
                 video.TripId = VideoData.TripId;
                 video.EventName = VideoData.Description;
                 video.EventTime = VideoData.EventTimeVideoFile;
-                if (!string.IsNullOrEmpty(video.Url) && !video.Url.Contains(".com"))
+                if (!string.IsNullOrEmpty(video.Url) && !video.Url.Contains(".com") && !video.Url.Contains("://"))
                     video.Url = $"https://{serverUrl}/{video.Url}";
 
                 // The flag only blocks overlap with another LoadEventVideos run; within this loop
@@ -118,14 +120,24 @@ namespace TalsaTix.Fleet.Core
                 if (!_isCreatingPreview)
                 {
                     _isCreatingPreview = true;
-                    video.VideoPreviewPath = await Mvx.Resolve<AbstractStorageUtil>().CreateVideoPreview(video.Url);
-                    _isCreatingPreview = false;
+                    try
+                    {
+                        video.VideoPreviewPath = await Mvx.Resolve<AbstractStorageUtil>().CreateVideoPreview(video.Url);
+                    }
+                    finally
+                    {
+                        _isCreatingPreview = false;
+                    }
                 }
             }
             // VideosList is replaced as a whole, so its change is raised once, after all items are
             // filled.
             RaisePropertyChanged(() => VideosList);
-            IsLoading = false;
+            }
+            finally
+            {
+                IsLoading = false;
+            }
         }
 
         void OnFileDownloaded(FileDownloadMessage message)
