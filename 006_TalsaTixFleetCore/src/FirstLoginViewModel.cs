@@ -85,10 +85,10 @@ namespace TalsaTix.Fleet.Core
                 {
                     AdvanceProgressStatus(1);
                 }
-                // Navigation is reached only if every await succeeds; an exception inside Task.Run
-                // is not observed here, so the screen stays put.
+                // Navigation is reached only if every await succeeds; if a step throws, the
+                // failure message is shown in ProgressText instead.
                 await NavigationService.Navigate<NavigationViewModel>();
-            });
+            }).ContinueWith(t => ProgressText = t.Exception?.GetBaseException().Message, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public string ProgressText
