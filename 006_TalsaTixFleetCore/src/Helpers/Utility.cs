@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using TalsaTix.Fleet.Language;
 
 namespace TalsaTix.Fleet.Core.Helpers
@@ -10,7 +11,7 @@ namespace TalsaTix.Fleet.Core.Helpers
 		/// </summary>
 		public static string LastUpdated(string dateString)
 		{
-			if (!DateTime.TryParse(dateString, out DateTime eventTime))
+			if (!DateTime.TryParse(dateString, null, DateTimeStyles.AdjustToUniversal, out DateTime eventTime))
 				return dateString;
 			
 			var diff = DateTime.UtcNow.Subtract(eventTime);
