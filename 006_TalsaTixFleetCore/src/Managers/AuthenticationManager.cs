@@ -257,6 +257,11 @@ namespace TalsaTix.Fleet.Core.Managers
 
         public async Task StoreDeviceToken()
         {
+            await StoreDeviceToken(true).ConfigureAwait(false);
+        }
+
+        private async Task StoreDeviceToken(bool resumeOnUnauthorized)
+        {
             try
             {
                 if (string.IsNullOrEmpty(_userSettings.DeviceToken))
@@ -284,9 +289,11 @@ namespace TalsaTix.Fleet.Core.Managers
             }
             catch (Exception x)
             {
-                if (x is TalsaTixMobileUnauthorizedException)
+                if (x is TalsaTixMobileUnauthorizedException && resumeOnUnauthorized)
                 {
-                    await ResumeSession<Task>(StoreDeviceToken);
+                    var retry = await ResumeSession<Task>(() => StoreDeviceToken(false)).ConfigureAwait(false);
+                    if (retry != null)
+                        await retry.ConfigureAwait(false);
                 }
                 else
                     ErrorHandler.HandleError(LanguageResolver.StoreDeviceTokenError, x, GetType().Name, Utility.GetMethodName("StoreDeviceToken"));
