@@ -245,6 +245,11 @@ namespace TalsaTix.Fleet.Core.Managers
 
         public async Task<NotificationRuleViewModel> SaveNotificationRule(NotificationRuleViewModel ruleViewModel)
         {
+            return await SaveNotificationRule(ruleViewModel, true);
+        }
+
+        private async Task<NotificationRuleViewModel> SaveNotificationRule(NotificationRuleViewModel ruleViewModel, bool canResume)
+        {
             try {
                 NotificationRuleEntity entity = NotificationRuleExtensions.ToEntity(ruleViewModel);
                 NotificationRuleEntity rule = await dataContext.SaveNotificationRule(entity);
@@ -256,8 +261,11 @@ namespace TalsaTix.Fleet.Core.Managers
             } catch (Exception ex) {
                 
                 // When the session is unauthorized, it is resumed and the save is attempted again.
-                if(ex is TalsaTixMobileUnauthorizedException)
-                    return await authManager.ResumeSession(() => SaveNotificationRule(ruleViewModel).Result);
+                if(ex is TalsaTixMobileUnauthorizedException && canResume)
+                {
+                    var retry = await authManager.ResumeSession(() => SaveNotificationRule(ruleViewModel, false));
+                    return retry != null ? await retry : null;
+                }
                 else if (ex is TalsaTixMobileValidationException || ex is System.FormatException)
                     userInteraction.ToastErrorAlert(LanguageResolver.NotificationRuleNonUniqueError, 4000);
                 else if (ex is TalsaTixMobileUIException)
