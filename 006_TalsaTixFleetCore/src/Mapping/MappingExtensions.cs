@@ -1058,6 +1058,7 @@ namespace TalsaTix.Fleet.Core.Mapping
                 dest.IsRead = source.IsRead;
                 dest.NotificationId = source.NotificationId;
                 dest.OrgName = source.OrgName;
+                dest.RegistrationNumber = source.RegistrationNo;
 
                 return dest;
             }
