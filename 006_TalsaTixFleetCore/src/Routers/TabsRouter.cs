@@ -109,10 +109,9 @@ namespace TalsaTix.Fleet.Core.Routers
             // Refreshes the permission flags before choosing a tab; the flags are stale or false
             // until this runs.
             this.CheckForDriverOnlyLogin();
-            if (SharedContextStatic.NavigateToNotifications)
+            if (SharedContextStatic.NavigateToNotifications && this._canReadNotifications)
             {
-                // Single throws if Notifications is not in TabRoutes, which happens when the user
-                // cannot read notifications.
+                // Notifications is only in TabRoutes when the user can read notifications.
                 this.ActiveTab = this.TabRoutes.Single(x => x.Key == TabRoute.Notifications);
                 await this.navigationService.Navigate<NotificationsViewModel>().ConfigureAwait(false);
             }
@@ -126,8 +125,8 @@ namespace TalsaTix.Fleet.Core.Routers
             }
             else
             {
-                this.ActiveTab = this.TabRoutes.Single(x => x.Key == TabRoute.Map);
-                // Map is only added on phones, so on other idioms this Single call throws.
+                this.ActiveTab = this.TabRoutes.ContainsKey(TabRoute.Map) ? this.TabRoutes.Single(x => x.Key == TabRoute.Map) : this.TabRoutes.First(x => x.Value == 0);
+                // Map is only added on phones, so on other idioms the first tab is selected.
                 await this.navigationService.NavigateForMapAllFavourites().ConfigureAwait(false);
             }
         }
@@ -186,7 +185,7 @@ namespace TalsaTix.Fleet.Core.Routers
 
             // Runs after tabRoutes was cleared above, so TabRoutes rebuilds with the freshly
             // checked permissions.
-            this.ActiveTab = this.TabRoutes.Single(x => x.Key == tabToSelect);
+            this.ActiveTab = this.TabRoutes.ContainsKey(tabToSelect) ? this.TabRoutes.Single(x => x.Key == tabToSelect) : this.TabRoutes.First(x => x.Value == 0);
 
             // Navigations run concurrently; a fault in any one faults the returned task.
             return Task.WhenAll(taskList);
