@@ -10,18 +10,19 @@ namespace TalsaTix.Fleet.Core.Services.Handlers
                 DataSizes startingSize = DataSizes.B, DataSizes maxEndingSize = DataSizes.TB)
         {
             var defaultSize = startingSize;
+            double size = fileSize;
 
             // Stops at maxEndingSize, so larger values stay above 1024 in that unit; the enum is
             // stepped by one per division.
-            while (fileSize >= 1024 && defaultSize < maxEndingSize)
+            while (size >= 1024 && defaultSize < maxEndingSize)
             {
-                // Integer division drops the remainder at each step, so 1536 becomes 1 KB before
-                // rounding and decimalPlaces never adds digits.
-                fileSize /= 1024;
+                // Floating-point division keeps the remainder at each step, so 1536 becomes 1.5 KB
+                // before rounding and decimalPlaces controls the digits shown.
+                size /= 1024;
                 ++defaultSize;
             }
 
-            var data = Math.Round((double)fileSize, decimalPlaces, MidpointRounding.AwayFromZero);
+            var data = Math.Round(size, decimalPlaces, MidpointRounding.AwayFromZero);
 
             return $"{data} {defaultSize}";
         }
