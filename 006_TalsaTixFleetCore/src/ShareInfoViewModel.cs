@@ -315,9 +315,9 @@ namespace TalsaTix.Fleet.Core
         {
             var tripEvent = _shareInfo.TripEvent;
             var eventTime = tripEvent.StartTimeIsoDTStr.ToCultureDateString(_timeFormatUtil, CultureInfo.GetCultureInfo(_userSettings.LanguageToUse)) + " " + tripEvent.StartTimeTZShortCode;
-            // The emptiness test is on EventAddress, but the non-empty branch joins Location with
-            // ReverseGeo, so EventAddress itself never appears in the text.
-            var eventAddress = string.IsNullOrEmpty(tripEvent.EventAddress) ? tripEvent.ReverseGeo : tripEvent.Location + " " + tripEvent.ReverseGeo;
+            // When LocationName is empty only the reverse-geocoded text is used; otherwise
+            // LocationName is joined with ReverseGeo.
+            var eventAddress = string.IsNullOrEmpty(tripEvent.LocationName) ? tripEvent.ReverseGeo : tripEvent.LocationName + " " + tripEvent.ReverseGeo;
             if (string.IsNullOrEmpty(eventAddress))
             {
                 eventAddress = LanguageResolver.NoAddress;
