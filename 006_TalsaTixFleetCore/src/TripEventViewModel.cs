@@ -538,7 +538,7 @@ namespace TalsaTix.Fleet.Core
                     // mapping gave it.
                     var driver = await _driverManager.LoadDriver(_parentTrip.DriverId);
                     if (driver != null)
-                        tripInfo.ShortDriverId = !string.IsNullOrEmpty(driver.FmDriverId) ? short.Parse(driver.FmDriverId) : short.Parse("0");
+                        tripInfo.ShortDriverId = !string.IsNullOrEmpty(driver.FmDriverId) && short.TryParse(driver.FmDriverId, out var shortDriverId) ? shortDriverId : short.Parse("0");
 
                     await NavigationService.Navigate<DriverImageViewModel, DriverImage>(tripInfo);
                 }
