@@ -131,7 +131,7 @@ namespace TalsaTix.Fleet.Core
         /// change notification. Matching is a case-insensitive substring test on description,
         /// returned value or address; for example "road" matches "Main Road". A null Description or
         /// ReturnedValue on any event throws while the filter runs, and a null list returns an
-        /// empty collection only while the search string is empty.
+        /// empty collection.
         /// </summary>
         public MvxObservableCollection<TripEventViewModel> FilteredList
         {
@@ -141,10 +141,10 @@ namespace TalsaTix.Fleet.Core
                 {
                     return new MvxObservableCollection<TripEventViewModel>(eventList?.Where(x => x.Description.ToLowerInvariant().Contains(_searchString.ToLowerInvariant())
                                                                                                 || x.ReturnedValue.ToLowerInvariant().Contains(_searchString.ToLowerInvariant())
-                                                                                                || x.EventAddress.ToLowerInvariant().Contains(_searchString.ToLowerInvariant())));
+                                                                                                || x.EventAddress.ToLowerInvariant().Contains(_searchString.ToLowerInvariant())) ?? Enumerable.Empty<TripEventViewModel>());
                 }
                 else
-                    return new MvxObservableCollection<TripEventViewModel>(eventList);
+                    return new MvxObservableCollection<TripEventViewModel>(eventList ?? Enumerable.Empty<TripEventViewModel>());
             }
         }
 
