@@ -109,16 +109,16 @@ namespace TalsaTix.Fleet.Core
                 var asset = _assetManager.LoadFavouriteAsset(TripData[0].AssetId);
                 var driver = await _driverManager.LoadFavouriteDriver(TripData[0].DriverId);
 
-                // Records are only filled when all three lookups return a value. If any one is
+                // Records are only filled when the favourite lookup returns a value. If it is
                 // null, TripData goes to the map with its names and icons unchanged.
-                if (favourite != null && asset != null && driver != null)
+                if (favourite != null)
                 {
 
                     // Get a EventData - for the favourite icon and other info
                     foreach (TripEntity item in TripData)
                     {
                         item.Name = favourite.Name;
-                        item.AssociatedName = isDriver ? asset.Name : driver.Name;
+                        item.AssociatedName = isDriver ? asset?.Name : driver?.Name;
                         item.ImageUrl = favourite.ImageUrl;
                         // Driver mode always uses the fixed glyph "e628". Asset mode uses the
                         // favourite's own icon, or null when it has none.
