@@ -25,8 +25,8 @@ namespace TalsaTix.Fleet.Core.Validation
         }
 
         /// <summary>
-        /// Same as Validate, but error keys are translated through mappings; every failing property
-        /// name must be a key there.
+        /// Same as Validate, but error keys are translated through mappings; a failing property
+        /// with no mapping keeps its own name.
         /// </summary>
         public ValidateResult Validate<TRequest, TValidator>(TRequest request, Dictionary<string, string> mappings, bool forceValidate = false) where TRequest : class where TValidator : class, IValidator, new()
         {

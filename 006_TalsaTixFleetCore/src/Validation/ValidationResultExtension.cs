@@ -22,8 +22,8 @@ namespace TalsaTix.Fleet.Core.Validation
 
         public static ObservableDictionary<string, MValidationError> AsObservableDictionary(this ValidationResult result, bool forceValidate, Dictionary<string, string> mappings)
         {
-            // The indexer throws KeyNotFoundException when a failing property has no mapping.
-            return result.Errors.GroupBy(validationResult => validationResult.PropertyName).ToObservableDictionary(e => mappings[e.Key], e => new MValidationError
+            // A failing property that has no mapping keeps its own property name as the key.
+            return result.Errors.GroupBy(validationResult => validationResult.PropertyName).ToObservableDictionary(e => mappings.ContainsKey(e.Key) ? mappings[e.Key] : e.Key, e => new MValidationError
             {
                 Message = e.FirstOrDefault()?.ErrorMessage,
                 ForceValidate = forceValidate
