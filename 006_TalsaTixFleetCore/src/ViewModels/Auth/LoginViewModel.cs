@@ -251,7 +251,12 @@ namespace TalsaTix.Fleet.Core.ViewModels.Auth
             CheckSettingsForServer();
             // Auto-login runs off the UI thread so Prepare returns at once; property changes it
             // makes come from a background thread.
-            Task.Run(CheckLoginStatusAsync);
+            Task.Run(CheckLoginStatusAsync).ContinueWith(t =>
+            {
+                IsLoading = false;
+                SetWidgetsVisiblity(true);
+                ErrorHandler.HandleError("Failed to auto login!", t.Exception, GetType().Name, nameof(Prepare));
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public async Task Login()
@@ -342,9 +347,10 @@ namespace TalsaTix.Fleet.Core.ViewModels.Auth
                 }
                 catch (Exception ex)
                 {
-                    // An exception leaves the widgets hidden; only ViewDisappeared shows them
-                    // again.
+                    // An exception re-enables input so the user can try again.
                     IsLoading = false;
+                    SetWidgetsVisiblity(true);
+                    mustClearData = false;
                     ErrorHandler.HandleError("Failed to login!", ex, GetType().Name, nameof(Login));
                 }
             }
