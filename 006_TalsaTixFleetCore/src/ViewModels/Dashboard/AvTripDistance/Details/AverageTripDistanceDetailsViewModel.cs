@@ -75,6 +75,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard.AvTripDistance.Details
                 ? DataListFull.Where(x => x.RankIndicator == "t").OrderBy(x => x.Rank).Take(5).ToList()
                 : DataListFull.Where(x => x.RankIndicator == "b").OrderBy(x => x.Rank).Take(5).ToList();
 
+            if (filteredList.Count == 0)
+                return false;
+
             GraphLabelTop = DayStart.DateTime.ToString("dddd dd MMMM");
             // Unlike the duration widget, this scales on TotalValue rather than AverageValue.
             Graph.MaxValue = filteredList.Max(x => x.TotalValue);
