@@ -76,6 +76,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard.AvTripDuration.Details
                 ? DataListFull.Where(x => x.RankIndicator == "t").OrderBy(x => x.Rank).Take(5).ToList()
                 : DataListFull.Where(x => x.RankIndicator == "b").OrderBy(x => x.Rank).Take(5).ToList();
 
+            if (filteredList.Count == 0)
+                return false;
+
             // Example: a day start on a Monday renders as "Monday 03 June", weekday and month
             // names spelled out.
             GraphLabelTop = DayStart.DateTime.ToString("dddd dd MMMM");
