@@ -98,6 +98,10 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
                 {
                     await FetchSites();
                 }
+                else
+                {
+                    IsLoading = false;
+                }
             }
             catch (System.Exception e)
             {
@@ -277,7 +281,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard
             {
                 IsLoading = true;
                 // The "all" entry is never saved; only real site ids are stored.
-                var selectedSites = SiteList.Where(x => x.Selected && !x.AllOption).ToList();
+                var selectedSites = SiteList?.Where(x => x.Selected && !x.AllOption).ToList() ?? new List<SiteViewModel>();
                 var selectedIds = selectedSites.Select(x => x.SiteId).ToList();
 
                 await _dashboardManager.SaveDashboardSiteSelections(selectedIds);
