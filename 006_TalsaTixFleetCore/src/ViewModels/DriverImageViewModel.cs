@@ -91,7 +91,7 @@ namespace TalsaTix.Fleet.Core.ViewModels
             AssociatedName = navigationParameter.AssociatedName;
             AssociatedDescription = navigationParameter.AssociatedDescription;
 
-            if (!string.IsNullOrEmpty(navigationParameter.DriverImageUrl) && !navigationParameter.DriverImageUrl.Contains(".com"))
+            if (!string.IsNullOrEmpty(navigationParameter.DriverImageUrl) && !navigationParameter.DriverImageUrl.Contains(".com") && !navigationParameter.DriverImageUrl.Contains("://"))
             {
                 // This writes back into the parameter object itself, not just into this view
                 // model.
@@ -457,9 +457,12 @@ namespace TalsaTix.Fleet.Core.ViewModels
                 this.asset = await this._assetManager.LoadAsset(this.AssetId);
             if (this.asset != null)
             {
-                // double.Parse uses the current culture and throws on text it cannot parse, for
-                // example "7,5" where the culture expects a dot.
-                if (this.asset.TargetFuelConsumption != null && !string.IsNullOrEmpty(this.asset.TargetFuelConsumption.Value) && !string.IsNullOrEmpty(this._fuelConsumption) && double.Parse(this._fuelConsumption) > double.Parse(this.asset.TargetFuelConsumption.Value))
+                // Values are parsed with the invariant culture (dot as decimal separator); text
+                // that cannot be parsed leaves the flag false.
+                if (this.asset.TargetFuelConsumption != null && !string.IsNullOrEmpty(this.asset.TargetFuelConsumption.Value) && !string.IsNullOrEmpty(this._fuelConsumption)
+                    && double.TryParse(this._fuelConsumption, NumberStyles.Float, CultureInfo.InvariantCulture, out var tripFuel)
+                    && double.TryParse(this.asset.TargetFuelConsumption.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var targetFuel)
+                    && tripFuel > targetFuel)
                 {
                     this.ExceedsTargetedFuel = true;
                     return;
