@@ -71,8 +71,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Assets
             {
                 _searchString = value;
                 // An empty search shares the full list instance instead of copying it; a search
-                // before loading throws on the null list.
-                _filteredList = string.IsNullOrEmpty(value)
+                // before loading leaves the filtered list as the not yet loaded full list.
+                _filteredList = string.IsNullOrEmpty(value) || _assetTypeList == null
                     ? _assetTypeList
                     : new MvxObservableCollection<AssetTypeEntity>(_assetTypeList.Where(o => o.Name.ToLowerInvariant().Contains(value.ToLowerInvariant())));
                 RaisePropertyChanged(() => SearchString);
