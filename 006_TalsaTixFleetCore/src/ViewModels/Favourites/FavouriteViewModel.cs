@@ -671,6 +671,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
                 if ((DateTime.Now - TimeFetched).TotalMinutes > 1)
                 {
                     IsFetchingPositions = true;
+                    try
+                    {
 
                     // The position manager receives this instance and writes into it, so the
                     // notifications below tell bindings about values that changed without going
@@ -684,9 +686,12 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
                     RaisePropertyChanged(() => HeadingDegrees);
                     RaisePropertyChanged(() => Direction);
                     RaisePropertyChanged(() => Address);
-                    // The flag is cleared only after the fetch completes. If the fetch throws, the
-                    // flag stays set and later calls return early.
-                    IsFetchingPositions = false;
+                    }
+                    finally
+                    {
+                        // The flag is cleared when the fetch ends, whether or not it succeeded.
+                        IsFetchingPositions = false;
+                    }
                     HasFetched = true;
                 }
             });
@@ -714,8 +719,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
 
                 // This looks up the favourite of the associated unit. For a driver, that record
                 // supplies the vehicle's fleet number, registration and max speed. For a vehicle,
-                // those fields come from this instance, but only when the lookup returned
-                // something.
+                // those fields come from this instance.
                 FavouriteViewModel favourite = _assetManager.LoadFavouriteAsset(AssociatedId);
                 // These loads block the calling thread until they finish, because the label is
                 // built inside a property getter. A driver favourite loads the asset by its
@@ -736,7 +740,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
                             newItemText = asset?.FmVehicleId.ToString() ?? string.Empty;
                             break;
                         case AssetsLabelsOptions.FleetNo:
-                            newItemText = favourite != null ? IsDriver ? favourite.FleetNumber : FleetNumber : string.Empty;
+                            newItemText = IsDriver ? favourite?.FleetNumber : FleetNumber;
                             break;
                         case AssetsLabelsOptions.ThirdPartyIdDriver:
                             newItemText = driver?.FmDriverId ?? string.Empty;
@@ -745,10 +749,10 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
                             newItemText = IsDriver ? Name : AssociatedName;
                             break;
                         case AssetsLabelsOptions.Registration:
-                            newItemText = favourite != null ? IsDriver ? favourite.RegistrationNo : RegistrationNo : string.Empty;
+                            newItemText = IsDriver ? favourite?.RegistrationNo : RegistrationNo;
                             break;
                         case AssetsLabelsOptions.MaxSpeed:
-                            newItemText = favourite != null ? IsDriver ? favourite.MaxSpeed : MaxSpeed : string.Empty;
+                            newItemText = IsDriver ? favourite?.MaxSpeed : MaxSpeed;
                             break;
                         case AssetsLabelsOptions.Id:
                             newItemText = driver?.EmployeeNumber ?? string.Empty;
@@ -767,10 +771,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
 
                     result.Append(newItemText);
                     count++;
-                    // A separator is inserted once, after the first item, and only when at least
-                    // two labels are selected. With the labels Name and FleetNo, for example, the
-                    // result is "Truck 7 - 42".
-                    if (count == 1 && labels.Count >= 2)
+                    // A separator is inserted after every item except the last. With the labels
+                    // Name and FleetNo, for example, the result is "Truck 7 - 42".
+                    if (count < labels.Count)
                     {
                         result.Append(" - ");
                     }
