@@ -368,6 +368,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
                     IsLoading = true;
                 }
 
+                try
+                {
+
                 if (SharedContext.IsShowingDrivers)
                 {
                     FetchPlatformPermission(CorePermissions.CAN_READ_DRIVER_SELECTIONS.Id);
@@ -413,6 +416,12 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites
                 IsRefreshing = false;
 
                 RefreshMap();
+                }
+                finally
+                {
+                    IsLoading = false;
+                    IsRefreshing = false;
+                }
             }
         }
 
