@@ -188,13 +188,13 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Fuel
         {
             if (Location != null)
             {
-                // There is no null check on the result or its address. An exception from the
-                // lookup is not caught and propagates to the calling command.
+                // A failed lookup returns null (the manager handles the error), which leaves the
+                // address empty.
                 var location = await _assetManager.GetAddressByLocationAsync(Location.Latitude, Location.Longitude);
                 // The address is written onto the same Coordinate instance that is returned when
                 // the screen closes.
-                Location.LocationString = location.Address;
-                LocationString = location.Address;
+                Location.LocationString = location?.Address;
+                LocationString = location?.Address;
             }
         }
 
