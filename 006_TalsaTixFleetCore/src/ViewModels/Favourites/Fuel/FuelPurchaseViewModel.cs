@@ -538,9 +538,14 @@ namespace TalsaTix.Fleet.Core.ViewModels.Favourites.Fuel
                     }
 
                     userMeasurementType = _userSettings.UserProfile.MeasurementType;
-                    // The toggle starts from the user's measurement setting. Only the symbol "G"
-                    // means gallons; every other value selects litres.
+                    // The toggle starts from the user's measurement setting, unless a loaded entry
+                    // carries its own unit. Only the symbol "G" means gallons; every other value
+                    // selects litres.
                     LitresSelected = IsVolumeUnitLitres(userMeasurementType.ToLitreOrGallonGenericSymbol());
+                    if (!string.IsNullOrWhiteSpace(CurrentUnitOfMeasure?.Unit))
+                    {
+                        LitresSelected = string.Equals(CurrentUnitOfMeasure.Unit, "l", StringComparison.OrdinalIgnoreCase);
+                    }
 
                     var assetType = await _assetManager.GetAssetDetailById(AssetId);
                     FuelType = assetType?.FuelType?.Name;
