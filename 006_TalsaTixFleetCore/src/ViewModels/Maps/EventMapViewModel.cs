@@ -149,7 +149,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
         public async Task FetchEventForPush(MapParameter map)
         {
             // An event carried by the push notification is shown directly, with no server call;
-            // here Asset takes the map name and Driver the description.
+            // the map name is the driver's on a driver map and the asset's otherwise, and the
+            // description the other one's.
             if (map.TripEvent != null)
             {
                 SelectedEvent = map.TripEvent;
@@ -157,8 +158,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
                 {
                     SelectedEvent.ParentTrip = map.SelectedTrip as TripViewModel;
                 }
-                SelectedEvent.Asset = map.Name;
-                SelectedEvent.Driver = map.Description;
+                SelectedEvent.Asset = map.IsDriver ? map.Description : map.Name;
+                SelectedEvent.Driver = map.IsDriver ? map.Name : map.Description;
                 SelectedEvent.IsSelected = true;
                 EventList = new MvxObservableCollection<TripEventViewModel>() { SelectedEvent };
                 // The setter only assigns the field, so the change notification is raised
