@@ -88,6 +88,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
         public async Task<bool> DoRefreshMap()
         {
             var newDataFetched = false;
+            var ownsFetch = false;
 
             try
             {
@@ -100,14 +101,15 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
                         return false;
                     }
 
-                    // Skips the refresh if one is already running. The finally block always clears
-                    // the flag, even on error.
+                    // Skips the refresh if one is already running. The finally block clears the
+                    // flag set by this call, even on error.
                     if (_parent.IsFetching)
                     {
                         return false;
                     }
 
                     _parent.IsFetching = true;
+                    ownsFetch = true;
                     _parent.IsShowingNetworkActivity = true;
                     // Favorite shows a single favourite; any other content type loads the whole
                     // favourites set.
@@ -171,8 +173,11 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
             }
             finally
             {
-                _parent.IsFetching = false;
-                _parent.IsShowingNetworkActivity = false;
+                if (ownsFetch)
+                {
+                    _parent.IsFetching = false;
+                    _parent.IsShowingNetworkActivity = false;
+                }
             }
 
             return newDataFetched;
@@ -497,7 +502,6 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
                             break;
                     }
 
-                    _parent.IsFetching = false;
                     if (_parent.Followed != null)
                     {
                         var follow = _favouriteList.FirstOrDefault(f => f.FavouriteId == _parent.Followed.FavouriteId);
@@ -653,8 +657,6 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
             }
 
             _parent.IsFollowing = obj.IsFollowing;
-            _isBusyFollowing = true;
-            _parent.IsFetching = true;
 
             if (!(obj.Sender is FavouriteViewModel favourite))
             {
@@ -665,6 +667,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
             {
                 return;
             }
+
+            _isBusyFollowing = true;
+            _parent.IsFetching = true;
 
             favourite.IsFollowed = obj.IsFollowing;
             // Unfollows any other favourite, keeping a single followed item.
