@@ -277,6 +277,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
 			if (obj.Sender is MapParameter param)
 			{
 				MapObject = param;
+				ShareInfo = MapObject.MakeCopy();
 
 				if (obj.Reset)
 				{
