@@ -76,10 +76,12 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
             switch (_mapObject.MapTripOption)
             {
                 case MapTripOption.Start:
-                    PositionList.First().IsSelected = true;
+                    if (PositionList != null && PositionList.Count > 0)
+                        PositionList.First().IsSelected = true;
                     break;
                 case MapTripOption.End:
-                    PositionList.Last().IsSelected = true;
+                    if (PositionList != null && PositionList.Count > 0)
+                        PositionList.Last().IsSelected = true;
                     break;
             }
 
@@ -122,6 +124,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
                 items.TryAddRange(PositionList.Where(x => x.MapTripOption == MapTripOption.TripMark));
             }
 
+            MapSource.Clear();
             foreach (var item in items)
             {
                 MapSource.Add(item);
@@ -298,8 +301,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
 
                 TripViewModel parentTrip = null;
                 // In single-trip and sub-trip views all media events share the selected trip.
-                // Otherwise it is looked up in TripData from the first media event's TripId and
-                // then kept for the events that follow.
+                // Otherwise it is looked up in TripData from each media event's TripId.
                 if (SelectedTrip is TripViewModel tripVm && tripVm != null)
                 {
                     parentTrip = tripVm;
@@ -311,15 +313,16 @@ namespace TalsaTix.Fleet.Core.ViewModels.Maps
                     // they already had.
                     if (tripEvent.PhotoID == null && tripEvent.VideoID == null)
                         continue;
-                    if (parentTrip == null)
+                    var eventTrip = parentTrip;
+                    if (eventTrip == null)
                     {
                         var p = _mapObject.TripData?.FirstOrDefault(x => x.TripId == tripEvent.TripId);
                         if (p != null)
                         {
-                            parentTrip = p.Map<TripViewModel>();
+                            eventTrip = p.Map<TripViewModel>();
                         }
                     }
-                    tripEvent.ParentTrip = parentTrip;
+                    tripEvent.ParentTrip = eventTrip;
                 }
 
                 _isFetchingEvents = false;
