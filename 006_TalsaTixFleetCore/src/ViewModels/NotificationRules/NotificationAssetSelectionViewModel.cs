@@ -89,7 +89,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
                 {
                     // An empty or null search restores the full list in fetched order, not the
                     // selected-first order built in FetchAssets.
-                    _filteredList = new MvxObservableCollection<ISelection>(_assetList);
+                    _filteredList = new MvxObservableCollection<ISelection>(_assetList ?? Enumerable.Empty<AssetViewModel>());
                 }
                 else
                 {
