@@ -67,7 +67,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
                 // chosen-first order the first load gave.
                 if (string.IsNullOrEmpty(value))
                 {
-                    _filteredList = new MvxObservableCollection<ISelection>(_driverList);
+                    _filteredList = new MvxObservableCollection<ISelection>(_driverList ?? Enumerable.Empty<DriverViewModel>());
                 }
                 else
                 {
