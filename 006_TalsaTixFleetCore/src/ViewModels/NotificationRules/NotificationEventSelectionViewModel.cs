@@ -135,6 +135,12 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
             set
             {
                 _searchString = value;
+                if (_eventList == null)
+                {
+                    RaisePropertyChanged(() => SearchString);
+                    return;
+                }
+
                 // An empty or null search shows the full list in its stored order, with the "all"
                 // entry at index 0, not in the selected-first order.
                 if (string.IsNullOrEmpty(value))
