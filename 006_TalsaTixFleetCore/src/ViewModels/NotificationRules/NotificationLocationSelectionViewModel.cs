@@ -106,12 +106,12 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
                     // Each read builds a new collection, so the view must re-read this property
                     // after every search or load change.
                     return new MvxObservableCollection<ISelection>
-                                ( _items
+                                ( Items
                                 .Where(o => o.Name
                                 .ToLowerInvariant().Contains(SearchString.ToLowerInvariant())));
                 }
 
-                return new MvxObservableCollection<ISelection>(_items);
+                return new MvxObservableCollection<ISelection>(Items);
             }
         }
 
