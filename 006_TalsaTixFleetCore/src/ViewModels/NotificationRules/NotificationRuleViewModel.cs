@@ -498,10 +498,10 @@ namespace TalsaTix.Fleet.Core.ViewModels.NotificationRules
         }
 
         /// <summary>
-        /// Single() throws unless exactly one driver is selected and loaded, so this may only be
-        /// read in single-driver layouts.
+        /// Returns the first selected driver's image URL, or null when no selected driver is
+        /// loaded.
         /// </summary>
-        public string DriverImageUrl => SelectedDrivers.Select(a => a.ImageUrl).Single();
+        public string DriverImageUrl => SelectedDrivers.Select(a => a.ImageUrl).FirstOrDefault();
 
         /// <summary>
         /// Assets take priority. The driver image is only used when no assets are selected.
