@@ -133,7 +133,6 @@ namespace TalsaTix.Fleet.Core.ViewModels.Notifications
                         // an address.
                         Address = string.IsNullOrEmpty(address) ? LanguageResolver.EventNoLocation : address;
                         HideEventValues = TripEvent.HideEventValues;
-                        EventValue = TripEvent.ReturnedValue;
                     });
             }
             finally
