@@ -74,7 +74,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.RegionalSettings
                 // Empty or null text restores the full list; otherwise a new collection holds
                 // entries whose Name contains the text, ignoring case. Reassigning the same value
                 // rebuilds the list.
-                _filteredList = string.IsNullOrEmpty(value) ? _list : new MvxObservableCollection<DisplayFormatEntity>(_list.Where(o => o.Name.ToLowerInvariant().Contains(value.ToLowerInvariant())));
+                _filteredList = _list == null || string.IsNullOrEmpty(value) ? _list : new MvxObservableCollection<DisplayFormatEntity>(_list.Where(o => o.Name.ToLowerInvariant().Contains(value.ToLowerInvariant())));
 
                 RaisePropertyChanged(() => SearchString);
                 RaisePropertyChanged(() => FilteredList);
