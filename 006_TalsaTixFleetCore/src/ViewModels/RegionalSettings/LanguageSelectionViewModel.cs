@@ -73,8 +73,8 @@ namespace TalsaTix.Fleet.Core.ViewModels.RegionalSettings
                 _searchString = value;
                 // Empty or null search shows the full list; otherwise keeps entries whose code or
                 // name contains the text, case-insensitively. Runs against _list, so typing before
-                // Initialize finishes throws.
-                _filteredList = string.IsNullOrEmpty(value) ? _list : new MvxObservableCollection<LanguageEntity>(_list.Where(o => o.Code.ToLowerInvariant().Contains(value.ToLowerInvariant()) || o.Name.ToLowerInvariant().Contains(value.ToLowerInvariant())));
+                // Initialize finishes leaves the filtered list unset.
+                _filteredList = string.IsNullOrEmpty(value) || _list == null ? _list : new MvxObservableCollection<LanguageEntity>(_list.Where(o => o.Code.ToLowerInvariant().Contains(value.ToLowerInvariant()) || o.Name.ToLowerInvariant().Contains(value.ToLowerInvariant())));
                 RaisePropertyChanged(() => SearchString);
                 RaisePropertyChanged(() => FilteredList);
             }
