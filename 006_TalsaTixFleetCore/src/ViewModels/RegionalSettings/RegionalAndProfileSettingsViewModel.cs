@@ -412,7 +412,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.RegionalSettings
 
             var userProfile = _userSettings.UserProfile;
 
-            userProfile.CountryCode = Country.Code;
+            userProfile.CountryCode = Country?.Code ?? userProfile.CountryCode;
             userProfile.LanguageCode = this.Language.Code;
             // The list entry's Id is turned into the enum through its numeric string. For example,
             // Id 2 gives "2", which parses to the member with value 2.
