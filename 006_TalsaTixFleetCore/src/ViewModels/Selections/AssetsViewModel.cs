@@ -90,7 +90,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
                 {
                     // An empty or null search shows the full list again, including the "all"
                     // entry.
-                    _filteredList = new MvxObservableCollection<ISelection>(_assetList);
+                    _filteredList = new MvxObservableCollection<ISelection>(_assetList ?? Enumerable.Empty<AssetViewModel>());
                 }
                 else
                 {
@@ -156,7 +156,14 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
             };
             Task.Run(async () =>
             {
-                await Task.WhenAll(dataTasks);
+                try
+                {
+                    await Task.WhenAll(dataTasks);
+                }
+                catch (Exception)
+                {
+                    IsLoading = false;
+                }
             });
         }
 
@@ -248,10 +255,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
             {
                 foreach (var item in _assetList.Where(x => x.AllOption == false))
                 {
-                    // For the "all" toggle, each item's starting state is recorded as the opposite
-                    // of the new state, overwriting any earlier entry. This means save will send
-                    // every item.
-                    AddUpdateChangeList(item, !asset.Selected, true);
+                    // Each item is recorded with its own state from before the toggle as its
+                    // starting state, unless it was already recorded earlier.
+                    AddUpdateChangeList(item, item.Selected);
                     item.Selected = asset.Selected;
                 }
             }
