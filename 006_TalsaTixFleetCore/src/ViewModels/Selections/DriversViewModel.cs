@@ -86,6 +86,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
             {
                 _searchString = value;
 
+                // Before the first fetch there is nothing to filter, and no change is raised.
+                if (_driverList == null) return;
+
                 if (string.IsNullOrEmpty(value))
                 {
                     // An empty search shows the full list again, including the all option.
@@ -93,8 +96,6 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
                 }
                 else
                 {
-                    // Before the first fetch there is nothing to filter, and no change is raised.
-                    if (_driverList == null) return;
 
                     // A driver matches when any of name, employee number, site, breadcrumb or FM
                     // driver id contains the text, ignoring case. Empty fields never match.
@@ -231,9 +232,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
             {
                 foreach (var d in _driverList.Where(x=>!x.AllOption))
                 {
-                    // Each driver is recorded with the all option's state from before the toggle
-                    // as its starting state, whatever that driver's own state was.
-                    AddUpdateChangeList(d, !driver.Selected, true);
+                    // Each driver is recorded with its own state from before the toggle as its
+                    // starting state, unless it was already recorded earlier.
+                    AddUpdateChangeList(d, d.Selected);
                     d.Selected = driver.Selected;
                 }
             }
@@ -267,7 +268,7 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
             {
                 var oldState = _changedDriverList[changeItemIndex].startingState;
                 // A repeat toggle of one driver keeps its first recorded starting state, so save
-                // can tell whether it really changed. A select-all pass overwrites it instead.
+                // can tell whether it really changed. With allOption set it is overwritten instead.
                 _changedDriverList[changeItemIndex] = (item, allOption ? startingState : oldState);
             }
         }
