@@ -118,11 +118,11 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
                 // matching is a case-insensitive substring match on Name.
                 if (string.IsNullOrEmpty(value))
                 {
-                    _filteredList = new MvxObservableCollection<ISelection>(_eventList);
+                    _filteredList = new MvxObservableCollection<ISelection>(_eventList ?? Enumerable.Empty<EventViewModel>());
                 }
                 else
                 {
-                    var result = _eventList.Where(o => o.Name.ToLowerInvariant().Contains(value.ToLowerInvariant()));
+                    var result = (_eventList ?? Enumerable.Empty<EventViewModel>()).Where(o => o.Name.ToLowerInvariant().Contains(value.ToLowerInvariant()));
                     _filteredList = new MvxObservableCollection<ISelection>(result);
                 }
 
