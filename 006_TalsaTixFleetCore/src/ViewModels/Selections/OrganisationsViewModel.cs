@@ -127,12 +127,20 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
                 if (!(value is null) && SetProperty(ref _selectedItem, value))
                 {
                     // Hack to show loading animation before navigation action is performed
-                    _ = Task.Run(() =>
+                    _ = Task.Run(async () =>
                     {
                         // Runs off the calling thread so the setter returns and the binding can
                         // show the loading state before selection and navigation finish; the
-                        // discarded task means exceptions here are not observed.
-                        return SelectOrgAsync(_selectedItem);
+                        // task is discarded, so exceptions are handled here.
+                        try
+                        {
+                            await SelectOrgAsync(_selectedItem).ConfigureAwait(false);
+                        }
+                        catch (Exception ex)
+                        {
+                            IsLoading = false;
+                            ErrorHandler.HandleError("OrganisationViewModel failed to select organisation!", ex, GetType().Name, "SelectedItem", true);
+                        }
                     });
                 }
             }
