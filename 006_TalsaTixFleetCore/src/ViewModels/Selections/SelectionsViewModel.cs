@@ -506,9 +506,10 @@ namespace TalsaTix.Fleet.Core.ViewModels.Selections
                             IsLoading = false;
                             await DoOptionsDetailsAsync(true, result);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
                             IsLoading = false;
+                            ErrorHandler.HandleError("Failed to change organisation!", ex, GetType().Name, nameof(NavigateToViewAsync), true);
                         }
                     }
                     else
