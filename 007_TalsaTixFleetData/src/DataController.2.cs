@@ -311,6 +311,7 @@ namespace TalsaTix.Fleet.Data
         /// <param name="fetchFromApi"></param>
         public async Task<List<AssetEntity>> GetAssetsForOrg(bool fetchFromApi = false, int selectAllLimit = -1)
         {
+            var assetLockTaken = false;
             try
             {
                 if (fetchFromApi)
@@ -327,6 +328,7 @@ namespace TalsaTix.Fleet.Data
                     // list is filled, and this inner check stops a second waiter from loading
                     // again after the first has filled it.
                     await getAssetLockAsync.WaitAsync().ConfigureAwait(false);
+                    assetLockTaken = true;
                     if (assetListCache == null || assetListCache.Count == 0)
                     {
                         // On a cache miss this calls the service, and the result is stored with no
@@ -352,9 +354,9 @@ namespace TalsaTix.Fleet.Data
             }
             finally
             {
-                // The semaphore is released only when its count is zero. A call that found the
+                // The semaphore is released only when this call acquired it. A call that found the
                 // list already filled never waited, and it leaves the count as it is.
-                if (getAssetLockAsync.CurrentCount == 0) getAssetLockAsync.Release();
+                if (assetLockTaken) getAssetLockAsync.Release();
             }
 
             return assetListCache;
