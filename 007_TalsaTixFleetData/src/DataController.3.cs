@@ -41,17 +41,17 @@ namespace TalsaTix.Fleet.Data
             {
                 allSelections = new List<AssetEntity>();
             }
-            if (all.Count > 0)
+            if (all != null && all.Count > 0)
             {
                 userSettings.HasSelections = true;
             }
             // Holds when the org has at most selectAllAssetsLimit assets, despite the name; above
             // the limit nothing is auto-selected.
-            var hasMoreThanLimit = all.Count <= selectAllAssetsLimit;
+            var hasMoreThanLimit = all != null && all.Count <= selectAllAssetsLimit;
             // Auto-select only on a first pass for this org: the per-org flag is unset and no
             // stored selection carries this org id. Once the user has chosen, their choice is
             // never overwritten here.
-            if (hasMoreThanLimit && !await GetHasSelectedAssetsForOrgAsync(selectedOrg.Id) &&
+            if (hasMoreThanLimit && selectedOrg != null && !await GetHasSelectedAssetsForOrgAsync(selectedOrg.Id) &&
                 !allSelections.Any(x => x.OrgId == selectedOrg.Id))
             {
                 // The condition above means no entries for this org exist, so this removal finds
@@ -484,9 +484,8 @@ namespace TalsaTix.Fleet.Data
                     {
                         foreach (var site in selectedSites)
                         {
-                            // A driver linked to several selected sites is added once per site, so
-                            // duplicates can appear.
-                            drivers.AddRange(allDriversForOrg.Where(x => x.SiteIdCollection.Contains(site.Id)));
+                            // A driver linked to several selected sites is added only once.
+                            drivers.AddRange(allDriversForOrg.Where(x => x.SiteIdCollection.Contains(site.Id) && !drivers.Contains(x)).ToList());
                         }
                     }
                     else
