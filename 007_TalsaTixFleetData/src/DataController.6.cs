@@ -64,11 +64,11 @@ namespace TalsaTix.Fleet.Data
                 tripCostEntries = await cacheManager.GetObjectInMemory<List<CostEntity>>(keyTripCost);
                 tripFuelEntries = await cacheManager.GetObjectInMemory<List<FuelPurchaseEntity>>(keyTripFuel);
 
-                // The service is called only on an empty cache or when paging back with
-                // beforeTripId. A call with only afterTripId, lastCostEntryId, lastFuelEntryId or
-                // lastEntryDate set, and data already cached, returns the cached lists without a
-                // service call.
-                if (trips == null || beforeTripId != null)
+                // The service is called on an empty cache, when paging back with beforeTripId, or
+                // when asking for newer trips with afterTripId. A call with only lastCostEntryId,
+                // lastFuelEntryId or lastEntryDate set, and data already cached, returns the cached
+                // lists without a service call.
+                if (trips == null || beforeTripId != null || afterTripId != null)
                 {
                     ModelCombinedTripInfoCollection tripData = isAsset
                         ? await apiDataService.GetCombinedTripInformationCollectionByAssetIdAsync(favouriteId, selectedEventIds, beforeTripId, afterTripId, lastCostEntryId, lastFuelEntryId, lastEntryDate)
