@@ -185,7 +185,7 @@ namespace TalsaTix.Fleet.Data
         public async Task InvalidateEventsCache(bool selectAllEvents)
         {
             // GetEventsFromApi always returns null, so resultEvents is null and the count delegate
-            // below throws a NullReferenceException.
+            // below stores zero.
             var resultEvents = await GetEventsFromApi(null, null, selectAllEvents);
 
             // This invalidation is not awaited, so it can still be running when the re-seed below
@@ -199,7 +199,7 @@ namespace TalsaTix.Fleet.Data
 
             await cacheManager.GetOrFetchObject("EventListCount", async () =>
             {
-                return resultEvents.Count;
+                return resultEvents?.Count ?? 0;
             }, CacheExpiry.Never, false);
         }
 
