@@ -134,7 +134,7 @@ namespace TalsaTix.Fleet.Data
           await this.cacheManager.Invalidate("NotificationRuleList");
           // The loader returns the edited list, so after the invalidate this stores it under the
           // key instead of going back to the API.
-          await this.cacheManager.GetOrFetchObject("NotificationRuleList", async () => { return rules; }, CacheExpiry.OneDay, false);
+          await this.cacheManager.GetOrFetchObjectFromMemory("NotificationRuleList", async () => { return rules; }, CacheExpiry.OneDay, false);
         }  
       }
       return savedRule;
@@ -147,14 +147,14 @@ namespace TalsaTix.Fleet.Data
       await this.apiDataService.DeleteNotificationRulesAsync(carrier);
       // Loading the rules after the delete call means a cache miss fetches a list that should
       // already exclude the deleted rules; removal below covers a cached list.
-      var notificationRules = await this.cacheManager.GetOrFetchObject("NotificationRuleList", () => this.GetNotificationRulesFromApi(), CacheExpiry.OneDay, false);
+      var notificationRules = await this.cacheManager.GetOrFetchObjectFromMemory("NotificationRuleList", () => this.GetNotificationRulesFromApi(), CacheExpiry.OneDay, false);
       if (notificationRules != null)
       {
         notificationRules.RemoveAll(x => notificationIds.Contains(x.NotificationId));
       }
       await this.cacheManager.Invalidate("NotificationRuleList");
       // Reinserts the pruned list; if the fetch gave null, null is what gets stored.
-      await this.cacheManager.GetOrFetchObject("NotificationRuleList", async () => { return notificationRules; }, CacheExpiry.OneDay, false);
+      await this.cacheManager.GetOrFetchObjectFromMemory("NotificationRuleList", async () => { return notificationRules; }, CacheExpiry.OneDay, false);
 
     }
 
