@@ -339,7 +339,12 @@ namespace TalsaTix.Fleet.Data
                 {
                     // Get any new data at the beginning of each day
                     if (await IsCacheExpired("OrganisationList"))
+                    {
+                        // A list stamped on an earlier day is dropped, so that the refresh fetches it anew.
+                        if (await cacheManager.GetObject<DateTime>("OrganisationList_date_updated") != default)
+                            await cacheManager.Invalidate("OrganisationList");
                         await BackgroundLoadData("OrganisationList", GetOrgsFromApi, orgListCache);
+                    }
                 });
             }
             return orgListCache;
