@@ -9,8 +9,8 @@ namespace TalsaTix.Fleet.Data.Extensions
     public static class NotificationRuleExtensions
     {
         /// <summary>
-        /// Maps a stored rule to the web service model. The id lists must be non-null here, because
-        /// unlike ToEntity there is no null check before Select.
+        /// Maps a stored rule to the web service model. As in ToEntity, a null id list stays
+        /// null.
         /// </summary>
         public static ModelNotificationRule ToApiClientModel(this NotificationRuleEntity entity)
         {
@@ -21,9 +21,9 @@ namespace TalsaTix.Fleet.Data.Extensions
             // bad stored value fails the whole conversion.
             return new ModelNotificationRule
             {
-                AssetIds = entity.AssetIds.Select(x => x.ToString()).ToList(),
-                DriverIds = entity.DriverIds.Select(x => x.ToString()).ToList(),
-                EventIds = entity.EventIds.Select(x => x.ToString()).ToList(),
+                AssetIds = entity.AssetIds?.Select(x => x.ToString()).ToList(),
+                DriverIds = entity.DriverIds?.Select(x => x.ToString()).ToList(),
+                EventIds = entity.EventIds?.Select(x => x.ToString()).ToList(),
                 Recipients = entity.Recipients,
                 NotificationId = entity.NotificationId,
                 NotificationName = entity.NotificationName,
