@@ -171,7 +171,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Clients
             var result = new Dictionary<long, bool>();
             if (!AuthorizeByPermissionIdAndPlatformType(permissionId))
             {
-                groupIds.ForEach(g => result.Add(g, false));
+                groupIds.ForEach(g => result[g] = false);
                 return new TalsaTixHttpResponseModel<Dictionary<long, bool>>(result);
             }
 
