@@ -16,9 +16,9 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.ExternalServices
         /// </summary>
         public static DtoServerEnvironment ToLightFleetDto(this ExtDtoServerEnvironment external)
         {
-            // Meta is not null-checked, so a server with a Uri but a null Meta throws.
+            // A server with a null Meta is not treated as light.
             // "lightEnabled" is a plain substring test, so "#lightEnabled" in Meta qualifies.
-            if (external?.Uri == null || string.IsNullOrWhiteSpace(external.Uri.FleetMobileApi) || !external.Meta.Contains("lightEnabled"))
+            if (external?.Uri == null || string.IsNullOrWhiteSpace(external.Uri.FleetMobileApi) || external.Meta == null || !external.Meta.Contains("lightEnabled"))
             {
                 return null;
             }
@@ -263,10 +263,9 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.ExternalServices
         
         public static DtoServerEnvironment ToLightCyroNexDto(this ExtDtoServerEnvironment external)
         {
-            // Meta is not null-checked here either; a null Meta throws once CyroNexMobileApi is
-            // present.
+            // A null Meta is not treated as light here either.
             if (external?.Uri == null || string.IsNullOrWhiteSpace(external.Uri.CyroNexMobileApi) 
-                    || !external.Meta.Contains("lightEnabled"))
+                    || external.Meta == null || !external.Meta.Contains("lightEnabled"))
             {
                 return null;
             }
