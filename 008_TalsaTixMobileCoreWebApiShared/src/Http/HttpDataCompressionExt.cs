@@ -25,7 +25,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
                 return null;
             }
 
-            // On an IOException the body is read again as plain text, not unpacked.
+            // On an IOException from a body that is not unpacked, the body is read again as plain text.
             try
             {
                 if (GZipDecode && responseContent.Headers.ContentEncoding.Contains(GZipEncoding, StringComparer.OrdinalIgnoreCase))
@@ -38,7 +38,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
             
                 return await responseContent.ReadAsStringAsync().ConfigureAwait(false);
             }
-            catch (IOException)
+            catch (IOException) when (!GZipDecode || !responseContent.Headers.ContentEncoding.Contains(GZipEncoding, StringComparer.OrdinalIgnoreCase))
             {
                 // typically weird situations like IOException: The response ended prematurely while waiting for the next frame from the server
                 return await responseContent.ReadAsStringAsync().ConfigureAwait(false);
@@ -102,7 +102,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
 
                 return await responseContent.ReadAsByteArrayAsync().ConfigureAwait(false);
             }
-            catch (IOException)
+            catch (IOException) when (!GZipDecode || !responseContent.Headers.ContentEncoding.Contains(GZipEncoding, StringComparer.OrdinalIgnoreCase))
             {
                 // typically weird situations like IOException: The response ended prematurely while waiting for the next frame from the server
                 return await responseContent.ReadAsByteArrayAsync().ConfigureAwait(false);
