@@ -10,7 +10,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
     {
         protected override string ResolvePropertyName(string key)
         {
-            return key.ToLower();
+            return key.ToLowerInvariant();
         }
     }
 }
