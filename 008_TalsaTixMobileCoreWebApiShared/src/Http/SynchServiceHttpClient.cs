@@ -267,6 +267,8 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
                 }
                 else
                 {
+                    responseObject.HttpStatusCode = response.StatusCode.ToHttpStatusCodeInt();
+                    responseObject.HttpPathName = response.RequestMessage.RequestUri.ToString();
                     responseObject.ResponseData = data2;
                 }
             }
