@@ -86,7 +86,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
 
         public HttpClient GetHttpClient(double timeout = 0)
         {
-            // Lazily created, static and shared by every instance. Its Timeout is fixed at 100 s
+            // Lazily created, static and shared by every instance. Its Timeout is fixed at 180 s
             // and the timeout argument is not used here, so per-request limits come only from the
             // cancellation token in SendHttpRequestMessage.
             if (_httpClient == null)
@@ -94,7 +94,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
                 _httpClient = new HttpClient();
                 _httpClient.DefaultRequestHeaders.Accept.Add(JsonContentType);
                 _httpClient.DefaultRequestHeaders.AcceptEncoding.Add(AcceptEncoding);
-                _httpClient.Timeout = TimeSpan.FromSeconds(Timeout100Seconds);
+                _httpClient.Timeout = TimeSpan.FromSeconds(Timeout180Seconds);
             }
 
             return _httpClient;
@@ -606,7 +606,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
                 _httpClient = httpClient;
                 _httpClient.DefaultRequestHeaders.Accept.Add(JsonContentType);
                 _httpClient.DefaultRequestHeaders.AcceptEncoding.Add(AcceptEncoding);
-                _httpClient.Timeout = TimeSpan.FromSeconds(Timeout100Seconds);
+                _httpClient.Timeout = TimeSpan.FromSeconds(Timeout180Seconds);
             }
         }
         /// <summary>
@@ -621,7 +621,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
                 _httpClient = new HttpClient(messageHandler);
                 _httpClient.DefaultRequestHeaders.Accept.Add(JsonContentType);
                 _httpClient.DefaultRequestHeaders.AcceptEncoding.Add(AcceptEncoding);
-                _httpClient.Timeout = TimeSpan.FromSeconds(Timeout100Seconds);
+                _httpClient.Timeout = TimeSpan.FromSeconds(Timeout180Seconds);
             }
         }
         #endregion Set Instances of HttpClients
