@@ -58,6 +58,10 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
                 return "";
             if (parameters == null)
                 parameters = new Dictionary<string, string>();
+            else
+                parameters = parameters is Dictionary<string, string> dict
+                    ? new Dictionary<string, string>(dict, dict.Comparer)
+                    : new Dictionary<string, string>(parameters);
 
             var uri = rd.Uri;
 
