@@ -206,21 +206,21 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters
         }
 
         /// <summary>
-        /// No culture is passed, so the current culture applies. In a custom format the ':' is the
-        /// culture's time separator, not a fixed literal.
+        /// The invariant culture is used, so the calendar and the ':' time separator do not depend
+        /// on the device settings.
         /// </summary>
         public static string ToIsoString(this System.DateTimeOffset value, bool includeOffset = true)
         {
             if(includeOffset)
             {
                 // Be sure to use the mask zzz, this format the time zone offset in ISO 8601 compliant format
-                return value.ToString("yyyy-MM-ddTHH:mm:sszzz");
+                return value.ToString("yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture);
             }
             else
             {
                 // Without the offset, the string no longer says which zone the clock reading
                 // belongs to.
-                return value.ToString("yyyy-MM-ddTHH:mm:ss");
+                return value.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
             }
         }
 
@@ -230,7 +230,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters
         /// </summary>
         public static string ToIsoString(this System.DateTime value)
         {
-            return value.ToString("yyyy-MM-ddTHH:mm:ss");
+            return value.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
         }
 
         #endregion
