@@ -40,6 +40,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters
 			if (model == null) { return null; }
 			var dto = model.ToBaseDto<DtoCountry, ModelCountry>();
 			dto.Id = model.Id;
+			dto.CountryCode = model.Id;
 			dto.Name = model.Name;
 			dto.DialingCode = model.DialingCode;
 			return dto;
