@@ -25,7 +25,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Models.Converters
             model.Id = dto.Id;
             model.FirstName = dto.FirstName;
             model.LastName = dto.LastName;
-            model.PermissionType = dto.ConsumptionType.ByteToEnum<CoreEnums.SystemUserPermissionType>();
+            model.PermissionType = dto.PermissionType.ByteToEnum<CoreEnums.SystemUserPermissionType>();
             model.ConsumptionType = dto.ConsumptionType.ByteToEnum<CoreEnums.ConsumptionType>();
             model.MeasurementType = dto.MeasurementType.ByteToEnum<CoreEnums.MeasurementType>();
             model.EmailAddress = dto.EmailAddress;
