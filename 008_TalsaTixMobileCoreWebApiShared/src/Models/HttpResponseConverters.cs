@@ -76,8 +76,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Models
         }
 
         /// <summary>
-        /// Copies an existing model to a new data type. IsSuccessful and SessionToken are not
-        /// copied, so IsSuccessful takes the constructor default of true.
+        /// Copies an existing model to a new data type, including IsSuccessful and SessionToken.
         /// </summary>
         public static ITalsaTixHttpResponseModel<TModel> ToResponseModelClone<TDto, TModel>(this ITalsaTixHttpResponseModel<TDto> dtoResponse, TModel modelData, bool isNull = false)
             where TDto : class
@@ -91,11 +90,13 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Models
                 HttpCode = dtoResponse.HttpCode,
                 HttpMessage = dtoResponse.HttpMessage,
                 HttpMethod = dtoResponse.HttpMethod,
+                IsSuccessful = dtoResponse.IsSuccessful,
                 TalsaTixCode = dtoResponse.TalsaTixCode,
                 TalsaTixMessage = dtoResponse.TalsaTixMessage,
                 Time = dtoResponse.Time,
                 Exception = dtoResponse.Exception,
                 Trace = dtoResponse.Trace,
+                SessionToken = dtoResponse.SessionToken,
                 Data = modelData
             };
 
