@@ -20,7 +20,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.ReqDtos
 		public override string GetParameters()
 		{
 			// DebugLevel and ExtraDateTime are not included in the logged parameters.
-			return $"{base.GetParameters()}, SessionToken={SessionToken},ExtraBoolean={ExtraBoolean}";
+			return $"{base.GetParameters()}, SessionToken={(string.IsNullOrEmpty(SessionToken) ? string.Empty : "***")},ExtraBoolean={ExtraBoolean}";
 		}
 	}
 }
