@@ -253,10 +253,9 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Routes
 
 			public static readonly WebRouteDefinition TaskTemplatesRoute = new WebApiRouteDefinition(CoreEnums.HttpMethodName.Get, ControllerName, $"{TaskTemplates}");
 			/// <summary>
-			/// This route is built from the TaskTemplates constant, so its path matches
-			/// TaskTemplatesRoute.
+			/// This route is built from the TaskStepTypes constant.
 			/// </summary>
-			public static readonly WebRouteDefinition TaskStepTypesRoute = new WebApiRouteDefinition(CoreEnums.HttpMethodName.Get, ControllerName, $"{TaskTemplates}");
+			public static readonly WebRouteDefinition TaskStepTypesRoute = new WebApiRouteDefinition(CoreEnums.HttpMethodName.Get, ControllerName, $"{TaskStepTypes}");
 			public static readonly WebRouteDefinition TaskStepTypeValuesRoute = new WebApiRouteDefinition(CoreEnums.HttpMethodName.Get, ControllerName, $"{TaskStepTypeValues}");
 			public static readonly WebRouteDefinition TaskStepTypeCountRoute = new WebApiRouteDefinition(CoreEnums.HttpMethodName.Get, ControllerName, $"{TaskStepTypeCount}");
 		}
