@@ -3,8 +3,7 @@ using System;
 namespace TalsaTix.Mobile.Core.WebApi.Shared.Status
 {
     /// <summary>
-    /// Every constructor sets StatusCode to 401, so ExceptionType reports FailedAuthentication, not
-    /// MethodNotFound.
+    /// Every constructor sets StatusCode to 404, so ExceptionType reports MethodNotFound.
     /// </summary>
     public sealed class MobileNotFoundException : TalsaTixMobileBaseException
     {
@@ -25,7 +24,7 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Status
         /// </summary>
         private void Initialised()
         {
-            StatusCode = 401;
+            StatusCode = 404;
         }
 
     }
