@@ -188,7 +188,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Converters
             {
                 modelList = new List<ModelReminderRecipient>();
             }
-            var dto = modelList[0].ToBaseDto<DtoReminderRecipientCollection, ModelReminderRecipient>();
+            var dto = (modelList.FirstOrDefault() ?? new ModelReminderRecipient()).ToBaseDto<DtoReminderRecipientCollection, ModelReminderRecipient>();
             dto.ReminderId = reminderId;
             // Null recipients are removed by ToDtoCollection, so the wrapper's collection may be
             // shorter than modelList.
@@ -260,9 +260,9 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Converters
             // The enum is narrowed to byte for the service. A value above 255 would not survive
             // the cast.
             dto.EntityType = (byte)model.EntityType;
-            dto.Classification = model.Classification.ToDto();
-            dto.DurationRule = model.DurationRule.ToDto();
-            dto.DistanceRule = model.DistanceRule.ToDto();
+            dto.Classification = model.Classification?.ToDto();
+            dto.DurationRule = model.DurationRule?.ToDto();
+            dto.DistanceRule = model.DistanceRule?.ToDto();
             // Null recipients are dropped here, so the sent collection can hold fewer entries than
             // the model.
             dto.RecipientCollection = model.RecipientCollection.ToDtoCollection();
