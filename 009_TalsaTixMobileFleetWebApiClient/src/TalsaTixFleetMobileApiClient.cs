@@ -138,7 +138,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client
 			        // From this point the shared SystemUserType follows the reloaded session.
 			        // HasAuthorizedPermissionTypeAsync and
 			        // GetAuthorizedSiteCollectionByPermissionTypeAsync send this value.
-			        SessionParameters.SystemUserType = response.Data.SystemUserType;
+			        SessionParameters.SystemUserType = response.Data?.SystemUserType ?? SessionParameters.SystemUserType;
 			        return response.Data;
 		        }
 	        }
