@@ -194,6 +194,8 @@ namespace ValroLio.Config
 		{
 			// Reset data
 			_currentConfig = null;
+			Configured = false;
+			_global.Clear(ConfigKey);
 
 			// Clear refresh state and set the environment
 			LastRefreshed = DateTime.MinValue;
@@ -250,9 +252,8 @@ namespace ValroLio.Config
 			// Set before the lookup so the out value is null on every false return.
 			value = null;
 
-			// Current must already be loaded with a non-null service list; this method does not
-			// guard against either.
-			if (Current.Services.Any(x => x.Name == key))
+			// A missing config or service list is treated as the service not being found.
+			if (Current?.Services is not null && Current.Services.Any(x => x.Name == key))
 			{
 				// When several services share a name, the first match wins.
 				value = Current.Services.FirstOrDefault(x => x.Name == key).Url;
