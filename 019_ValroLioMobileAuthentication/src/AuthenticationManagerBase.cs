@@ -177,12 +177,11 @@ public abstract class AuthenticationManagerBase : TalsaTixManager, IAuthenticati
                 - TimeSpan.FromMinutes(20);
 
             // With a token expiring in 50 minutes the timer ticks every 30 minutes (50 − 20); with
-            // no response it falls back to 30 minutes. A token within 20 minutes of expiry gives
-            // zero or a negative span, which PeriodicTimer rejects.
-            var pollingTime = timeToExpiration ?? TimeSpan.FromMinutes(30);
+            // no response, or a token within 20 minutes of expiry, it falls back to 30 minutes.
+            var pollingTime = timeToExpiration > TimeSpan.Zero ? timeToExpiration.Value : TimeSpan.FromMinutes(30);
             _logger.LogInformation($"Token polling time set to: {pollingTime.TotalMinutes}");
             // Not awaited: the loop runs until the timer is disposed. Each sign-in replaces _timer
-            // without disposing the previous one.
+            // and disposes the previous one.
             RunInBackground(pollingTime);
 
             return true;
@@ -260,6 +259,7 @@ public abstract class AuthenticationManagerBase : TalsaTixManager, IAuthenticati
                 _logger.LogInformation("DriverId mismatch detected");
                 RemoveSignedInAccount();
                 IsSignedIn = false;
+                _timer?.Dispose();
 
                 if (page is Pages.SignInPage)
                 {
@@ -360,9 +360,11 @@ public abstract class AuthenticationManagerBase : TalsaTixManager, IAuthenticati
 
     private async Task RunInBackground(TimeSpan pollingTime)
     {
-        _timer = new PeriodicTimer(pollingTime);
+        var timer = new PeriodicTimer(pollingTime);
+        _timer?.Dispose();
+        _timer = timer;
 
-        while (await _timer.WaitForNextTickAsync())
+        while (await timer.WaitForNextTickAsync())
         {
             // Checked on each tick so a session older than 14 days ends even while the access
             // token still refreshes.
