@@ -116,7 +116,7 @@ nameof(IsBusy), typeof(bool), typeof(AccountSelector), false, BindingMode.TwoWay
 
 				// The current organisation comes first (true sorts before false when descending),
 				// then the rest alphabetically.
-				var options = accounts.Select(x => x.DriverProfile).OrderByDescending(x => x.IsSelected).ThenBy(x => x.OrganisationName).Select(x => x.OrganisationName);
+				var options = accounts.Select(x => x.DriverProfile).Where(x => x != null).OrderByDescending(x => x!.IsSelected).ThenBy(x => x!.OrganisationName).Select(x => x!.OrganisationName);
 				var newOrg = await _popupService.SingleSelect(_languageService.Translate("Organisations"), options.ToList(), SelectedOrg,
 					_languageService.Translate("Back"), _languageService.Translate("Your sign in credentials are associated with the organisations listed below. Choose one of the options to set it as your default."), true);
 
@@ -134,14 +134,14 @@ nameof(IsBusy), typeof(bool), typeof(AccountSelector), false, BindingMode.TwoWay
 							// The new account is set before OnAccountSelected runs, so the handler
 							// sees it; if the handler refuses, the previous organisation is looked
 							// up again by name.
-							_userAccountInfo.SelectedAccount = accounts.Find(x => x.DriverProfile.OrganisationName == SelectedOrg);
+							_userAccountInfo.SelectedAccount = accounts.Find(x => x.DriverProfile?.OrganisationName == SelectedOrg);
 
-							var selectAccount = await _settingsService.OnAccountSelected();
+							var selectAccount = _settingsService is not null ? await _settingsService.OnAccountSelected() : true;
 
 							if (!selectAccount)
 							{
 								SelectedOrg = oldOrg;
-								_userAccountInfo.SelectedAccount = accounts.Find(x => x.DriverProfile.OrganisationName == SelectedOrg);
+								_userAccountInfo.SelectedAccount = accounts.Find(x => x.DriverProfile?.OrganisationName == SelectedOrg);
 							}
 							else
 								await _popupService.Alert(_languageService.Translate("The selected option will apply to all installed Tellarel applications."),
