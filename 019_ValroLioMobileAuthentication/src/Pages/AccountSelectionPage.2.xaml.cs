@@ -277,7 +277,7 @@ public partial class AccountSelectionPage : global::ValroLio.Mobile.Core.Pages.C
 		((global::Microsoft.Maui.Controls.DefinitionCollection<global::Microsoft.Maui.Controls.RowDefinition>)(object)((global::Microsoft.Maui.Controls.BindableObject)grid1).GetValue(global::Microsoft.Maui.Controls.Grid.RowDefinitionsProperty)).Add(rowDefinition2);
 		((global::Microsoft.Maui.Controls.BindableObject)rowDefinition3).SetValue(global::Microsoft.Maui.Controls.RowDefinition.HeightProperty, new global::Microsoft.Maui.GridLength(1D));
 		((global::Microsoft.Maui.Controls.DefinitionCollection<global::Microsoft.Maui.Controls.RowDefinition>)(object)((global::Microsoft.Maui.Controls.BindableObject)grid1).GetValue(global::Microsoft.Maui.Controls.Grid.RowDefinitionsProperty)).Add(rowDefinition3);
-		((global::Microsoft.Maui.Controls.BindableObject)rowDefinition4).SetValue(global::Microsoft.Maui.Controls.RowDefinition.HeightProperty, global::Microsoft.Maui.GridLength.Auto);
+		((global::Microsoft.Maui.Controls.BindableObject)rowDefinition4).SetValue(global::Microsoft.Maui.Controls.RowDefinition.HeightProperty, global::Microsoft.Maui.GridLength.Star);
 		((global::Microsoft.Maui.Controls.DefinitionCollection<global::Microsoft.Maui.Controls.RowDefinition>)(object)((global::Microsoft.Maui.Controls.BindableObject)grid1).GetValue(global::Microsoft.Maui.Controls.Grid.RowDefinitionsProperty)).Add(rowDefinition4);
 		((global::Microsoft.Maui.Controls.BindableObject)header1).SetValue(global::Microsoft.Maui.Controls.Grid.RowProperty, 0);
 		bindingExtension58.Source = "Organisations";
