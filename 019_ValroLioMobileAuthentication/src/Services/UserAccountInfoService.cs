@@ -30,7 +30,7 @@ internal class UserAccountInfoService : IUserAccountInfo
         }
     }
 
-    public bool HasDriver => SelectedAccount?.Drivers.Count != 0;
+    public bool HasDriver => (SelectedAccount?.Drivers.Count ?? 0) != 0;
 
     public AccountDto? SelectedAccount { get; set; }
 }
