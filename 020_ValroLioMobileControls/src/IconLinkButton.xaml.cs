@@ -28,11 +28,11 @@ public partial class IconLinkButton : ContentView
     }
 
     /// <summary>
-    /// The declared type is Command while the property exposes ICommand, so only Command instances
-    /// pass the bindable type check.
+    /// The declared type is ICommand, matching the property, so any ICommand implementation
+    /// passes the bindable type check.
     /// </summary>
     public static readonly BindableProperty TappedCommandProperty =
-        BindableProperty.Create(nameof(TappedCommand), typeof(Command), typeof(IconLinkButton));
+        BindableProperty.Create(nameof(TappedCommand), typeof(ICommand), typeof(IconLinkButton));
     public ICommand TappedCommand
     {
         get => (ICommand)GetValue(TappedCommandProperty);
