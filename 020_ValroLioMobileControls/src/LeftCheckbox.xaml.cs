@@ -7,8 +7,8 @@ public partial class LeftCheckbox : ContentView
         BindableProperty.Create(nameof(Title), typeof(string), typeof(LeftCheckbox));
 
     /// <summary>
-    /// The callback runs only when the value changes, so ExpandedIcon stays unset until IsChecked
-    /// first differs from its false default.
+    /// The callback runs only when the value changes, so the constructor sets ExpandedIcon for the
+    /// false default.
     /// </summary>
     public static readonly BindableProperty IsCheckedProperty =
          BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(LeftCheckbox), false,
@@ -17,6 +17,7 @@ public partial class LeftCheckbox : ContentView
     public LeftCheckbox()
     {
         InitializeComponent();
+        SetIcon();
     }
 
     public string Title
