@@ -19,6 +19,7 @@ namespace ValroLio.Mobile.Controls
             // One drawable instance is kept for the life of the view so that RedrawGraph can push
             // new settings into it before calling Invalidate.
             Drawable = _drawable = new LineSeriesGraphDrawable();
+            LineSeriesData.CollectionChanged += LineSeriesData_CollectionChanged;
         }
 
         public static readonly BindableProperty AxesColourProperty = BindableProperty.Create(
@@ -55,9 +56,10 @@ namespace ValroLio.Mobile.Controls
             nameof(LineSeriesData),
             typeof(ObservableCollection<Graphs.LineSeries.Models.LineSeriesData>),
             typeof(LineSeriesGraph),
-            new ObservableCollection<Graphs.LineSeries.Models.LineSeriesData>(),
+            null,
             BindingMode.TwoWay,
-            propertyChanged: (BindableObject bindable, object oldValue, object newValue) => OnCollectionInstanceChanged(bindable, oldValue, newValue)
+            propertyChanged: (BindableObject bindable, object oldValue, object newValue) => OnCollectionInstanceChanged(bindable, oldValue, newValue),
+            defaultValueCreator: (BindableObject bindable) => new ObservableCollection<Graphs.LineSeries.Models.LineSeriesData>()
         );
 
         public ObservableCollection<Graphs.LineSeries.Models.LineSeriesData> LineSeriesData
@@ -151,25 +153,21 @@ namespace ValroLio.Mobile.Controls
         }
 
         /// <summary>
-        /// Copies the current settings into the drawable and requests a repaint. This only happens
-        /// when at least one series is present. With a null or empty collection, the drawable keeps
-        /// whatever it last received.
+        /// Copies the current settings into the drawable and requests a repaint. A null collection
+        /// is passed to the drawable as an empty list.
         /// </summary>
         private void RedrawGraph()
         {
-            if (LineSeriesData != null && LineSeriesData.Count > 0)
-            {
-                // ToList takes a snapshot. The drawable therefore works on a separate list that
-                // stays unchanged until the next redraw copies the collection again.
-                _drawable.LineSeriesData = LineSeriesData.ToList();
-                _drawable.ShowAxes = ShowAxes;
-                _drawable.AxesColour = AxesColour;
-                _drawable.AxisFontSize = AxesFontSize;
-                _drawable.UseDashedLines = UseDashedLines;
-                _drawable.NoDataMessage = NoDataMessage;
-                _drawable.ShouldShowNoDataMessage = ShowNoDataMessage;
-                Invalidate();
-            }
+            // ToList takes a snapshot. The drawable therefore works on a separate list that
+            // stays unchanged until the next redraw copies the collection again.
+            _drawable.LineSeriesData = (LineSeriesData ?? new ObservableCollection<Graphs.LineSeries.Models.LineSeriesData>()).ToList();
+            _drawable.ShowAxes = ShowAxes;
+            _drawable.AxesColour = AxesColour;
+            _drawable.AxisFontSize = AxesFontSize;
+            _drawable.UseDashedLines = UseDashedLines;
+            _drawable.NoDataMessage = NoDataMessage;
+            _drawable.ShouldShowNoDataMessage = ShowNoDataMessage;
+            Invalidate();
         }
 
         private void LineSeriesData_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
