@@ -90,8 +90,11 @@ namespace ValroLio.Mobile.Controls
 
             // Only the first series supplies category labels.
             var pointsCollection = LineSeriesData.First().DataSet;
-            maxSizes.Add(canvas.GetStringSize(pointsCollection.First().Category, Font.Default, AxisFontSize).Width / 2);
-            maxSizes.Add(canvas.GetStringSize(pointsCollection.Last().Category, Font.Default, AxisFontSize).Width / 2);
+            if (pointsCollection.Count > 0)
+            {
+                maxSizes.Add(canvas.GetStringSize(pointsCollection.First().Category, Font.Default, AxisFontSize).Width / 2);
+                maxSizes.Add(canvas.GetStringSize(pointsCollection.Last().Category, Font.Default, AxisFontSize).Width / 2);
+            }
 
             return maxSizes.Max(x => x) * 1.20f;
         }
