@@ -21,7 +21,7 @@ public partial class LinkButton : ContentView
         BindableProperty.Create(nameof(LinkText), typeof(string), typeof(LinkButton), null);
 
     public static readonly BindableProperty TappedCommandProperty =
-        BindableProperty.Create(nameof(TappedCommand), typeof(Command), typeof(LinkButton), null);
+        BindableProperty.Create(nameof(TappedCommand), typeof(ICommand), typeof(LinkButton), null);
     
     public static readonly BindableProperty TappedCommandAsyncProperty =
         BindableProperty.Create(nameof(TappedCommandAsync), typeof(AsyncRelayCommand), typeof(LinkButton), null);
