@@ -76,6 +76,8 @@ public class Map : Microsoft.Maui.Controls.Maps.Map, Microsoft.Maui.Maps.IMap
 
 
 
+	private readonly List<Pin> _tripEndPins = new();
+
 	public List<Location> TripLocations
 	{
 		get => (List<Location>)GetValue(TripLocationsProperty);
@@ -272,14 +274,19 @@ public class Map : Microsoft.Maui.Controls.Maps.Map, Microsoft.Maui.Maps.IMap
 		if (locations.Any())
 		{
 			var map = ((Map)bindable);
+			foreach (var oldPin in map._tripEndPins)
+				map.Pins.Remove(oldPin);
+			map._tripEndPins.Clear();
 			//If We have trip added
 			map.AddTrip(locations, Colors.Blue);
 
 			//Add start and End location
 			map.AddPin(string.Empty, locations[0].Latitude, locations[0].Longitude, "#32a834");
+			map._tripEndPins.Add(map.Pins.Last());
 			// The start pin is green and the end pin is red. With a single location, both pins
 			// share the same point.
 			map.AddPin(string.Empty, locations.Last().Latitude, locations.Last().Longitude, "#FF0000");
+			map._tripEndPins.Add(map.Pins.Last());
 		}
 	}
 
