@@ -85,7 +85,11 @@ public partial class PromptPopup : AwaitableResultPopup<string>
     private void Yes_Button_Clicked(object sender, EventArgs e)
     {
         // The XAML also wires this handler to the Entry's Completed event, so pressing the
-        // keyboard's done key accepts as well.
+        // keyboard's done key accepts as well, subject to the same minimum length.
+        if ((Input.Text?.Length ?? 0) < _minLength)
+        {
+            return;
+        }
         Close(Input.Text);
     }
 
