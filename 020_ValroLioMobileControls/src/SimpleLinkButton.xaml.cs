@@ -13,7 +13,7 @@ public partial class SimpleLinkButton : ContentView
 
     public static readonly BindableProperty TappedCommandProperty = BindableProperty.Create(
         nameof(TappedCommand),
-        typeof(Command),
+        typeof(System.Windows.Input.ICommand),
         typeof(LinkButton),
         null,
         BindingMode.TwoWay);
