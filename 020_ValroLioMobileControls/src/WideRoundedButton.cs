@@ -5,14 +5,14 @@ namespace ValroLio.Mobile.Controls;
 public class WideRoundedButton : Button
 {
     public static readonly BindableProperty IsOutlineProperty =
-        BindableProperty.Create(nameof(IsOutline), typeof(bool), typeof(WideRoundedButton), true, BindingMode.TwoWay);
+        BindableProperty.Create(nameof(IsOutline), typeof(bool), typeof(WideRoundedButton), true, BindingMode.TwoWay,
+            propertyChanged: (b, o, n) => ((WideRoundedButton)b).UpdateColors());
 
     public bool IsOutline
     {
         get => (bool)GetValue(IsOutlineProperty);
-        // Colours are recomputed only when the value is set through this property; a value applied
-        // by a binding or style goes straight to the bindable property and does not call
-        // UpdateColors.
+        // Colours are recomputed when the value is set through this property, and also when a
+        // binding or style changes the bindable property, through its propertyChanged callback.
         set
         {
             SetValue(IsOutlineProperty, value);
@@ -22,7 +22,7 @@ public class WideRoundedButton : Button
 
     public static readonly BindableProperty OutlineColorProperty =
         BindableProperty.Create(nameof(OutlineColor), typeof(Color), typeof(WideRoundedButton), null,
-            BindingMode.TwoWay);
+            BindingMode.TwoWay, propertyChanged: (b, o, n) => ((WideRoundedButton)b).UpdateColors());
 
     public Color OutlineColor
     {
@@ -34,7 +34,8 @@ public class WideRoundedButton : Button
         }
     }
     public static readonly BindableProperty OnClickCommandProperty =
-        BindableProperty.Create(nameof(OnClickCommand), typeof(ICommand), typeof(WideRoundedButton), null, BindingMode.TwoWay);
+        BindableProperty.Create(nameof(OnClickCommand), typeof(ICommand), typeof(WideRoundedButton), null, BindingMode.TwoWay,
+            propertyChanged: (b, o, n) => ((WideRoundedButton)b).Command = (ICommand)n);
 
     public ICommand OnClickCommand
     {
