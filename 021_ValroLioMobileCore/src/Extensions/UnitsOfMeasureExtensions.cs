@@ -285,11 +285,11 @@ namespace ValroLio.Mobile.Core.Extensions
             }
             else if (timespan.TotalMinutes <= 60 )
             {
-                // TotalMinutes is fractional, but here Seconds is 0, so it prints as a whole
-                // number. Example: 120 s gives "2m".
+                // TotalMinutes is truncated to whole minutes, as milliseconds are not shown.
+                // Example: 120 s gives "2m".
                 if (timespan.Seconds == 0)
                 {
-                    return $"{timespan.TotalMinutes}m";
+                    return $"{(int)timespan.TotalMinutes}m";
                 }
                 else
                 {
@@ -299,23 +299,23 @@ namespace ValroLio.Mobile.Core.Extensions
             }
             else
             {
-                // Hours is the hours part only, so durations of one day or more lose the days.
-                // Example: 90000 s gives "1h".
+                // Hours are whole total hours, so durations of one day or more keep the days.
+                // Example: 90000 s gives "25h".
                 if (timespan.Seconds == 0 && timespan.Minutes == 0)
                 {
-                    return $"{timespan.Hours}h";
+                    return $"{(int)timespan.TotalHours}h";
                 }
                 else if(timespan.Seconds == 0)
                 {
-                    return $"{timespan.Hours}h {timespan.Minutes}m";
+                    return $"{(int)timespan.TotalHours}h {timespan.Minutes}m";
                 }
                 else if(timespan.Minutes == 0)
                 {
-                    return $"{timespan.Hours}h {timespan.Seconds}s";
+                    return $"{(int)timespan.TotalHours}h {timespan.Seconds}s";
                 }
                 else
                 {
-                    return $"{timespan.Hours}h {timespan.Minutes}m {timespan.Seconds}s";
+                    return $"{(int)timespan.TotalHours}h {timespan.Minutes}m {timespan.Seconds}s";
                 }
             }
         }
