@@ -683,12 +683,12 @@ namespace ValroLio.Mobile.Core.Extensions
             if(string.IsNullOrEmpty(input))
                 return input;
 
-            var result = System.Text.RegularExpressions.Regex.Split(input, "(\\s+|_+)");
+            var result = System.Text.RegularExpressions.Regex.Split(input, "\\s+|_+").Where(w => w.Length > 0).ToArray();
             for(int i = 0; i < result.Length; i++)
             {
                 if(!string.IsNullOrWhiteSpace(result[i]))
                 {
-                    string firstUpper = result[i].Substring(0, 1).ToUpper();
+                    string firstUpper = i == 0 ? result[i].Substring(0, 1).ToUpper() : result[i].Substring(0, 1).ToLower();
                     string restLower = result[i].Substring(1).ToLower();
                     result[i] = firstUpper + restLower;
                 }
