@@ -7,6 +7,19 @@ namespace ValroLio.Mobile.Core.Managers
             Console.Write(ex);
         }
 
+        private static TResult? CreateFallback<TResult>()
+        {
+            try
+            {
+                return (TResult?)Activator.CreateInstance(typeof(TResult));
+            }
+            catch (Exception ex)
+            {
+                LogException(ex);
+                return default;
+            }
+        }
+
         /// <summary>
         /// With nonDefaultResultOnError false, a failure yields a fresh TResult instance for value
         /// types and constructible classes.
@@ -36,8 +49,8 @@ namespace ValroLio.Mobile.Core.Managers
                 }
 
                 // Activator.CreateInstance throws for types with no parameterless constructor,
-                // such as string, and that throw escapes this catch.
-                value = nonDefaultResultOnError ? errorResult : (TResult?)Activator.CreateInstance(typeof(TResult));
+                // such as string; those types fall back to default.
+                value = nonDefaultResultOnError ? errorResult : CreateFallback<TResult>();
             }
             finally
             {
@@ -97,7 +110,7 @@ namespace ValroLio.Mobile.Core.Managers
 
                 // Same fallback rule as the async version; the instance is built by reflection on
                 // every failure.
-                result = nonDefaultResultOnError ? errorResult : (TResult?)Activator.CreateInstance(typeof(TResult));
+                result = nonDefaultResultOnError ? errorResult : CreateFallback<TResult>();
             }
             finally
             {
