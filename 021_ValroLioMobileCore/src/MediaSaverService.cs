@@ -119,7 +119,16 @@ namespace ValroLio.Mobile.Core
             var outputPathLowerOs = Path.Combine(Android.OS.Environment
                 .GetExternalStoragePublicDirectory(mediaDirectoryName).ToString(), fileName);
 
-            File.WriteAllBytes(outputPathLowerOs, mediaData); // save the file
+            try
+            {
+                File.WriteAllBytes(outputPathLowerOs, mediaData); // save the file
+            }
+            catch (Exception)
+            {
+                taskCompletionSource.SetResult((false, string.Empty));
+
+                return taskCompletionSource.Task;
+            }
 
             // Make it visible in the devices (Android < 10) gallery
             var mediaScanIntent = new Intent(Intent.ActionMediaScannerScanFile);
