@@ -38,9 +38,9 @@ public class MinValueValidation<T> : IValidationRule<T>
             return true;
         }
 
-        // Negative numbers never parse because no sign is allowed, so they fail even when the
-        // minimum is itself negative.
-        if (!decimal.TryParse(stringValue, NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out var intValue))
+        // A leading sign is allowed, so negative numbers are compared against the minimum
+        // like any other value.
+        if (!decimal.TryParse(stringValue, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out var intValue))
         {
             // If the value can't be converted into a decimal, it is not valid.
             return false;
