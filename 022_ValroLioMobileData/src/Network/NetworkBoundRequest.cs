@@ -133,7 +133,8 @@ public class NetworkBoundRequest<TResult, TSource, TDataSet> : INetworkBoundRequ
             if (data != null)
             {
                 OnLoggingRaised("Database " + request.DatabaseQuery.Method.Name + " updating", LogLevel.Debug);
-                await request.SaveToDatabase(data).ContinueWith(x => SendRefreshAsync(request));
+                await request.SaveToDatabase(data);
+                await SendRefreshAsync(request);
             }
         }
         catch (Exception e)
@@ -157,7 +158,8 @@ public class NetworkBoundRequest<TResult, TSource, TDataSet> : INetworkBoundRequ
             if (data != null)
             {
                 OnLoggingRaised("DatabaseCleanup " + request.DatabaseCleanup.Method.Name + " updating", LogLevel.Debug);
-                await request.DatabaseCleanup(data).ContinueWith(x => SendRefreshAsync(request));
+                await request.DatabaseCleanup(data);
+                await SendRefreshAsync(request);
             }
         }
         catch (Exception e)
