@@ -152,7 +152,7 @@ internal class LiteDataStore(ILogger<LiteDataStore> logger, LiteDataOptions opti
 
             // The explicit conversion assumes a numeric id; a non-numeric id such as an ObjectId
             // or string fails here after the insert has already been written.
-            return (long)newId;
+            return newId.IsInt32 ? newId.AsInt32 : (long)newId;
         }
         catch (Exception ex)
         {
