@@ -17,6 +17,7 @@ namespace ValroLio.Mobile.Data.LiteDB.Synchronization
         #region Fields
 
         private static readonly SemaphoreSlim _sequentialLock = new SemaphoreSlim(1, 1);
+        private static readonly SemaphoreSlim _parallelLock = new SemaphoreSlim(MaxThreads, MaxThreads);
         private static readonly ConcurrentQueue<ISyncCache> _syncParallel = new();
         private static readonly ConcurrentQueue<ISyncCache> _syncSequential = new();
         private ILogger<LiteSyncDataService> _logger;
@@ -63,7 +64,14 @@ namespace ValroLio.Mobile.Data.LiteDB.Synchronization
                 // Register for the sync-service and trigger the sync
                 WeakReferenceMessenger.Default.Register<SyncTriggerMessage>(this, async (r, m) =>
                 {
-                    await StartAsync(m.RecordIds, m.Retry);
+                    try
+                    {
+                        await StartAsync(m.RecordIds, m.Retry);
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.LogError(ex, "{ex}", ex.Message);
+                    }
                 });
 
                 if (startup)
@@ -71,15 +79,18 @@ namespace ValroLio.Mobile.Data.LiteDB.Synchronization
                     // For a sanity check, reset all records "in-progress" back to "ready to sync", so that it is certain that none will slip through the cracks.
                     _ = Task.Run(async () =>
                     {
-                        // Records left in progress by an earlier session are reset before the
-                        // first selection. Otherwise SelectReadyToSyncAsync would skip them.
-                        return await _store.ResetInProgressAsync();
-                    }).ContinueWith(async x =>
-                    {
-                        return await StartAsync();
-                    }).ContinueWith(async x =>
-                    {
-                        return await StartAsync(null, true);
+                        try
+                        {
+                            // Records left in progress by an earlier session are reset before the
+                            // first selection. Otherwise SelectReadyToSyncAsync would skip them.
+                            await _store.ResetInProgressAsync();
+                            await StartAsync();
+                            await StartAsync(null, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            _logger.LogError(ex, "{ex}", ex.Message);
+                        }
                     });
                 }
 
@@ -142,9 +153,6 @@ namespace ValroLio.Mobile.Data.LiteDB.Synchronization
 
         private void PerformSync(List<ISyncCache> syncItems, bool retry = false)
         {
-            // SetMaxThreads is process-wide and caps every thread pool user at MaxThreads worker
-            // and I/O threads, not only this service.
-            System.Threading.ThreadPool.SetMaxThreads(MaxThreads, MaxThreads);
 
             // Lower Priority values go first. OrderBy is stable, so items with equal priority keep
             // the order the store returned.
@@ -192,10 +200,11 @@ namespace ValroLio.Mobile.Data.LiteDB.Synchronization
                     System.Threading.ThreadPool.QueueUserWorkItem(_ =>
                     {
                         // The work item starts a Task without awaiting it, so the pool thread is
-                        // freed at once, and the number of sends in flight is limited only by the
-                        // thread pool cap.
+                        // freed at once, and the number of sends in flight is limited to
+                        // MaxThreads by _parallelLock.
                         Task.Run(async () =>
                         {
+                            await _parallelLock.WaitAsync();
                             try
                             {
                                 var result = await ExecuteSyncAsync(syncItem, retry);
@@ -214,6 +223,10 @@ namespace ValroLio.Mobile.Data.LiteDB.Synchronization
                             catch (Exception ex)
                             {
                                 await _helper.Fail(syncItem.SyncId, ex.Message);
+                            }
+                            finally
+                            {
+                                _parallelLock.Release();
                             }
                         });
                     });
