@@ -65,10 +65,11 @@ public class LiteSyncStore : ISyncStore<SyncCache>
     {
         _logger.LogDebug("Selecting {source} syncCache for {count} record id(s)", category.ToString(), recordIds.Count);
         // Records for one source whose RecordId is in the list. A RecordId stored twice for the
-        // same source makes ToDictionary throw on the duplicate key.
+        // same source counts as synced only when all of its rows are synced.
         return (await _store.SelectAsync<SyncCache>(x => x.Source == category.ToString() &&
                                                                                   recordIds.Contains(x.RecordId)))
-            .ToDictionary(x => x.RecordId, x => x.Synced);
+            .GroupBy(x => x.RecordId)
+            .ToDictionary(g => g.Key, g => g.All(x => x.Synced));
     }
 
     /// <inheritdoc />
