@@ -27,8 +27,8 @@ namespace ValroLio.Mobile.Languaging.Parsers
 
                 if (languageSet != null)
                 {
-                    // LanguageStrings may be null when the JSON lacks it, so result can be null.
-                    result = languageSet.LanguageStrings;
+                    // LanguageStrings may be null when the JSON lacks it; keep the empty dictionary then.
+                    result = languageSet.LanguageStrings ?? result;
                 }
             }
 
