@@ -278,15 +278,22 @@ public class LanguageService : ILanguageService
         // added. The base module itself is not merged with itself.
         if (_moduleName != "sollazo_baseapp" && !string.IsNullOrEmpty(jsonResult))
         {
-            // This call is not inside the try block, so a failure fetching the base set escapes to
-            // the caller.
-            var baseLanguage = await _languageClient.LanguageRepository.GetLanguageSet("sollazo_baseapp", languageCode);
+            // A failed fetch of the base set is logged and leaves the module set as it is.
+            var baseLanguage = string.Empty;
+            try
+            {
+                baseLanguage = await _languageClient.LanguageRepository.GetLanguageSet("sollazo_baseapp", languageCode);
+            }
+            catch(Exception ex)
+            {
+                _logger.LogError(ex, ex.Message);
+            }
 
             var lang = JsonSerializer.Deserialize<LanguageSet>(jsonResult);
-            var langBase = JsonSerializer.Deserialize<LanguageSet>(baseLanguage);
+            var langBase = string.IsNullOrEmpty(baseLanguage) ? null : JsonSerializer.Deserialize<LanguageSet>(baseLanguage);
 
             // Merge base language with module language
-            if(lang?.LanguageStrings.Count > 0 && langBase.LanguageStrings is not null)
+            if(lang?.LanguageStrings.Count > 0 && langBase?.LanguageStrings is not null)
             {
                 foreach (var item in lang.LanguageStrings)
                 {
@@ -302,7 +309,10 @@ public class LanguageService : ILanguageService
                 }
             }
 
-            jsonResult = JsonSerializer.Serialize(langBase);
+            if (langBase?.LanguageStrings is not null)
+            {
+                jsonResult = JsonSerializer.Serialize(langBase);
+            }
         }
 
         return jsonResult;
