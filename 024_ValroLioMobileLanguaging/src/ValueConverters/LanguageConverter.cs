@@ -83,7 +83,7 @@ public class LanguageTokenConverter : IMultiValueConverter
     {
         // At least two values are required: the key plus one or more replacements. With only a
         // key, the whole values array is returned rather than a string.
-        if (values is not null && values.Length > 1 &&  !string.IsNullOrWhiteSpace(values[0].ToString()))
+        if (values is not null && values.Length > 1 &&  !string.IsNullOrWhiteSpace(values[0]?.ToString()))
         {
             // Replacement values keep their binding order; null ones are dropped later, which can
             // shift the count and leave placeholders unfilled.
