@@ -62,13 +62,13 @@ public partial class MenuAppButton : IconButton
             bool isSuccess;
             try
             {
-                // A malformed Scheme still throws UriFormatException; any other failure, or a
-                // false result, reports the app as not installed.
+                // A malformed Scheme, any other failure, or a false result reports the app as
+                // not installed.
                 isSuccess = await Microsoft.Maui.ApplicationModel.Launcher.OpenAsync(Scheme);
             }
             catch (UriFormatException)
             {
-                throw;
+                isSuccess = false;
             }
             catch (Exception)
             {
