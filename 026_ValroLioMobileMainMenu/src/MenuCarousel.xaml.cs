@@ -123,20 +123,22 @@ public partial class MenuCarousel : ContentView
             menuPages.Add(pageItems);
         }
 
-        // ItemsSource is only set when empty, so the page list assigned on the first build stays
-        // the carousel's source on later rebuilds.
-        if (MenuCarouselView.ItemsSource == null)
-        {
-            MenuCarouselView.ItemsSource = menuPages;
-        }
+        // ItemsSource is replaced on every build, so the carousel always shows the current pages.
+        MenuCarouselView.ItemsSource = menuPages;
 
-        // The template takes the next page from _menuPageIndex each time it is called, so pages
-        // come out in the order the carousel asks for views. _menuPageIndex is reset to zero
-        // before this, and a call beyond the last page would index past menuPages.
+        // The template renders the page given as each item view's binding context, so created or
+        // recycled views always show the page the carousel assigns to them.
         MenuCarouselView.ItemTemplate = new DataTemplate(() =>
         {
-            var menuGrid = RebuildMenuGrid(Columns, Rows, menuPages[_menuPageIndex++]);
-            return menuGrid;
+            var pageView = new ContentView();
+            pageView.BindingContextChanged += (s, e) =>
+            {
+                if (pageView.BindingContext is List<MobileAppMenuItemDto> pageItems)
+                {
+                    pageView.Content = RebuildMenuGrid(Columns, Rows, pageItems);
+                }
+            };
+            return pageView;
         });
     }
 

@@ -85,7 +85,9 @@ public class MenuTests
         host.Opened.Installed.Add("trips");
         var menu = await host.OpenMenuAsync();
         var carousel = (CarouselView)((Grid)menu.MenuCarousel.Content).Children[0];
-        var buttons = ((Grid)carousel.ItemTemplate.CreateContent()).Children.OfType<MenuAppButton>().ToDictionary(b => b.LabelText);
+        var firstPage = (ContentView)carousel.ItemTemplate.CreateContent();
+        firstPage.BindingContext = carousel.ItemsSource.Cast<object>().First();
+        var buttons = ((Grid)firstPage.Content).Children.OfType<MenuAppButton>().ToDictionary(b => b.LabelText);
 
         buttons["Trips"].GoToAppCommand.Execute(null);
         await MobileLoggingHost.WaitFor(() => host.Opened.Urls.Count, n => n == 1);
