@@ -216,9 +216,8 @@ namespace ValroLio.Mobile.MainMenu.ViewModels
                         using var sourceStream = await file.OpenReadAsync();
 
                         var fileData = new byte[sourceStream.Length];
-                        // A single ReadAsync may return fewer bytes than requested; the buffer is
-                        // sized from the stream length regardless.
-                        await sourceStream.ReadAsync(fileData);
+                        // The buffer is sized from the stream length and read until it is full.
+                        await sourceStream.ReadExactlyAsync(fileData);
 
                         // Files of 15,000,000 bytes or more are rejected after being fully read
                         // into memory.
