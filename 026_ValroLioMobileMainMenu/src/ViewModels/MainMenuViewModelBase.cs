@@ -176,7 +176,7 @@ public abstract partial class MainMenuViewModelBase : ObservableObject, IMainMen
                 // When not authenticated, DriverInfo stays unchanged but the profile is still
                 // marked as loaded.
                 if (_context.IsAuthenticated)
-                    DriverInfo = await _mainMenuService.GetUserMenuData(DriverId, OrganisationId).ConfigureAwait(false);
+                    DriverInfo = await _mainMenuService.GetUserMenuData(DriverId, OrganisationId).ConfigureAwait(true);
                 // Reached only when the fetch succeeds or is skipped. After an exception, the flag
                 // stays false and the next call retries.
                 _userInfoLoaded = true;
