@@ -265,6 +265,15 @@ public sealed class FleetViewModelTests1(FleetApiProcess api) : FleetAppTests(ap
         Assert.Equal(new[] { "Alex Marsh", "Bea Collins", "Chris Doyle", "Dana Reyes" }, overview.AllList.Select(f => f.Name.Split(" (")[0]));
     }
 
+    [Fact]
+    public async Task MapPinLabelOfAVehicleShowsItsOwnFleetNumberAndRegistrationEachSeparated()
+    {
+        await SignInAsync();
+        Mvx.Resolve<IUserSettings>().SelectedMapLabels = new List<AssetsLabelsOptions> { AssetsLabelsOptions.Registration, AssetsLabelsOptions.FleetNo, AssetsLabelsOptions.Name };
+        var van = Top<FleetOverviewViewModel>().AllList.Single(f => f.Name.StartsWith("Van 01"));
+        Assert.Equal($"{van.Name} - V01 - KL21 ABC", van.MapPinLabel);
+    }
+
     // ---- Asset and driver detail: trips, costs and fuel ----
 
     [Fact]
