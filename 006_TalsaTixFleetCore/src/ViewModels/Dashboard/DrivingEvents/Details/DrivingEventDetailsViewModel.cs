@@ -92,6 +92,9 @@ namespace TalsaTix.Fleet.Core.ViewModels.Dashboard.DrivingEvents.Details
             // sorted by Rank and cut to five; DataListFull keeps every row.
             var list = IsViewingLeast ? DataListFull.Where(x => x.RankIndicator == "t").OrderBy(x => x.Rank).Take(5).ToList() : DataListFull.Where(x => x.RankIndicator == "b").OrderBy(x => x.Rank).Take(5).ToList();
 
+            if (list.Count == 0)
+                return false;
+
             // Max Value and Increment
             Graph.MaxValue = list.Max(x => x.Value1 + x.Value2);
             Graph.MajorStep = list.ToMajorStepValue(Graph.MaxValue);
