@@ -172,6 +172,17 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         Assert.Equal((25.5m, "Service", "Car wash"), (spent.Amount, spent.CostTypeDescription, spent.Comments));
     }
 
+    [Fact]
+    public async Task EditingAFuelPurchaseStoredInLitresShowsLitresForAGallonUser()
+    {
+        await SignInAsync();
+        Mvx.Resolve<IUserSettings>().UserProfile.MeasurementType = MeasurementType.Imperial;
+        await _nav.Navigate<FuelPurchaseViewModel, List<long>>([2001, 6101]);
+        var fuel = await Opened<FuelPurchaseViewModel>();
+        await Until(() => !fuel.IsLoading);
+        Assert.Equal(("55.2", true), (fuel.VolumeString, fuel.LitresSelected));
+    }
+
     // ---- Create asset and commission its device ----
 
     [Fact]
