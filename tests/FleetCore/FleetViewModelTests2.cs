@@ -10,6 +10,7 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using TalsaTix.Fleet.Common;
+using TalsaTix.Fleet.Common.Enums;
 using TalsaTix.Fleet.Core;
 using MenuItem = TalsaTix.Fleet.Common.MenuItem;
 using TalsaTix.Fleet.Core.Managers;
@@ -25,6 +26,7 @@ using TalsaTix.Fleet.Core.ViewModels.Navigation;
 using TalsaTix.Fleet.Core.ViewModels.NotificationRules;
 using TalsaTix.Fleet.Core.ViewModels.Notifications;
 using TalsaTix.Fleet.Core.ViewModels.RegionalSettings;
+using TalsaTix.Fleet.Core.ViewModels.Selections;
 using TalsaTix.Fleet.Data.Settings;
 using TalsaTix.Fleet.Language;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
@@ -239,6 +241,42 @@ public sealed class FleetViewModelTests2(FleetApiProcess api) : FleetAppTests(ap
         await Run(vm.SaveCommand);
         Assert.Equal(2, (await Mvx.Resolve<ITalsaTixFleetMobileApiClient>().GetAssetDeviceDetailByIdAsync(2001)).ConfigGroupId);
         await editing;
+    }
+
+    // ---- Asset and driver selections ----
+
+    // A stored selected item, unticked after the all option was ticked: with one other item unticked first so that
+    // all can be ticked, the save leaves every item but that one selected.
+    private static void UntickAfterTickingAll<T>(IList<T> list, Func<T, bool> isAll, Func<T, bool> isSelected, Action<T> tap)
+    {
+        var item = list.First(x => !isAll(x) && isSelected(x));
+        var other = list.First(x => !isAll(x) && !ReferenceEquals(x, item));
+        if (isSelected(other)) tap(other);
+        tap(list.Single(isAll));
+        tap(item);
+    }
+
+    [Fact]
+    public async Task SelectionsSaveAnItemUntickedAfterTickingAll()
+    {
+        await SignInAsync();
+        var organisations = Mvx.Resolve<IOrganisationManager>();
+
+        var closing = _nav.Navigate<DriversViewModel, ViewModelState>(ViewModelState.View);
+        var drivers = await Opened<DriversViewModel>();
+        await Until(() => drivers.DriverList?.Count > 2 && !drivers.IsLoading);
+        UntickAfterTickingAll(drivers.DriverList, d => d.AllOption, d => d.Selected, d => drivers.SelectedCommand.Execute(d));
+        await Run(drivers.SaveCommand);
+        await closing;
+        Assert.Equal(drivers.DriverList.Count(d => !d.AllOption) - 1, await organisations.GetSelectedDriverCount());
+
+        closing = _nav.Navigate<AssetsViewModel, ViewModelState>(ViewModelState.View);
+        var assets = await Opened<AssetsViewModel>();
+        await Until(() => assets.AssetList?.Count > 2 && !assets.IsLoading);
+        UntickAfterTickingAll(assets.AssetList, a => a.AllOption, a => a.Selected, a => assets.SelectedCommand.Execute(a));
+        await Run(assets.SaveCommand);
+        await closing;
+        Assert.Equal(assets.AssetList.Count(a => !a.AllOption) - 1, await organisations.GetSelectedAssetCount());
     }
 
     // ---- Dashboard widgets ----
