@@ -56,8 +56,8 @@ public partial class InspectionRecordViewModel : InspectionBaseViewModel, IQuery
         CollapsibleListItemModels = new MvvmHelpers.ObservableRangeCollection<CollapsibleCheckListItemModel>();
     }
 
-    public string? UserFirstName => _userAccountInfo.SelectedAccount?.DriverProfile.FirstName;
-    public string? UserLastName => _userAccountInfo.SelectedAccount?.DriverProfile.LastName;
+    public string? UserFirstName => _userAccountInfo.SelectedAccount?.DriverProfile?.FirstName;
+    public string? UserLastName => _userAccountInfo.SelectedAccount?.DriverProfile?.LastName;
     public AssetModel? SelectedHistoryRecord { get; set; }
 
     public async Task GetInspectionHistoryInfo()
@@ -284,7 +284,7 @@ public partial class InspectionRecordViewModel : InspectionBaseViewModel, IQuery
     {
         // The inspector is shown only when the inspection belongs to the signed-in driver, using
         // that driver's own name; for any other driver the row is null.
-        bool isInspector = _userAccountInfo.SelectedAccount?.DriverProfile.DriverId == _inspectionResultHistory.DriverId;
+        bool isInspector = _userAccountInfo.SelectedAccount?.DriverProfile?.DriverId == _inspectionResultHistory.DriverId;
         RecordedInspector = isInspector ? new ValueListItemModel
         {
             Title = _languageService.Translate("Inspected by"),
