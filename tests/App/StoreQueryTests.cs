@@ -37,6 +37,20 @@ public class StoreQueryTests
     }
 
     [Fact]
+    public async Task AVehicleSyncKeepsALocallyCreatedVehicleAndItsInspections()
+    {
+        using var host = new AppStoreHost();
+        await host.Store.Vehicles.SaveAsync([new VehicleData { AssetId = 7, Description = "Hired van", OrganisationId = 5 }], isLocallyCreated: true);
+        await host.Store.Inspections.InsertOrReplaceAsync([new InspectionResultData { AssetId = 7, OrganisationId = 5, DateTimeCompleted = DateTime.UtcNow }]);
+
+        // The server's list never holds a vehicle made on the device.
+        await host.Store.Vehicles.RemoveUnlinkedVehicles([new VehicleData { AssetId = 1, OrganisationId = 5 }]);
+
+        Assert.NotNull(await host.Store.Vehicles.SelectVehicleByIdAsync(7));
+        Assert.Single(await host.Store.Inspections.SelectByAssetAsync(5, 7));
+    }
+
+    [Fact]
     public async Task OpenIssuesAndCommentsAreFoundByOrganisationAssetAndIssue()
     {
         using var host = new AppStoreHost();
