@@ -73,4 +73,20 @@ public class AssetSelectionTests
         Assert.Equal((AssetSortType)0, selection.GetSelectedTrailerSortType());
         Assert.Empty(await selection.GetSelectedTrailersAsync());
     }
+
+    [Fact]
+    public async Task ClearedSelectionStaysClearedWhenAVehicleIsChosenNext()
+    {
+        using var host = new AppStoreHost();
+        await host.Store.Trailers.SaveAsync([new TrailerData { AssetId = 4, OrganisationId = 5, Description = "Curtain" }]);
+        var selection = new AssetSelectionService(NullLogger<AssetSelectionService>.Instance, host.Store, host.Preferences);
+        selection.SetSelectedVehicle(1);
+        selection.SetSelectedTrailers([4]);
+
+        selection.ClearSelections();
+        selection.SetSelectedVehicle(2);
+
+        Assert.Equal(2, selection.GetSelectedVehicleId());
+        Assert.Empty(await selection.GetSelectedTrailersAsync());
+    }
 }
