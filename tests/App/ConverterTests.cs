@@ -1,5 +1,8 @@
 using ValroLio.VehicleInspection.Api.Shared.Dto;
+using ValroLio.VehicleInspection.Mobile.Controls.ListItems.Enums;
+using ValroLio.VehicleInspection.Mobile.Controls.ListItems.Models;
 using ValroLio.VehicleInspection.Mobile.Converters;
+using ValroLio.VehicleInspection.Mobile.Models;
 using Xunit;
 using Api = ValroLio.VehicleInspection.Api.Shared.Enums;
 using Vi = ValroLio.VehicleInspection.Mobile.Enums;
@@ -60,5 +63,15 @@ public class ConverterTests
         Assert.Equal((9L, "Van - AB12 CDE", "F1"), (row.Id, row.Title, row.Subtitle));
         Assert.Empty(((List<OpenIssueDto>)null).ToDataStoreModelCollection());
         Assert.Empty(new List<VehicleDto>().ToDataStoreModelCollection());
+    }
+
+    [Fact]
+    public void AChecklistRowMissingFromTheStepLibraryStillGivesItsStepResult()
+    {
+        var row = new CheckListItemModel(new StepLibraryModel { StepLibraryId = 11, Name = "Tyres" }) { Status = CheckStatus.Failed };
+
+        var result = row.ToStepResultModel([], [new TemplateStepLibraryModel { StepLibraryId = 11, SortOrder = 3 }], 5);
+
+        Assert.Equal((11L, Vi.StepResultType.Fail, 3), (result.StepLibraryId, result.ResultType, result.SortOrder));
     }
 }
