@@ -67,6 +67,19 @@ public class InspectionTests
     }
 
     [Fact]
+    public async Task RequestedTemplateIsTheOrganisationDefaultForTheAssetType()
+    {
+        using var host = new AppStoreHost();
+        await host.Store.Templates.SaveAsync([
+            new TemplateData { TemplateId = 21, OrganisationId = 5, Description = "Trailer check", IsDefaultTrailer = true, TemplateType = InspectionType.PostTripInspection, Steps = [] },
+            new TemplateData { TemplateId = 22, OrganisationId = 5, Description = "Vehicle check", IsDefaultVehicle = true, TemplateType = InspectionType.PostTripInspection, Steps = [] }]);
+        var vehicle = new VehicleModel { AssetId = 4, OrganisationId = 5, RequestedInspectionType = (int)InspectionType.PostTripInspection };
+        var templates = new TemplateService(NullLogger<TemplateService>.Instance, Fake<ITemplateRequests>.Create().Object, new DriverAccount(5), host.Store);
+
+        Assert.Equal(22, (await templates.GetRequestedInspectionTemplateForAssetAsync(vehicle, AssetType.Vehicle)).TemplateId);
+    }
+
+    [Fact]
     public async Task ChecklistRecordsEachStepAndGoesOnOnceComplete()
     {
         using var host = new AppStoreHost();
