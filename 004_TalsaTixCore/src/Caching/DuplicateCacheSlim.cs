@@ -50,7 +50,7 @@ public sealed class DuplicateCacheSlim : IDisposable
     {
         // The result reflects presence before this call; either way the id's expiry is pushed
         // forward.
-        var result = _previous.ContainsKey(uniqueId);
+        var result = !_previous.TryAdd(uniqueId, GetAbsoluteExpiration());
         _previous.AddOrUpdate(uniqueId, GetAbsoluteExpiration());
         return result;
     }
