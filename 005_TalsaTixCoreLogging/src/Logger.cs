@@ -318,7 +318,7 @@ public static class Logger
 
         // The message is formatted and logged at Debug even when Debug is disabled; only the final
         // dispatch filters it.
-        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)));
+        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)), memberName);
     }
 
     /// <summary>
@@ -337,7 +337,7 @@ public static class Logger
         var invariantCulture = CultureInfo.InvariantCulture;
         var elapsed = StopwatchSlim.GetElapsedMilliseconds(startTicks);
 
-        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)));
+        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)), memberName);
     }
 
     /// <summary>
@@ -355,7 +355,7 @@ public static class Logger
         var invariantCulture = CultureInfo.InvariantCulture;
         var elapsed = StopwatchSlim.GetElapsedMilliseconds(startTicks);
 
-        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)));
+        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)), memberName);
 
         return result;
     }
@@ -375,7 +375,7 @@ public static class Logger
         var invariantCulture = CultureInfo.InvariantCulture;
         var elapsed = StopwatchSlim.GetElapsedMilliseconds(startTicks);
 
-        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)));
+        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture)), memberName);
 
         return result;
     }
@@ -396,7 +396,7 @@ public static class Logger
         var invariantCulture = CultureInfo.InvariantCulture;
 
         // A null result list gives an empty count slot in the message rather than throwing.
-        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture), result?.Count));
+        Log(LoggingLevel.Debug, string.Format(format, memberName, elapsed.ToString(invariantCulture), result?.Count), memberName);
 
         return result;
     }
