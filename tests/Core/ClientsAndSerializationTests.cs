@@ -109,4 +109,21 @@ public class ClientsAndSerializationTests
         Assert.Equal(new[] { "GET /items/1", "GET /items/2", "GET /items/3", "GET /items/3", "GET /items/4", "GET /items/4",
             "DELETE /items/5", "GET /items/6" }, server.Requests);
     }
+
+    [Fact]
+    public async Task ClientErrorOnRetryMapsToInvalidRequest()
+    {
+        using var server = new ScriptedServer();
+        var repository = new ItemRepository(server.Url);
+
+        server.Responses.Enqueue((503, ""));
+        server.Responses.Enqueue((401, ""));
+        var ex = await Assert.ThrowsAsync<HttpRetries.HttpInvalidRequestException>(() => repository.GetAsync(1));
+        Assert.Equal(HttpStatusCode.Unauthorized, ex.StatusCode);
+
+        server.Responses.Enqueue((503, ""));
+        server.Responses.Enqueue((409, ""));
+        ex = await Assert.ThrowsAsync<HttpRetries.HttpInvalidRequestException>(() => repository.DeleteAsync(2));
+        Assert.Equal(HttpStatusCode.Conflict, ex.StatusCode);
+    }
 }
