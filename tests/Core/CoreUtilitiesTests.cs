@@ -112,6 +112,25 @@ public class CoreUtilitiesTests
     }
 
     [Fact]
+    public void PriorityQueueKeepsDefaultValuedItems()
+    {
+        var queue = new ConcurrentPriorityQueue<int>();
+        queue.Enqueue(2);
+        queue.Enqueue(0);
+        Assert.True(queue.TryDequeue(out var first, i => i == 0));
+        Assert.Equal(0, first);
+        queue.Enqueue(0);
+        Assert.Equal(new[] { 0, 2 }, queue.ToArray());
+    }
+
+    [Fact]
+    public void ImeiWithLeadingSpaceIsInvalid()
+    {
+        Assert.True(new ImeiAttribute().IsValid(typeof(string), "490154203237518"));
+        Assert.False(new ImeiAttribute().IsValid(typeof(string), " 49015420323751"));
+    }
+
+    [Fact]
     public async Task ConcurrencyHelpersWaitSignalAndRelease()
     {
         var resetEvent = new AsyncManualResetEvent();
