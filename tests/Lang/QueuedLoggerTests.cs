@@ -60,6 +60,34 @@ public class QueuedLoggerTests
         Assert.True(m.Success, e.Text);
         Assert.InRange(long.Parse(m.Groups[1].Value), 20, 5000);
         Assert.Equal(LoggingLevel.Debug, e.Level);
+        Assert.Equal("TimedOperationLogsElapsedTime", e.Member);
+    }
+
+    // Entries written by a logger flushing on every enqueue (interval 0), from several threads.
+    sealed class ConcurrentLogger : QueuedLoggerBase
+    {
+        public int Written, Nulls;
+        public ConcurrentLogger() : base(new[] { LoggingLevel.Information }, 0) { }
+        public void Log(LogEntry logEntry) => EnqueueLogEntry("app", logEntry);
+        protected override Task HandleFlushingOfLogEntriesAsync(LogEntry[] logEntries)
+        {
+            foreach (var e in logEntries)
+                if (e == null) System.Threading.Interlocked.Increment(ref Nulls);
+                else System.Threading.Interlocked.Increment(ref Written);
+            return Task.CompletedTask;
+        }
+    }
+
+    [Fact]
+    public void OverlappingFlushesPassOnlyTakenEntries()
+    {
+        var log = new ConcurrentLogger();
+        Parallel.For(0, 8, _ =>
+        {
+            for (var i = 0; i < 5000; i++) log.Log(new LogEntry(LoggingLevel.Information, "x", "m"));
+        });
+        Assert.Equal(0, log.Nulls);
+        Assert.Equal(40000, log.Written);
     }
 
     [Fact]
