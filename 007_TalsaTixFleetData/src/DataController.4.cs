@@ -41,10 +41,8 @@ namespace TalsaTix.Fleet.Data
                         {
                             foreach (var site in selectedSites)
                             {
-                                // A driver on several selected sites is added once per site. The
-                                // result can hold duplicates, for example a driver on sites 1 and
-                                // 2 appears twice.
-                                drivers.AddRange(selectedDrivers.Where(x => x.SiteIdCollection.Contains(site.Id)));
+                                // A driver on several selected sites is added only once.
+                                drivers.AddRange(selectedDrivers.Where(x => x.SiteIdCollection.Contains(site.Id) && !drivers.Contains(x)).ToList());
                             }
                         }
                 }
@@ -96,9 +94,8 @@ namespace TalsaTix.Fleet.Data
                 // throws here.
                 foreach (var site in selectedSites)
                 {
-                    // Like the method above, this adds one entry per matching site, so a driver on
-                    // two selected sites is counted twice by GetSelectedDriverCount.
-                    selectionsByOrgIdAndSite.AddRange(allSelections.Where(x => x.SiteIdCollection.Contains(site.Id) && x.OrgId == orgId));
+                    // Like the method above, a driver on two selected sites is added only once.
+                    selectionsByOrgIdAndSite.AddRange(allSelections.Where(x => x.SiteIdCollection.Contains(site.Id) && x.OrgId == orgId && !selectionsByOrgIdAndSite.Contains(x)).ToList());
                 }
             }
 
