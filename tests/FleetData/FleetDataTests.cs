@@ -134,6 +134,30 @@ public class DataControllerTests
         Assert.Equal(3, Assert.Single(await host.Data.GetEventSelectionsByOrgId(42)).Id);
     }
 
+    [Fact]
+    public async Task ADriverOnTwoSelectedSitesIsListedAndCountedOnce()
+    {
+        using var host = new FleetDataHost();
+        host.Server.On("get-driver-collection-by-orgid-async", new[] { new { Id = "21", OrgId = "42", SiteIdCollection = new[] { 1, 2 }, Name = "Ann" } });
+        await host.SignInAsync();
+        await host.Data.SelectAllSitesForOrg();
+        await host.Data.InitializeDriverSelectionsAsync();
+
+        Assert.Equal("Ann", Assert.Single(await host.Data.GetDriversForOrgAndSelectedSites(fetchFromApi: true)).Name);
+        Assert.Single(await host.Data.GetSelectedDriversForOrgAndSelectedSites());
+        Assert.Equal(1, await host.Data.GetSelectedDriverCount());
+    }
+
+    [Fact]
+    public async Task AssetSelectionsStartBeforeAnOrganisationIsChosen()
+    {
+        using var host = new FleetDataHost();
+
+        await host.Data.InitializeAssetSelectionsAsync();
+
+        Assert.Empty(await host.Data.GetAllAssetSelections());
+    }
+
     private static object At(string iso) => new { DateTime = DateTime.Parse(iso[..19]), DateTimeUtc = DateTime.Parse(iso[..19]), IsoDateTimeString = iso, UtcIsoDateTimeString = iso, TimeZoneShortCode = "UTC" };
 
     private static object Position(double lat, double lng, string iso) => new { TimeStamp = At(iso), LatLng = new { Latitude = lat, Longitude = lng }, Location = $"{lat},{lng}" };
