@@ -261,9 +261,9 @@ namespace ValroLio.Mobile.Authentication.ViewModels
                             var driverInfo = await LoadDriverInformation(driver.DriverId, driver.OrganisationGroupId);
                             account.DriverProfile = driverInfo;
                         }
-                        // The list is sorted by organisation name for display. A null profile here
-                        // would make the sort throw.
-                        OrgSelections = new ObservableCollection<DriverProfileDto>(_userAccount.DriverAccounts.Select(x => x.DriverProfile).OrderBy(x => x.OrganisationName));
+                        // The list is sorted by organisation name for display; an account without a
+                        // profile is left out.
+                        OrgSelections = new ObservableCollection<DriverProfileDto>(_userAccount.DriverAccounts.Select(x => x.DriverProfile).Where(x => x != null).OrderBy(x => x.OrganisationName));
 
                         HeaderText = _defaultHeaderText;
 
@@ -287,7 +287,7 @@ namespace ValroLio.Mobile.Authentication.ViewModels
                             // The saved org is matched against the freshly loaded profiles. If it
                             // is not among the enabled accounts, the driver is asked to choose
                             // again.
-                            _userAccount.SelectedAccount = _userAccount.DriverAccounts.FirstOrDefault(x => x.DriverProfile.OrganisationId == currentOrgId);
+                            _userAccount.SelectedAccount = _userAccount.DriverAccounts.FirstOrDefault(x => x.DriverProfile?.OrganisationId == currentOrgId);
 
                             if (_userAccount.SelectedAccount == null)
                             {
@@ -344,7 +344,7 @@ namespace ValroLio.Mobile.Authentication.ViewModels
                 LoadingMessage = string.Empty;
                 // The selection is matched back to its account by driver id. If no account
                 // matches, StartupSequence catches the resulting exception and returns false.
-                _userAccount.SelectedAccount = _userAccount.DriverAccounts.Find(x => x.DriverProfile.DriverId == SelectedOrg.DriverId);
+                _userAccount.SelectedAccount = _userAccount.DriverAccounts.Find(x => x.DriverProfile?.DriverId == SelectedOrg.DriverId);
                 _succeeded = await StartupSequence();
             }
             catch (Exception ex)
