@@ -2,6 +2,7 @@ using System.Windows.Input;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
 using Tests.MobileLogging;
+using ValroLio.Authentication.Api.Shared.Dto;
 using ValroLio.Mobile.Controls;
 using ValroLio.Mobile.Controls.Popups.Models;
 using ValroLio.Mobile.Core.Interfaces;
@@ -101,6 +102,27 @@ public class MenuTests
         buttons["Vehicle Check"].GoToAppCommand.Execute(null);
         await MobileLoggingHost.WaitFor(() => MenuHost.Current, p => p is not MenuPage);
         Assert.Equal(["trips://", "fuel://"], host.Opened.Urls);
+    });
+
+    [Fact]
+    public Task CarouselPagesShowTheirOwnAppsWhateverOrderTheCarouselAsksForThem() => UiThread.Run(async () =>
+    {
+        using var host = new MenuHost();
+        var apps = string.Join(",", Enumerable.Range(1, 10).Select(i => $$"""{"Name":"App {{i}}","Scheme":"app{{i}}://","Icon":"a"}"""));
+        host.Server.Reply(MenuHost.Profile, Apps[..Apps.IndexOf("[")] + "[" + apps + "]}");
+        await host.LoadConfigAsync();
+        var menu = await host.OpenMenuAsync();
+        var carousel = (CarouselView)((Grid)menu.MenuCarousel.Content).Children[0];
+        var pages = carousel.ItemsSource.Cast<IEnumerable<MobileAppMenuItemDto>>().ToList();
+        Assert.Equal(2, pages.Count);
+
+        // Swiped to the last page and back: the carousel asks for the last page's view first, then makes more views than pages.
+        foreach (var page in pages.AsEnumerable().Reverse().Concat(pages))
+        {
+            var view = (View)carousel.ItemTemplate.CreateContent();
+            view.BindingContext = page;
+            Assert.Equal(page.Select(i => i.DisplayName), view.GetVisualTreeDescendants().OfType<MenuAppButton>().Select(b => b.LabelText));
+        }
     });
 
     [Fact]
