@@ -134,6 +134,21 @@ public class PopupServiceTests : IDisposable
     }
 
     [Fact]
+    public async Task PromptDoneKeyAcceptsOnlyFromItsMinimumLength()
+    {
+        var typed = _popups.Prompt("New trailer description", "Add trailer", "Type here...", false, "", 3, 12, "Save", "Cancel", null, true);
+        var entry = Top<PromptPopup>().FindByName<Entry>("Input");
+
+        entry.Text = "ab";
+        entry.SendCompleted();
+        Assert.False(typed.IsCompleted);
+
+        entry.Text = "abc";
+        entry.SendCompleted();
+        Assert.Equal("abc", await typed);
+    }
+
+    [Fact]
     public async Task PasswordPromptMasksAndReturnsTheTypedText()
     {
         var password = _popups.Prompt("Enter the password", "Developer settings", "", true, "", 1, 20, "OK", "Cancel");
