@@ -147,6 +147,20 @@ public class AuthTests
     }
 
     [Fact]
+    public async Task AnAccountWithoutAProfileIsLeftOutOfTheOrganisationList()
+    {
+        using var host = AccountsHost();
+        host.Server.Reply("GET /profile/driver/7/organisation/70", "null");
+        await ConfigureAsync(host);
+        var vm = host.Get<AccountSelectionViewModel>();
+
+        await vm.InitializeAsync();
+
+        Assert.True(vm.ShowOrgChoice);
+        Assert.Equal(["Acme Haulage"], vm.OrgSelections.Select(p => p.OrganisationName));
+    }
+
+    [Fact]
     public async Task ABackedOutChoiceChangesNothingAndNoEnabledAccountOffersSignOut()
     {
         using var host = AccountsHost();
