@@ -38,10 +38,10 @@ public class MaxValueValidation<T> : IValidationRule<T>
             return true;
         }
 
-        // Parsing uses the current culture's decimal separator and allows no sign, thousands
-        // separator or surrounding spaces, so "-1" or "1,000" in an English culture fail rather
-        // than being compared.
-        if (!decimal.TryParse(stringValue, NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out var intValue))
+        // Parsing uses the current culture's decimal separator and allows a leading sign but no
+        // thousands separator or surrounding spaces, so "1,000" in an English culture fails
+        // rather than being compared.
+        if (!decimal.TryParse(stringValue, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out var intValue))
         {
             return false;
         }
