@@ -154,6 +154,18 @@ public class SyncEngineTests : IDisposable
     }
 
     [Fact]
+    public async Task ARecordQueuedAgainAfterItSyncedReadsAsNotSynced()
+    {
+        await Start(new SyncMap { Source = "Doc", Priority = 1, Runner = Succeeding() });
+        var first = await _helper.Queue("Doc", 1);
+        _helper.TriggerSync();
+        await MobileDataHost.WaitUntil(() => Synced(first));
+
+        await _helper.Queue("Doc", 1);
+        Assert.Equal(new Dictionary<long, bool> { [1] = false }, await _helper.HasSynced("Doc", [1]));
+    }
+
+    [Fact]
     public async Task SyncMapRejectsDuplicateSourceAndQueueRejectsUnmappedSource()
     {
         await Start(new SyncMap { Source = "Doc", Priority = 1, Runner = Succeeding() });
