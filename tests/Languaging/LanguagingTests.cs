@@ -144,6 +144,17 @@ public class LanguagingTests : IDisposable
     }
 
     [Fact]
+    public async Task AModuleSetWithoutABaseSetOnTheServerStillLoads()
+    {
+        using var app = Start();
+        var service = await Configure(app);
+        _server.Reply("GET /sollazo_vehicleinspection/de_DE/langset.json", """{"LanguageCode":"de_DE","LanguageStrings":{"Back":"Zurück"}}""");
+
+        await service.SetLanguage("de_DE");
+        Assert.Equal("Zurück", service.Translate("Back"));
+    }
+
+    [Fact]
     public async Task OfflineRestartTakesTheLanguagesAndTextsFromLocalStorage()
     {
         using (var first = Start())
