@@ -11,12 +11,13 @@ namespace ValroLio.Clients.Extensions
         public static string ToPrettyByteSize(this long fileSize, int decimalPlaces = 0, DataSizes startingSize = DataSizes.B, DataSizes maxEndingSize = DataSizes.TB)
         {
             var i = startingSize;
-            while (fileSize >= 1024 && i < maxEndingSize)
+            double size = fileSize;
+            while (size >= 1024 && i < maxEndingSize)
             {
-                fileSize /= 1024;
+                size /= 1024;
                 i++;
             }
-            var size = Math.Round((double)fileSize, decimalPlaces, MidpointRounding.AwayFromZero);
+            size = Math.Round(size, decimalPlaces, MidpointRounding.AwayFromZero);
             return string.Format("{0} {1}", size, i.ToString());
         }
         public enum DataSizes
