@@ -17,9 +17,7 @@ namespace TalsaTix.Core
         /// <returns>格式化后的字符串。</returns>
         public static string ToFormattedString(this DateTime dateTime)
         {
-            // Uses the current culture, so the separators may differ from the invariant pattern
-            // that FromFormattedString expects.
-            return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+            return dateTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
