@@ -10,7 +10,6 @@ namespace ValroLio.Mobile.MainMenu;
 
 public partial class MenuCarousel : ContentView
 {
-    private int _menuPageIndex;
 
     #region Properties
 
@@ -77,11 +76,10 @@ public partial class MenuCarousel : ContentView
     }
 
     /// <summary>
-    /// Resets paging and recomputes the grid size. It does not rebuild the pages itself.
+    /// Recomputes the grid size. It does not rebuild the pages itself.
     /// </summary>
     public void OnAppearing()
     {
-        _menuPageIndex = 0;
         SetGridDimensions();
     }
 
@@ -104,8 +102,6 @@ public partial class MenuCarousel : ContentView
         {
             return;
         }
-
-        _menuPageIndex = 0;
 
         var menuPages = new List<List<MobileAppMenuItemDto>> { };
         var itemsPerMenuPage = Rows * Columns;
