@@ -414,11 +414,6 @@ namespace TalsaTix.Core.Delegates
 
                     // The factory runs inside the lock, only when the key is not yet stored.
                     value = createFunction();
-                    if (!_cache.ContainsKey(key))
-                    {
-                        _cache[key] = value;
-                    }
-
                     _cache[key] = value;
                     return (T)value;
                 }
