@@ -653,13 +653,11 @@ namespace ValroLio.Mobile.Core.Extensions
             if(string.IsNullOrEmpty(input))
                 return input;
 
-            // The capture group makes Regex.Split keep the separators in the array, e.g. "big_red
-            // car" gives "big", "_", "red", " ", "car".
-            var result = System.Text.RegularExpressions.Regex.Split(input, "(\\s+|_+)");
+            // Spaces and underscores split the words and are dropped, e.g. "big_red car" gives
+            // "big", "red", "car", which are joined as "BigRedCar".
+            var result = System.Text.RegularExpressions.Regex.Split(input, "\\s+|_+").Where(w => w.Length > 0).ToArray();
             for(int i = 0; i < result.Length; i++)
             {
-                // Whitespace pieces are left as they are. Underscore runs pass through unchanged
-                // because their first character has no case.
                 if(!string.IsNullOrWhiteSpace(result[i]))
                 {
                     // ToUpper and ToLower use the current culture, so results can differ by device
