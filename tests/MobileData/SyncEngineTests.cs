@@ -5,6 +5,7 @@ using ValroLio.Mobile.Data.Exceptions;
 using ValroLio.Mobile.Data.Extensions;
 using ValroLio.Mobile.Data.Interfaces;
 using ValroLio.Mobile.Data.LiteDB.Synchronization;
+using ValroLio.Mobile.Data.Network;
 using ValroLio.Mobile.Data.Synchronization;
 using ValroLio.Reactive.Interfaces;
 using Xunit;
@@ -174,5 +175,24 @@ public class SyncEngineTests : IDisposable
         await Assert.ThrowsAsync<InvalidDataException>(() => _helper.Queue("Unknown", 1));
         Assert.Equal(1, _host.Get<ISyncMapper>().PriorityBySource("Doc"));
         Assert.False(await _helper.Success("Doc", 99));
+    }
+
+    [Fact]
+    public async Task AConverterThatThrowsInASentRecordIsReportedThroughExceptionRaised()
+    {
+        foreach (var response in new[]
+        {
+            new NetworkResponse<string, string, string> { FromModelConverter = _ => throw new FormatException("model"), ToSourceConverter = d => d },
+            new NetworkResponse<string, string, string> { FromModelConverter = d => d, ToSourceConverter = _ => throw new FormatException("source") },
+        })
+        {
+            response.ApiEndPoint = Task.FromResult;
+            response.SaveToDatabase = _ => Task.FromResult(0L);
+            var raised = new TaskCompletionSource<Exception>();
+            var bound = new NetworkBoundResponse<string, string, string>();
+            bound.ExceptionRaised += (_, e) => raised.TrySetResult(e.ExceptionThrown);
+            bound.SendData(response, "record");
+            Assert.IsType<FormatException>(await raised.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+        }
     }
 }

@@ -43,7 +43,7 @@ public class NetworkBoundResponse<TResult, TSource, TDataSet> : INetworkBoundRes
                 // Runs only after the local save; x.Result is the local id, or 0 when the save
                 // failed.
                 SendToNetworkAsync(response, response.ToSourceConverter(data), x.Result);
-            });
+            }).ContinueWith(x => OnExceptionRaised(x.Exception.GetBaseException()), TaskContinuationOptions.OnlyOnFaulted);
         }
         catch (Exception e)
         {
