@@ -51,6 +51,16 @@ public class StoreQueryTests
     }
 
     [Fact]
+    public async Task EachMediaItemOfAnOrganisationIsStoredApart()
+    {
+        using var host = new AppStoreHost();
+        var photo = await host.Store.Media.InsertAsync(new MediaBaseData { OrganisationId = 5, EntityId = 1, FileName = "tyre.jpg" });
+        var thumbnail = await host.Store.Media.InsertAsync(new MediaBaseData { OrganisationId = 5, EntityId = 1, FileName = "tyre.jpg", IsThumbnail = true });
+
+        Assert.NotEqual(photo, thumbnail);
+    }
+
+    [Fact]
     public async Task OpenIssuesAndCommentsAreFoundByOrganisationAssetAndIssue()
     {
         using var host = new AppStoreHost();

@@ -4,12 +4,14 @@ using ValroLio.VehicleInspection.Mobile.Enums;
 namespace ValroLio.VehicleInspection.Mobile.Data;
 
 /// <summary>
-/// Media entry keyed by OrganisationId, so only one record per organisation can exist in this
+/// Media entry keyed by its own generated Id, so an organisation can hold many records in this
 /// collection.
 /// </summary>
 public class MediaBaseData
 {
-    [BsonId(false)]
+    [BsonId(true)]
+    public long Id { get; set; }
+
     public long OrganisationId { get; set; }
     
     public MediaEntityType Entity { get; set; }
