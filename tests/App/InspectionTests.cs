@@ -1,9 +1,11 @@
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
 using ValroLio.Mobile.Authentication.Extensions;
 using ValroLio.Mobile.Authentication.Interfaces;
 using ValroLio.Mobile.Core.Interfaces;
+using ValroLio.Mobile.Core.Services;
 using ValroLio.Mobile.Core.Services.Interfaces;
 using ValroLio.Mobile.Languaging.Services;
 using ValroLio.VehicleInspection.Mobile.Controls.ListItems.Enums;
@@ -140,6 +142,30 @@ public class InspectionTests
         await resumed.InitializeAsync();
         Assert.Equal([(CheckStatus.NotActioned, null), (CheckStatus.Passed, "75"), (CheckStatus.Failed, null)],
             resumed.TabSectionList.SelectMany(x => x.ChecklistDisplay).Select(x => (x.Status, x.TextResponse == "" ? null : x.TextResponse)));
+    }
+
+    [Fact]
+    public async Task DistanceReadingsStoredInKilometresAreShownInTheDriversMiles()
+    {
+        using var host = new AppStoreHost();
+        ServiceLocator.Initialize(new ServiceCollection().AddLogging().AddSingleton(Fake<IUnitsOfMeasureService>.Create(("get_SelectedUoM", _ => "Imperial (UK)")).Object).BuildServiceProvider());
+        var account = new DriverAccount(5);
+        var inspections = Inspections(host, account, new VehicleModel { AssetId = 4, OrganisationId = 5 });
+        inspections.CurrentInspection = new InspectionResultModel { AssetId = 4, OdoReadingKm = 160.93, HuboReadingKm = 80.47 };
+
+        // The readings page, reopened: each stored reading is shown in miles, and an edited one is stored in km again.
+        var readings = new CompleteInspectionViewModel(null, Language, inspections, null, host.Preferences);
+        Assert.Equal(("100.00", "50.00"), (readings.OdoMeter.Value, readings.HubodoMeter.Value));
+        readings.OdoMeter.Value = "110";
+        Assert.Equal((177.03, 80.47), (inspections.CurrentInspection.OdoReadingKm, inspections.CurrentInspection.HuboReadingKm));
+
+        // The record of a finished inspection shows both in miles too.
+        await host.Store.Vehicles.SaveAsync(new VehicleData { AssetId = 4, OrganisationId = 5, Description = "Truck" });
+        var id = await host.Store.Inspections.InsertSingleAsync(new InspectionResultData { AssetId = 4, OrganisationId = 5, OdoReadingKm = 160.93, HuboReadingKm = 80.47, Steps = [new StepResultData { StepLibraryId = 1, Name = "Tyres" }] });
+        var record = new InspectionRecordViewModel(NullLogger<InspectionRecordViewModel>.Instance, Language, Fake<INavigationService>.Create().Object, account, null, inspections, host.Preferences);
+        record.ApplyQueryAttributes(new Dictionary<string, object> { { "InspectionId", id.ToString() }, { "AssetId", "4" } });
+        await record.InitializeAsync();
+        Assert.Equal(("100.00 mi", "50.00 mi"), (record.RecordedOdometer.Value, record.RecordedHubometer.Value));
     }
 
     [Fact]

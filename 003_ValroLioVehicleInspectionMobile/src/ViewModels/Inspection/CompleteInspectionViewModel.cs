@@ -196,9 +196,9 @@ public partial class CompleteInspectionViewModel : InspectionBaseViewModel
 
         }, false)
         {
-            // The stored value is already in km and is not converted back to the user's unit
-            // before being shown.
-            Value = _inspectionService.CurrentInspection.OdoReadingKm?.ToString()
+            // The stored value is in km and is converted back to the user's unit before being
+            // shown.
+            Value = ((decimal?)_inspectionService.CurrentInspection.OdoReadingKm)?.ToUserOdometer().ToString()
         };
 
         // An empty message means a missing value only marks the field invalid, without showing
@@ -246,7 +246,7 @@ public partial class CompleteInspectionViewModel : InspectionBaseViewModel
 
         }, false)
         {
-            Value = _inspectionService.CurrentInspection.HuboReadingKm?.ToString()
+            Value = ((decimal?)_inspectionService.CurrentInspection.HuboReadingKm)?.ToUserOdometer().ToString()
         };
         HubodoMeter.AddValidator(new RequiredValidation<string>
         {

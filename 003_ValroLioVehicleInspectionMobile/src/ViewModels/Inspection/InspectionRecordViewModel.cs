@@ -343,7 +343,7 @@ public partial class InspectionRecordViewModel : InspectionBaseViewModel, IQuery
             RecordedHubometer = new ValueListItemModel
             {
                 Title = _languageService.Translate("Hubodometer"),
-                Value = _inspectionResultHistory.HuboReadingKm.ToString()
+                Value = ((decimal)_inspectionResultHistory.HuboReadingKm).ToUserOdometerWithUnits()
             };
         }
     }
