@@ -145,6 +145,18 @@ public class InspectionTests
     }
 
     [Fact]
+    public async Task ADeniedLocationKeepsTheStartLocationOfAReloadedInspection()
+    {
+        using var host = new AppStoreHost();
+        var inspections = Inspections(host, new DriverAccount(5), new VehicleModel { AssetId = 4, OrganisationId = 5 });
+        host.Preferences.SetLocalStorage("CurrentInspection", new InspectionResultModel { AssetId = 4, StartCoordinates = new CoordinateModel { Latitude = 51.5, Longitude = -0.1 } });
+        inspections.LoadCurrentInspection();
+
+        await inspections.CaptureStartLocation(); // the geolocation stand-in refuses permission
+        Assert.Equal((51.5, -0.1), (inspections.CurrentInspection.StartCoordinates.Latitude, inspections.CurrentInspection.StartCoordinates.Longitude));
+    }
+
+    [Fact]
     public async Task DistanceReadingsStoredInKilometresAreShownInTheDriversMiles()
     {
         using var host = new AppStoreHost();

@@ -254,12 +254,13 @@ namespace ValroLio.VehicleInspection.Mobile.Services
         }
 
         /// <summary>
-        /// Sets the coordinates to 0,0 first so that a denied permission leaves a value; a zero
-        /// latitude is what LoadCurrentInspection treats as "no location yet" and retries.
+        /// Sets the coordinates to 0,0 first when none are held, so that a denied permission leaves
+        /// a value and keeps any earlier ones; a zero latitude is what LoadCurrentInspection treats
+        /// as "no location yet" and retries.
         /// </summary>
         public async Task CaptureStartLocation()
         {
-            CurrentInspection.StartCoordinates = new CoordinateModel { Latitude = 0, Longitude = 0 };
+            CurrentInspection.StartCoordinates ??= new CoordinateModel { Latitude = 0, Longitude = 0 };
             if (await _mobileGeolocationService.EnsureGeolocationPermissionAsync())
             {
                 _logger.LogDebug("Requesting current location");
