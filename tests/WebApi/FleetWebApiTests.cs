@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using TalsaTix.Mobile.Core.WebApi.Shared.Constants;
+using TalsaTix.Mobile.Core.WebApi.Shared.ExternalServices;
 using TalsaTix.Mobile.Core.WebApi.Shared.Http;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Selections;
 using TalsaTix.Mobile.Core.WebApi.Shared.Models.Trips;
@@ -143,6 +144,21 @@ public class FleetWebApiTests
 
         Assert.Empty(await api.GetServerEnvironmentCollectionAsync());
         Assert.Equal(environment, server.Last(ServerList).Headers["x-talsatix-fleet-env"]);
+    }
+
+    /// <summary>A list with no INT server still gets the three development servers (light, and one premium), with no URIs taken from INT.</summary>
+    [Fact]
+    public void TheFleetCollectionWithoutAnIntServerAddsTheDevelopmentServers()
+    {
+        var list = new ExtDtoServerEnvironmentCollection { Servers = new List<ExtDtoServerEnvironment>
+        {
+            new() { Name = "UK", FriendlyName = "TalsaTix Now", Meta = "#lightEnabled", Uri = new EnvironmentUri { FleetMobileApi = "https://fleetmobileapi.example" } }
+        } };
+
+        var servers = list.ToDtoFleetCollection("");
+
+        Assert.Equal(5, servers.Count);
+        Assert.Contains(servers, s => s.Name == "UK#LIGHT");
     }
 
     /// <summary>Sends requests for the *.example hosts to the test server; any other request goes out unchanged.</summary>

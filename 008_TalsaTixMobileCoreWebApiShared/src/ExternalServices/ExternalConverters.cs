@@ -153,10 +153,10 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.ExternalServices
                 return listList;
             }
 
-            // When no "INT" entry exists, a fresh ExtDtoServerEnvironment is used; its Uri must be
-            // non-null by default or CloneAnObject is called on null. The clone keeps the added
-            // entries from sharing the INT Uri instance.
-            var uri = (listList.Servers.FirstOrDefault(c => c.Name == envToClone) ?? new ExtDtoServerEnvironment()).Uri.CloneAnObject();
+            // When no "INT" entry (or no INT Uri) exists, an empty EnvironmentUri is used, so the
+            // added entries get null service URIs. The clone keeps the added entries from sharing
+            // the INT Uri instance.
+            var uri = (listList.Servers.FirstOrDefault(c => c.Name == envToClone)?.Uri ?? new EnvironmentUri()).CloneAnObject();
 
 
 
