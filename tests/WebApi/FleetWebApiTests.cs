@@ -161,6 +161,15 @@ public class FleetWebApiTests
         Assert.Contains(servers, s => s.Name == "UK#LIGHT");
     }
 
+    /// <summary>A wildcard placeholder is filled like a plain one; the rest go to the query string.</summary>
+    [Fact]
+    public void ARouteFillsItsWildcardPlaceholder()
+    {
+        var route = new WebApiRouteDefinition(HttpMethodName.Get, "api/files", "get-file-async", "{name*}");
+
+        Assert.Equal("api/files/get-file-async/report.pdf?size=2", route.ToUri(new Dictionary<string, string> { ["name"] = "report.pdf", ["size"] = "2" }));
+    }
+
     /// <summary>Sends requests for the *.example hosts to the test server; any other request goes out unchanged.</summary>
     private sealed class ToListener(Uri target) : DelegatingHandler(new SocketsHttpHandler())
     {

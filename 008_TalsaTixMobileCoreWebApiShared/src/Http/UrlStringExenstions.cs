@@ -71,7 +71,8 @@ namespace TalsaTix.Mobile.Core.WebApi.Shared.Http
                 {
                     if (!parameters[key].StartsWith("@"))
                     {
-                        uri = uri.Replace("{" + key + "}", WebUtility.UrlEncode(parameters[key]));
+                        // A wildcard placeholder "{key*}" is stored under its key without the star.
+                        uri = uri.Replace("{" + key + "}", WebUtility.UrlEncode(parameters[key])).Replace("{" + key + "*}", WebUtility.UrlEncode(parameters[key]));
                         parameters.Remove(key);
                     }
                 }
