@@ -206,9 +206,9 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients {
             // The address is passed as given; an empty or null string is still added and sent.
             p.Addresses.Add(address);
 
-            // Uses the same route as the coordinates-to-address lookup; this request is told apart
-            // only by carrying an address in Addresses instead of a point in Locations.
-            ITalsaTixHttpMobileResponse<List<DtoLatitudeLongitude>> response = await this.SubmitWebRequestAsync<List<DtoLatitudeLongitude>>(FleetWebApiRoutes.LocationRoutes.GetAddressByLocationCoordinatesRoute, p, this.Parameters, true, new List<DtoLatitudeLongitude>());
+            // Uses the address-to-coordinates route, carrying an address in Addresses instead of a
+            // point in Locations.
+            ITalsaTixHttpMobileResponse<List<DtoLatitudeLongitude>> response = await this.SubmitWebRequestAsync<List<DtoLatitudeLongitude>>(FleetWebApiRoutes.LocationRoutes.GetLocationCoordinatesByAddressRoute, p, this.Parameters, true, new List<DtoLatitudeLongitude>());
 
             // There will only ever be one position
             if (response.ResponseData.Count > 0) {
