@@ -105,6 +105,8 @@ public class FleetWebApiTests
         ["locations by address"] = new("locations/get-location-coordinates-by-address-async", new[] { new { Latitude = 51.5, Longitude = -0.1, Address = "1 High St" } },
             async a => await a.GetLocationCoordinatesByAddressAsync("1 High St"), b => Assert.Equal("1 High St", (string)b["Addresses"]![0]),
             r => Assert.Equal(51.5, (double)r["Latitude"]!)),
+        ["avl by driver"] = new("avls/get-avl-collection-by-driverid-async", new { TripId = 500, PositionId = 9 },
+            async a => await a.GetAvlCollectionByDriverIdAsync(21, 0, 0, false), b => Assert.Equal(21, (long)b["Id"]), r => Assert.Equal(500, (long)r["TripId"]!)),
         ["reminders"] = new("reminders/get-reminder-details-by-id-async", new { Id = 61, EntityId = 11, EntityType = 1 },
             async a => await a.GetReminderDetailsByIdAsync(61), b => Assert.Equal(61, (long)b["Id"]), r => Assert.Equal((int)ReminderEntityType.Asset, (int)r["EntityType"]!)),
         ["utilities"] = new("tools-and-utilities/get-conversion-unit-details-async", "l",

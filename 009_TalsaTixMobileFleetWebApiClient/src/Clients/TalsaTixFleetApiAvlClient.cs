@@ -11,7 +11,7 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
     using TalsaTix.Mobile.Core.WebApi.Shared.Routes;
 
     /// <summary>
-    /// Fetches trip positions for a single asset through the shared web API base client.
+    /// Fetches trip positions for a single asset or driver through the shared web API base client.
     /// </summary>
     internal class TalsaTixFleetApiAvlClient : TalsaTixMobileWebApiClientBase, ITalsaTixFleetApiAvlClient
     {
@@ -32,12 +32,14 @@ namespace TalsaTix.Mobile.Fleet.WebApi.Client.Clients
         }
 
         /// <summary>
-        /// This reuses the asset route with the same id unchanged, so a driver id is sent as an
-        /// asset id.
+        /// The same request as the asset call, sent to the driver route, so the id is read as a
+        /// driver id.
         /// </summary>
         public async Task<ITalsaTixHttpResponseModel<ModelTrack>> GetAvlCollectionByDriverIdAsync(long assetId, long lastTripId, long lastPositionId, bool lastIsAssetInTrip)
         {
-            return await this.GetAvlCollectionByAssetIdAsync(assetId, lastTripId, lastPositionId, lastIsAssetInTrip);
+            var dtoRequestModel = new DtoReqEntityAvlPositions { Id = assetId, TripId = lastTripId, PositionId = lastPositionId, IsAssetInTrip = lastIsAssetInTrip };
+            ITalsaTixHttpMobileResponse<DtoTrack> response = await this.SubmitWebRequestAsync<DtoTrack>(FleetWebApiRoutes.AvlRoutes.GetAvlCollectionByDriverIdRoute, dtoRequestModel, this.Parameters, true, new DtoTrack());
+            return HttpResponseConverters.ToResponseModel<DtoTrack, ModelTrack>(response, response.ResponseData.ToModel());
         }
     }
 }
