@@ -47,6 +47,15 @@ public class CoreUtilitiesTests
     }
 
     [Fact]
+    public async Task CacheWithMaxLifetimeKeepsEntries()
+    {
+        using var cache = new ObjectMemoryCacheSlim<string, object>(TimeSpan.MaxValue);
+        cache.AddOrUpdate("k", "v");
+        await Task.Delay(TimeSpan.FromSeconds(4));
+        Assert.True(cache.Contains("k"));
+    }
+
+    [Fact]
     public async Task BatchesAreFullThenFlushedPartial()
     {
         using var producer = new BatchProducer<int>(3, TimeSpan.FromMilliseconds(50));

@@ -55,10 +55,11 @@ public sealed class ObjectMemoryCacheSlim<K, T> : IEnumerable<(K Key, T Value)>,
         }
 
         // Lifetimes under one second become one second, and fractional seconds are truncated, so
-        // 2.9 seconds stores 2.
-        _timeToLive = timeToLive == default || timeToLive == TimeSpan.MaxValue || timeToLive.TotalMilliseconds < 1_000 
+        // 2.9 seconds stores 2; lifetimes beyond int.MaxValue seconds (such as TimeSpan.MaxValue)
+        // are held at int.MaxValue, so their entries do not expire.
+        _timeToLive = timeToLive == default || timeToLive.TotalMilliseconds < 1_000 
             ? (int)TimeSpan.FromSeconds(1).TotalSeconds
-            : (int)timeToLive.TotalSeconds;
+            : (int)Math.Min(timeToLive.TotalSeconds, int.MaxValue);
 
         _cache = comparer is null ? new() : new(comparer);
         // Lifetimes under 30 seconds are checked every second, longer ones every two seconds, so
@@ -369,7 +370,7 @@ public sealed class ObjectMemoryCacheSlim<K, T> : IEnumerable<(K Key, T Value)>,
     }
 
     private int GetAbsoluteExpiration() 
-        => EpochTimestamp.Timestamp + _timeToLive;
+        => (int)Math.Min((long)EpochTimestamp.Timestamp + _timeToLive, int.MaxValue);
 
     IEnumerator IEnumerable.GetEnumerator()
     {
