@@ -121,10 +121,10 @@ namespace TalsaTix.Fleet.Data
 
             if (userSettings.SystemUserType == CoreEnums.SystemUserType.NormalUser)
             {
-                // A normal user gets only their own driver added. It is appended without a
-                // duplicate check, so each call adds another copy.
+                // A normal user gets only their own driver added, once: a copy already held for
+                // this organisation is kept as it is.
                 var currentUser = all.FirstOrDefault(x => x.Id == userSettings.UserProfile.Id);
-                if (currentUser != null)
+                if (currentUser != null && !allSelections.Any(x => x.Id == currentUser.Id && x.OrgId == currentUser.OrgId))
                 {
                     allSelections.Add(currentUser);
                 }

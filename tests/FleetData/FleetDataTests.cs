@@ -149,6 +149,21 @@ public class DataControllerTests
     }
 
     [Fact]
+    public async Task ANormalUsersOwnDriverIsSelectedOnceOverRepeatedRuns()
+    {
+        using var host = new FleetDataHost();
+        host.Server.On("reload-org-specific-session-parameters-async", new { SystemUserType = 2, OrganisationDetail = new { Id = 42 } })
+            .On("get-driver-collection-by-orgid-async", new[] { new { Id = "21", OrgId = "42", SiteIdCollection = new[] { 1 }, Name = "Ann" }, new { Id = "22", OrgId = "42", SiteIdCollection = new[] { 1 }, Name = "Bob" } });
+        await host.SignInAsync();
+        host.Settings.UserProfile = new ModelSystemUser { Id = 21 };
+
+        await host.Data.InitializeDriverSelectionsAsync();
+        await host.Data.InitializeDriverSelectionsAsync();
+
+        Assert.Equal(21, Assert.Single(await host.Data.GetAllDriverSelections()).Id);
+    }
+
+    [Fact]
     public async Task AssetSelectionsStartBeforeAnOrganisationIsChosen()
     {
         using var host = new FleetDataHost();
