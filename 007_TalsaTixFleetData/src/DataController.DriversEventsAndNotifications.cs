@@ -295,11 +295,11 @@ namespace TalsaTix.Fleet.Data
             {
                 var driversForOrg = await GetDriversForOrg(false);
 
-                // This can be null when the current user is not in the organisation's driver list.
-                // SaveDriverSelection reads driver.Selected and driver.OrgId, so a null here
-                // throws.
+                // This is null when the current user is not in the organisation's driver list, and
+                // the driver selections are then left as they are.
                 var driver = driversForOrg.FirstOrDefault(x => x.Id == userSettings.UserProfile.Id);
-                await SaveDriverSelection(driver, true);
+                if (driver != null)
+                    await SaveDriverSelection(driver, true);
             }
         }
 

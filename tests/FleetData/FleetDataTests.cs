@@ -164,6 +164,21 @@ public class DataControllerTests
     }
 
     [Fact]
+    public async Task SelectingTheDriverOfAUserWhoIsNoDriverKeepsTheSelections()
+    {
+        using var host = new FleetDataHost();
+        host.Server.On("get-driver-collection-by-orgid-async", new[] { new { Id = "21", OrgId = "42", SiteIdCollection = new[] { 1 }, Name = "Ann" } });
+        await host.SignInAsync();
+        await host.Data.InitializeDriverSelectionsAsync();
+        await host.Data.SetupFirstTimeFor_17_15();
+        host.Settings.UserProfile = new ModelSystemUser { Id = 5 };
+
+        await host.Data.SelectDriverForCurrentUser();
+
+        Assert.Equal(21, Assert.Single(await host.Data.GetAllDriverSelections()).Id);
+    }
+
+    [Fact]
     public async Task AssetSelectionsStartBeforeAnOrganisationIsChosen()
     {
         using var host = new FleetDataHost();
