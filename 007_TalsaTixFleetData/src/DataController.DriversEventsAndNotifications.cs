@@ -114,7 +114,7 @@ namespace TalsaTix.Fleet.Data
                 allSelections = new List<DriverEntity>();
             }
 
-            if (all.Count > 0)
+            if (all != null && all.Count > 0)
             {
                 userSettings.HasSelections = true;
             }
@@ -123,7 +123,7 @@ namespace TalsaTix.Fleet.Data
             {
                 // A normal user gets only their own driver added, once: a copy already held for
                 // this organisation is kept as it is.
-                var currentUser = all.FirstOrDefault(x => x.Id == userSettings.UserProfile.Id);
+                var currentUser = all?.FirstOrDefault(x => x.Id == userSettings.UserProfile.Id);
                 if (currentUser != null && !allSelections.Any(x => x.Id == currentUser.Id && x.OrgId == currentUser.OrgId))
                 {
                     allSelections.Add(currentUser);
@@ -134,7 +134,7 @@ namespace TalsaTix.Fleet.Data
                 // Auto-select all drivers only when the organisation is within the limit, has
                 // never been marked as having selections, and has no cached selections. Once a
                 // user saves a choice, the flag stays set and later runs keep that choice.
-                if (all.Count <= selectAllDriversLimit && await GetHasSelectedDriversForOrgAsync(selectedOrg.Id) is false && !allSelections.Any(x => x.OrgId == selectedOrg.Id))
+                if (all != null && selectedOrg != null && all.Count <= selectAllDriversLimit && await GetHasSelectedDriversForOrgAsync(selectedOrg.Id) is false && !allSelections.Any(x => x.OrgId == selectedOrg.Id))
                 {
                     // Nothing matches here because of the Any check just above. AddRange then puts
                     // every driver of the organisation into the list.
@@ -435,11 +435,10 @@ namespace TalsaTix.Fleet.Data
             }
 
             // Unlike drivers, events are reset to all events on every initialisation while within
-            // the limit, which replaces any earlier choice for this organisation.
-            if (all.Count <= selectAllEventsLimit)
+            // the limit, which replaces any earlier choice for this organisation. When no
+            // organisation is selected, the selections are kept as they are.
+            if (all != null && selectedOrg != null && all.Count <= selectAllEventsLimit)
             {
-                // selectedOrg is used without a null check, so this throws when no organisation is
-                // selected.
                 allSelections.RemoveAll(x => x.OrgId == selectedOrg.Id);
                 allSelections.AddRange(all);
             }

@@ -179,13 +179,16 @@ public class DataControllerTests
     }
 
     [Fact]
-    public async Task AssetSelectionsStartBeforeAnOrganisationIsChosen()
+    public async Task AssetDriverAndEventSelectionsStartBeforeAnOrganisationIsChosen()
     {
         using var host = new FleetDataHost();
 
         await host.Data.InitializeAssetSelectionsAsync();
+        await host.Data.InitializeDriverSelectionsAsync();
+        await host.Data.InitializeEventSelectionsAsync();
 
         Assert.Empty(await host.Data.GetAllAssetSelections());
+        Assert.Empty(await host.Data.GetAllEventSelections());
     }
 
     private static object At(string iso) => new { DateTime = DateTime.Parse(iso[..19]), DateTimeUtc = DateTime.Parse(iso[..19]), IsoDateTimeString = iso, UtcIsoDateTimeString = iso, TimeZoneShortCode = "UTC" };
